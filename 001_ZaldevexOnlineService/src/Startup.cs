@@ -1,0 +1,6 @@
+public static class Startup
+{
+    public static void Initialize()
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using Syrenor.Zaldevex.Model;
+namespace Syrenor.Zaldevex.Interfaces.Data
+{
+    [ExcludeFromCodeCoverage]
+    public interface IAppFormRepository : IRepository
+    {
+        IEnumerable<AppForm> GetAll();
+        IEnumerable<AppForm> GetAllCheckListable();
+    }
+}

@@ -1,0 +1,13 @@
+using System.Diagnostics.CodeAnalysis;
+using Syrenor.Zaldevex.Model;
+ 
+
+namespace Syrenor.Zaldevex.Interfaces.Data
+{
+    [ExcludeFromCodeCoverage]
+    public interface IAuthenticationRepository : IRepository
+    {
+        bool IsValidUser(string clientCode, string username, string password);
+        string[] GetRoles(string clientCode, string username);
+    }
+}

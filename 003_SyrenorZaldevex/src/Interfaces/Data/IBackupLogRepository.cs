@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using Syrenor.Zaldevex.Model;
+
+namespace Syrenor.Zaldevex.Interfaces.Data
+{
+    [ExcludeFromCodeCoverage]
+    public interface IBackupLogRepository : IRepository
+    {
+        void VerifyPermissions();
+        IEnumerable<BackupLog> GetAllForType(string type);
+        long Insert(BackupLog backupLog);
+        void UpdateResult(long baId, string result);
+    }
+}

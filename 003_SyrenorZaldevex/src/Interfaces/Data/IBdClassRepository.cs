@@ -1,0 +1,15 @@
+using System.Diagnostics.CodeAnalysis;
+using Syrenor.Zaldevex.Model;
+
+namespace Syrenor.Zaldevex.Interfaces.Data
+{
+    [ExcludeFromCodeCoverage]
+    public interface IBdClassRepository : IBaseReadableRepository<BdClass>, IRepository
+    {
+        void Insert(BdClass bdClass);
+        void Update(BdClass bdClass);
+        bool Exists(string clsCode);
+        void Delete(string clsCode);
+        bool HasChanges(BdClass bdClass);
+    }
+}

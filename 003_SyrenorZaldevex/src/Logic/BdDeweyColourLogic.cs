@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+using Syrenor.Zaldevex.Interfaces.Logic;
+using Syrenor.Zaldevex.Model;
+
+namespace Syrenor.Zaldevex.Logic
+{
+    /// <summary>
+    /// Picks a display colour entry for a Dewey class code.
+    /// </summary>
+    public class BdDeweyColourLogic : IBdDeweyColourLogic
+    {
+        public BdDeweyColourLogic()
+        {
+        }
+
+        public BdDeweyColour GetColourForClass(IList<BdDeweyColour> deweyColours, string classCode)
+        {
+            // Only an exact match on IntlMinCode qualifies, and the entry with the smallest
+            // IntlLengthMin wins; an empty match gives null.
+            var range = deweyColours.Where(x => x.IntlMinCode.Equals(classCode)).OrderBy(y => y.IntlLengthMin).ToList();
+            var result = range.Count == 0 ? null : range.First();
+            return result;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Data.OleDb;
+using Syrenor.Zaldevex.Data.OleDb.ExtensionMethods;
+using Syrenor.Zaldevex.Interfaces.Data;
+using Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules;
+
+namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules;
+
+/// <summary>
+/// Writes three log rows only; no schema or data is changed here.
+/// </summary>
+public class Update2860To2861 : BaseUpdateModule
+{
+	public Update2860To2861(ISysConfigRepository sysConfigRepository)
+		: base(sysConfigRepository)
+	{
+	}
+
+	public override int VersionNoFrom => 2860;
+
+	public override string VersionNoTo => "2.86.1";
+
+	public override int StepCount => 3;
+
+	public override void UpdateMethod()
+	{
+		using (OleDbConnection oleDbConnection = new OleDbConnection(base.ConnectionString))
+		{
+			oleDbConnection.Open();
+			using (OleDbCommand oleDbCommand = new OleDbCommand("INSERT INTO [DatabaseUpdateLog] ([Description], [DatabaseVersion]) VALUES (?, ?)", oleDbConnection))
+			{
+				oleDbCommand.Parameters.AddWithValue("Description", "Change DB version 2.86.1.");
+				oleDbCommand.Parameters.AddWithValue("DatabaseVersion", "2.84.0");
+				oleDbCommand.ExecuteNonQueryWithError();
+			}
+			OnStepExecuted(new EventArgs());
+			using (OleDbCommand oleDbCommand2 = new OleDbCommand("INSERT INTO [DatabaseUpdateLog] ([Description], [DatabaseVersion]) VALUES (?, ?)", oleDbConnection))
+			{
+				oleDbCommand2.Parameters.AddWithValue("Description", "Set Meeting_Rota_Type.SortOrder DEFAULT day of week.");
+				oleDbCommand2.Parameters.AddWithValue("DatabaseVersion", "2.84.0");
+				oleDbCommand2.ExecuteNonQueryWithError();
+			}
+			OnStepExecuted(new EventArgs());
+			using (OleDbCommand oleDbCommand3 = new OleDbCommand("INSERT INTO [DatabaseUpdateLog] ([Description], [DatabaseVersion]) VALUES (?, ?)", oleDbConnection))
+			{
+				// The SQL text is stored as a log description, not run, so
+				// Meeting_Rota_Type.SortOrder is left as it is.
+				oleDbCommand3.Parameters.AddWithValue("Description", "UPDATE [Meeting_Rota_Type] SET [SortOrder] = ? WHERE [SortOrder] Is Null");
+				// A DayOfWeek enum is passed as the DatabaseVersion value for this log row.
+				oleDbCommand3.Parameters.AddWithValue("DatabaseVersion", DayOfWeek.Friday);
+				oleDbCommand3.ExecuteNonQueryWithError();
+			}
+			OnStepExecuted(new EventArgs());
+		}
+		UpdateDatabaseVersion(VersionNoTo);
+	}
+}
