@@ -5,7 +5,7 @@ namespace Syrenor.Zaldevex.Common.Extensions
     /// <summary>
     /// Extensions for <see cref="IEnumerable{T}"/>.
     /// </summary>
-    public static class EnumerableExtensions
+    public static partial class EnumerableExtensions
     {
         /// <summary>
         /// Groups runs of consecutive ascending values (each one greater than the previous by one)

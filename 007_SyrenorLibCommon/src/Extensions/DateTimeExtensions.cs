@@ -5,12 +5,12 @@ namespace Syrenor.Lib.Common.Extensions
     /// <summary>
     /// Static helpers for trimming DateTime precision.
     /// </summary>
-    public sealed class DateTimeExtensions
+    public static class DateTimeExtensions
     {
         /// <summary>
         /// Removes precision finer than Second precision
         /// </summary>
-        public static DateTime GetDateTimeWithoutMilliseconds(DateTime dt)
+        public static DateTime GetDateTimeWithoutMilliseconds(this DateTime dt)
         {
             // Rebuilding from parts drops sub-second ticks and sets Kind to Unspecified, e.g.
             // 10:15:30.750 becomes 10:15:30.
@@ -29,7 +29,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// Null passes through as null. Otherwise this behaves the same as the non-nullable
         /// overload.
         /// </summary>
-        public static DateTime? GetDateTimeWithoutMilliseconds(DateTime? dt)
+        public static DateTime? GetDateTimeWithoutMilliseconds(this DateTime? dt)
         {
             DateTime? result;
             

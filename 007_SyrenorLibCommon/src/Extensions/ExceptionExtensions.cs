@@ -2,13 +2,13 @@ using System;
 
 namespace Syrenor.Lib.Common.Extensions
 {
-    public sealed class ExceptionExtensions
+    public static class ExceptionExtensions
     {
         /// <summary>
         /// Flattens ex and every inner exception, outermost first, each as "Source: Message" then
         /// its stack trace, joined by CRLF. A null ex throws.
         /// </summary>
-        public static string GetErrorMessage(Exception ex)
+        public static string GetErrorMessage(this Exception ex)
         {
             string result;
             string text = ex.Source + ": " + ex.Message + "\r\n" + ex.StackTrace;

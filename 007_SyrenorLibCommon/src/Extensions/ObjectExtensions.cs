@@ -6,13 +6,13 @@ using System.Runtime.CompilerServices;
 
 namespace Syrenor.Lib.Common.Extensions
 {
-    public sealed class ObjectExtensions
+    public static class ObjectExtensions
     {
         /// <summary>
         /// Shallow equality over public properties, each compared with its own Equals. The same
         /// reference, including both null, is equal. Exactly one null is not equal.
         /// </summary>
-        public static bool ObjectsAreEqual(object? obj, object? another)
+        public static bool ObjectsAreEqual(this object? obj, object? another)
         {
             bool result;
             bool flag = object.ReferenceEquals(RuntimeHelpers.GetObjectValue(obj), RuntimeHelpers.GetObjectValue(another));

@@ -6,13 +6,13 @@ using System.Text.RegularExpressions;
 
 namespace Syrenor.Lib.Common.Extensions
 {
-    public sealed class StringExtensions
+    public static class StringExtensions
     {
         /// <summary>
         /// Null is returned as null. A value at or under maxLen comes back unchanged and untrimmed.
         /// Only a longer value is trimmed before being cut to maxLen.
         /// </summary>
-        public static string Truncate(string value, int maxLen)
+        public static string Truncate(this string value, int maxLen)
         {
             string result;
             bool flag = value != null && Strings.Len(value) > maxLen;
@@ -29,7 +29,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// Keeps letters, digits, space and - ; , &amp; . and drops everything else, e.g. "A/B (1)"
         /// becomes "AB 1". Letters and digits include non-ASCII ones. Null throws.
         /// </summary>
-        public static string StripSpecialChars(string value)
+        public static string StripSpecialChars(this string value)
         {
             string result = string.Empty;
 
@@ -58,7 +58,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// space character separates words. Null, empty or whitespace-only input is returned
         /// unchanged.
         /// </summary>
-        public static string InitCaps(string value)
+        public static string InitCaps(this string value)
         {
             string result;
 
@@ -116,7 +116,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// True only for a non-empty string made entirely of ASCII digits 0-9. Signs, decimal
         /// points and inner spaces give false. Null throws.
         /// </summary>
-        public static bool IsNumeric(string value)
+        public static bool IsNumeric(this string value)
         {
             bool result;
 
@@ -138,7 +138,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// Caps length at the whole string's length, e.g. ("abc", 0, 10) returns "abc". startIndex
         /// is used as given.
         /// </summary>
-        public static string SafeSubstring(string value, int startIndex, int length)
+        public static string SafeSubstring(this string value, int startIndex, int length)
         {
             bool flag = value.Length < length;
 

@@ -6,13 +6,13 @@ using System.Runtime.CompilerServices;
 
 namespace Syrenor.Lib.Common.Extensions
 {
-    public sealed class SystemTypeExtensions
+    public static class SystemTypeExtensions
     {
         /// <summary>
         /// Finds a public property by exact, case-sensitive name. Two properties matching the name
         /// throw AmbiguousMatchException.
         /// </summary>
-        public static bool HasProperty(Type obj, string propertyName)
+        public static bool HasProperty(this Type obj, string propertyName)
         {
             bool result = obj.GetProperty(propertyName) != null;
             return result;
@@ -23,7 +23,7 @@ namespace Syrenor.Lib.Common.Extensions
         /// returns toObject. Properties that are missing or read-only on the target are skipped. A
         /// value of the wrong type throws from SetValue.
         /// </summary>
-        public static T CopyObjectTo<T>(T fromObject, T toObject)
+        public static T CopyObjectTo<T>(this T fromObject, T toObject)
         {
             PropertyInfo[] properties = fromObject!.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
             PropertyInfo[] array = toObject!.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
