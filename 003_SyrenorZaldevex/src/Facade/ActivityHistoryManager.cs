@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Syrenor.Zaldevex.Common.Extensions;
-using Syrenor.Zaldevex.Common.LoggingContext;
+using static Syrenor.Zaldevex.Common.LoggingContext;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
@@ -52,7 +52,7 @@ namespace Syrenor.Zaldevex.Facade
 
             _unitOfWork.DoTransaction(
                 () =>
-                    activityHistoryId = _activityHistoryLogic.AddActivity(historyDate, description, tableName, operation,
+                    activityHistoryId = _activityHistoryLogic.AddActivityHistory(historyDate, description, tableName, operation,
                         keyValues, gdPr, createdBy));
 
             return activityHistoryId;

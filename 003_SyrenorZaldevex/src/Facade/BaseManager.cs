@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Syrenor.Zaldevex.Common.LoggingContext;
+using static Syrenor.Zaldevex.Common.LoggingContext;
 
 namespace Syrenor.Zaldevex.Facade
 {

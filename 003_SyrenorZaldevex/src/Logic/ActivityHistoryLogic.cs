@@ -45,5 +45,10 @@ namespace Syrenor.Zaldevex.Logic
             var result = _activityHistoryRepository.Insert(activity);
             return result;
         }
+
+        public long AddReportActivity(string reportName, string userName, DateTime dateRun)
+        {
+            return AddActivityHistory(dateRun, reportName, "Report", "Run", reportName, false, userName);
+        }
     }
 }

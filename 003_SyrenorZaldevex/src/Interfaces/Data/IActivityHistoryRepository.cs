@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using Syrenor.Zaldevex.Model;
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IActivityHistoryRepository : IRepository
     {
         IEnumerable<ActivityHistory> GetAllForDates(DateTime fromDate, DateTime toDate);

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using Syrenor.Zaldevex.Model;
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IAddBooksViewRepository : IBaseReadableRepository<AddBooksView>, IRepository
     {
         IEnumerable<AddBooksView> GetLastThirtyAddBooksView();

@@ -4,7 +4,6 @@ using Syrenor.Zaldevex.Model;
 
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IAuthenticationRepository : IRepository
     {
         bool IsValidUser(string clientCode, string username, string password);

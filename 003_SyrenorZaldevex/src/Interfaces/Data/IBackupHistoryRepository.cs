@@ -4,7 +4,6 @@ using Syrenor.Zaldevex.Model;
 
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IBackupHistoryRepository : IRepository
     {
         IEnumerable<BackupHistory> GetAllForLog(long baId);

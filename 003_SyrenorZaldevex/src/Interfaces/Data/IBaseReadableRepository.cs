@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IBaseReadableRepository<T>
     {
         string SelectSql { get; }

@@ -3,7 +3,6 @@ using Syrenor.Zaldevex.Model;
 
 namespace Syrenor.Zaldevex.Interfaces.Data
 {
-    [ExcludeFromCodeCoverage]
     public interface IBdClassRepository : IBaseReadableRepository<BdClass>, IRepository
     {
         void Insert(BdClass bdClass);

@@ -15,5 +15,9 @@ namespace Syrenor.Zaldevex.Interfaces.Logic
         long AddActivityHistory(DateTime historyDate, string description, string tableName, string operation,
             string keyValues,
             bool gdPr, string createdBy);
+        /// <summary>
+        /// Records that a report was run, by name, user and run time.
+        /// </summary>
+        long AddReportActivity(string reportName, string userName, DateTime dateRun);
     }
 }
