@@ -1,11 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 
 namespace Zaldevex.Tests
 {
     /// <summary>
     /// The settings file the code reads beside the program, written once per test run and naming
-    /// files in a folder of the run's own.
+    /// files in a folder of the run's own; on demand, the database and workgroup files it names.
     /// </summary>
     public static class TestFiles
     {
@@ -29,6 +30,35 @@ namespace Zaldevex.Tests
 
         public static void Ensure()
         {
+        }
+
+        /// <summary>
+        /// Makes the database from 005's Schema.sql and the workgroup from the OleDb stand-in's
+        /// Workgroup.sql with sqlite3, as the README shows, once per run.
+        /// </summary>
+        public static void EnsureDatabase()
+        {
+            lock (Folder)
+            {
+                if (!File.Exists(DatabaseName))
+                {
+                    RunSqlite3(WorkgroupName, "Workgroup.sql");
+                    RunSqlite3(DatabaseName, "Schema.sql");
+                }
+            }
+        }
+
+        private static void RunSqlite3(string file, string script)
+        {
+            string sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script);
+            using (var process = Process.Start(new ProcessStartInfo("sqlite3", "-bail \"" + file + "\" \".read '" + sql + "'\"") { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException("sqlite3 could not run " + script);
+                }
+            }
         }
     }
 }

@@ -1,0 +1,10 @@
+CREATE TABLE activityhistory (
+    HistoryId INTEGER PRIMARY KEY,
+    HistoryDate DATETIME NOT NULL,
+    Description TEXT COLLATE NOCASE,
+    TableName TEXT COLLATE NOCASE,
+    Operation TEXT COLLATE NOCASE,
+    KeyValues TEXT COLLATE NOCASE,
+    Gdpr BIT NOT NULL DEFAULT 0,
+    CreatedBy TEXT COLLATE NOCASE
+);
