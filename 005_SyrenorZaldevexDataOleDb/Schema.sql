@@ -1,3 +1,13 @@
+-- The library database: the tables and views the OLE DB repositories read and write, for the
+-- OleDb stand-in (stubs/OleDb), which runs on SQLite. Made with
+--   sqlite3 Zaldevex.mdb < Schema.sql
+-- Column types stand for the Access types the code reads back: INTEGER a Long (Int32; an
+-- INTEGER PRIMARY KEY is an AutoNumber), SMALLINT an Integer (Int16), BIT a Yes/No, DATETIME a
+-- Date/Time, CURRENCY a Currency, TEXT a Text or Memo, which compares without case.
+-- Where the code names one table in two spellings of its columns, the second spelling is a
+-- generated column over the first; where it names one set of data under two names, the second
+-- is a view.
+
 CREATE TABLE activityhistory (
     HistoryId INTEGER PRIMARY KEY,
     HistoryDate DATETIME NOT NULL,
@@ -8,3 +18,780 @@ CREATE TABLE activityhistory (
     Gdpr BIT NOT NULL DEFAULT 0,
     CreatedBy TEXT COLLATE NOCASE
 );
+
+CREATE TABLE appconfig (
+    LibraryCode TEXT COLLATE NOCASE PRIMARY KEY,
+    AbOnlineUserId TEXT COLLATE NOCASE,
+    AbOnlinePassword TEXT COLLATE NOCASE,
+    BarcodeMaxLen INTEGER NOT NULL DEFAULT 0,
+    BarcodeAllowAlpha BIT NOT NULL DEFAULT 0,
+    BarcodeZerosLen INTEGER NOT NULL DEFAULT 0,
+    BarcodeEditMask TEXT COLLATE NOCASE,
+    DefaultLibraryCode TEXT COLLATE NOCASE,
+    DefaultLocnCode TEXT COLLATE NOCASE,
+    DefaultCatStsCode TEXT COLLATE NOCASE,
+    DefaultMediaCode TEXT COLLATE NOCASE,
+    DefaultFormatCode TEXT COLLATE NOCASE,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE BACKUP_LOG (
+    BA_ID INTEGER PRIMARY KEY,
+    [DATE] DATETIME NOT NULL,
+    [TYPE] TEXT COLLATE NOCASE NOT NULL,
+    [ACTION] TEXT COLLATE NOCASE,
+    USER_ID TEXT COLLATE NOCASE,
+    COMMENTS TEXT COLLATE NOCASE,
+    FILE_NAME TEXT COLLATE NOCASE,
+    RESULT TEXT COLLATE NOCASE
+);
+
+CREATE TABLE BACKUP_HISTORY (
+    BH_ID INTEGER PRIMARY KEY,
+    BA_ID INTEGER,
+    NOTES TEXT COLLATE NOCASE NOT NULL DEFAULT ''
+);
+
+CREATE TABLE Bd_CatalogueStatus (
+    CatStsCode TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    SearchInd BIT NOT NULL DEFAULT 0,
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE Bd_Class (
+    ClsCode TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    BooksAllowed INTEGER,
+    ReservationsAllowed INTEGER,
+    RenewalsAllowed INTEGER,
+    LossesAllowed INTEGER,
+    YearCode TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    ClsCodeNextYear TEXT COLLATE NOCASE,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    BarcodesNeedPrinting BIT NOT NULL DEFAULT 0,
+    SortOrder SMALLINT,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- Also read as BD_COLOUR (COLOUR_CODE, COLOUR_NO).
+CREATE TABLE Bd_Colour (
+    ColourCode TEXT COLLATE NOCASE PRIMARY KEY,
+    ColourNo INTEGER NOT NULL DEFAULT 0,
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE,
+    COLOUR_CODE TEXT COLLATE NOCASE GENERATED ALWAYS AS (ColourCode),
+    COLOUR_NO INTEGER GENERATED ALWAYS AS (ColourNo)
+);
+
+CREATE TABLE Bd_DeweyColour (
+    ColourId INTEGER PRIMARY KEY,
+    DeweyNoFrom TEXT COLLATE NOCASE NOT NULL,
+    DeweyNoTo TEXT COLLATE NOCASE NOT NULL,
+    Description TEXT COLLATE NOCASE,
+    ColourCode TEXT COLLATE NOCASE NOT NULL,
+    LabelColourCode TEXT COLLATE NOCASE NOT NULL,
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE VIEW BD_DEWEY_COLOUR AS
+SELECT ColourId AS COLOUR_ID, DeweyNoFrom AS DEWEY_NO_FROM, DeweyNoTo AS DEWEY_NO_TO, Description AS DESCRIPTION,
+    ColourCode AS COLOUR_CODE, LabelColourCode AS LABEL_COLOUR_CODE, SortOrder AS SORT_ORDER, DeletedInd AS DELETED_IND,
+    DateCreated AS DATE_CREATED, CreatedBy AS CREATED_BY, LastUpdated AS LAST_UPDATED, UpdatedBy AS UPDATED_BY
+FROM Bd_DeweyColour;
+
+CREATE TABLE BD_GENDER (
+    GENDER TEXT COLLATE NOCASE PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE,
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE ABRA_BD_MEDIA (
+    MEDIA_CODE TEXT COLLATE NOCASE PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE ABRA_BD_PAYMENT_TYPE (
+    PAYMENT_TYPE TEXT COLLATE NOCASE PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE,
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE ABRA_BD_READING_LEVEL (
+    LEVEL_NO TEXT COLLATE NOCASE PRIMARY KEY,
+    LEVEL_NAME TEXT COLLATE NOCASE,
+    YEAR_CODE TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    COLOUR INTEGER NOT NULL DEFAULT 0,
+    SORT_ORDER INTEGER,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE ABRA_BD_STANDARD_LETTER (
+    LET_CODE TEXT COLLATE NOCASE PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE,
+    PARAGRAPH TEXT COLLATE NOCASE,
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE ABRA_BD_YEAR (
+    YEAR_CODE TEXT COLLATE NOCASE PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE,
+    YEAR_CODE_NEXT TEXT COLLATE NOCASE,
+    YEAR_NO SMALLINT,
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE TABLE RefBook (
+    Isbn TEXT COLLATE NOCASE PRIMARY KEY,
+    Title TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Author TEXT COLLATE NOCASE,
+    Illustrator TEXT COLLATE NOCASE,
+    SchemeCode TEXT COLLATE NOCASE,
+    MediaCode TEXT COLLATE NOCASE,
+    FormatCode TEXT COLLATE NOCASE,
+    PublicationYear SMALLINT,
+    Price CURRENCY,
+    LevelNumber TEXT COLLATE NOCASE,
+    Notes TEXT COLLATE NOCASE,
+    Isbn10 TEXT COLLATE NOCASE,
+    PublisherName TEXT COLLATE NOCASE,
+    SubjectDescription TEXT COLLATE NOCASE,
+    ClassCode TEXT COLLATE NOCASE,
+    SeriesDescription TEXT COLLATE NOCASE,
+    YearNoMinAllowed SMALLINT,
+    SubjectDescription2 TEXT COLLATE NOCASE,
+    ClassCode2 TEXT COLLATE NOCASE,
+    AccelReaderRef TEXT COLLATE NOCASE,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- A copy of a book, by barcode. Also read with the ISBN-level columns of the add-books screen
+-- (IsbnCode, FormatCode, ..., ClassCode) and as Catalogue (ClassCode, Barcode).
+CREATE TABLE catalogue (
+    barcode TEXT COLLATE NOCASE PRIMARY KEY,
+    isbn TEXT COLLATE NOCASE NOT NULL,
+    lib_code TEXT COLLATE NOCASE,
+    locn_code TEXT COLLATE NOCASE,
+    cat_sts_code TEXT COLLATE NOCASE NOT NULL,
+    reference_ind BIT NOT NULL DEFAULT 0,
+    source_library TEXT COLLATE NOCASE,
+    date_created DATETIME,
+    created_by TEXT COLLATE NOCASE,
+    last_updated DATETIME,
+    updated_by TEXT COLLATE NOCASE,
+    FormatCode TEXT COLLATE NOCASE,
+    PublisherName TEXT COLLATE NOCASE,
+    PublicationYear SMALLINT,
+    Price CURRENCY,
+    LevelNo TEXT COLLATE NOCASE,
+    YearNoMinAllowed SMALLINT,
+    SeriesDesc TEXT COLLATE NOCASE,
+    FictionInd BIT NOT NULL DEFAULT 0,
+    ClassCode TEXT COLLATE NOCASE,
+    SubjDescription TEXT COLLATE NOCASE,
+    IsbnCode TEXT COLLATE NOCASE GENERATED ALWAYS AS (isbn),
+    ReferenceInd BIT GENERATED ALWAYS AS (reference_ind)
+);
+
+CREATE VIEW BarCode AS SELECT isbn AS Isbn, barcode AS Barcode FROM catalogue;
+
+CREATE TABLE catalogue_spine_label (
+    cat_spine_label_id INTEGER PRIMARY KEY,
+    barcode TEXT COLLATE NOCASE NOT NULL,
+    class_code_original TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    author_original TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    other_isbn10 TEXT COLLATE NOCASE,
+    other_isbn13 TEXT COLLATE NOCASE,
+    other_lccn TEXT COLLATE NOCASE,
+    other_olid TEXT COLLATE NOCASE,
+    other_oclc TEXT COLLATE NOCASE,
+    date_printed DATETIME,
+    printed_by TEXT COLLATE NOCASE,
+    last_updated DATETIME NOT NULL,
+    updated_by TEXT COLLATE NOCASE NOT NULL
+);
+
+CREATE TABLE catalogue_tag (
+    barcode TEXT COLLATE NOCASE NOT NULL,
+    tag_code TEXT COLLATE NOCASE NOT NULL,
+    date_created DATETIME NOT NULL,
+    created_by TEXT COLLATE NOCASE NOT NULL,
+    PRIMARY KEY (barcode, tag_code)
+);
+
+CREATE TABLE catalogue_isbn_tag (
+    isbn TEXT COLLATE NOCASE NOT NULL,
+    tag_code TEXT COLLATE NOCASE NOT NULL,
+    date_created DATETIME NOT NULL,
+    created_by TEXT COLLATE NOCASE NOT NULL,
+    PRIMARY KEY (isbn, tag_code)
+);
+
+-- Also read as tag (tag_code, tag_desc, isbn_level_ind).
+CREATE TABLE Tag (
+    TagCode TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    isbn_level_ind BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE,
+    tag_code TEXT COLLATE NOCASE GENERATED ALWAYS AS (TagCode),
+    tag_desc TEXT COLLATE NOCASE GENERATED ALWAYS AS (Description)
+);
+
+-- The catalogue's lookups under the names CatalogueRepository joins.
+CREATE VIEW isbn AS
+SELECT Isbn AS isbn, Author AS author, Title AS title, NULL AS height, NULL AS width, NULL AS page_count,
+    PublicationYear AS date_published, NULL AS age_group_code, NULL AS language_code, NULL AS ol_key, NULL AS image_url
+FROM RefBook;
+
+CREATE TABLE library (
+    lib_code TEXT COLLATE NOCASE PRIMARY KEY,
+    lib_desc TEXT COLLATE NOCASE
+);
+
+CREATE VIEW library_location AS
+SELECT library_code AS lib_code, locn_code, description AS locn_desc FROM t_is_location;
+
+CREATE VIEW catalogue_status AS
+SELECT CatStsCode AS cat_sts_code, Description AS cat_sts_desc, SearchInd AS available_ind FROM Bd_CatalogueStatus;
+
+-- A school class (ClsCode, ...) to the loan summaries, a Dewey class (class_code, ...) to the
+-- catalogue.
+CREATE TABLE Class (
+    ClsCode TEXT COLLATE NOCASE,
+    Description TEXT COLLATE NOCASE,
+    SortOrder SMALLINT,
+    [Year] SMALLINT,
+    class_code TEXT COLLATE NOCASE,
+    full_description TEXT COLLATE NOCASE,
+    reference_class_ind BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE CheckListRepeatPeriod (
+    RepeatPeriodCode TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    DaysToAdd INTEGER NOT NULL DEFAULT 0,
+    MonthsToAdd INTEGER NOT NULL DEFAULT 0,
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE NOT NULL,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE tblCheckListTask (
+    CheckListTaskId INTEGER PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    FormName TEXT COLLATE NOCASE,
+    Role TEXT COLLATE NOCASE,
+    RepeatPeriodCode TEXT COLLATE NOCASE,
+    Gdpr BIT NOT NULL DEFAULT 0,
+    Complete BIT NOT NULL DEFAULT 0,
+    DueDate DATETIME,
+    ActionedDate DATETIME,
+    ActionedBy TEXT COLLATE NOCASE,
+    LastActionedDate DATETIME,
+    OriginalTaskId INTEGER,
+    KeyValue TEXT COLLATE NOCASE,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE NOT NULL,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE UserExtra (
+    username TEXT COLLATE NOCASE PRIMARY KEY,
+    EmailAddress TEXT COLLATE NOCASE,
+    ClsCodeDefault TEXT COLLATE NOCASE
+);
+
+CREATE VIEW vwUser AS SELECT username AS UserName, username AS ActionedName FROM UserExtra;
+
+CREATE TABLE tblHoliday (
+    HolidayId INTEGER PRIMARY KEY,
+    Description TEXT COLLATE NOCASE NOT NULL,
+    DateFrom DATETIME NOT NULL,
+    DateTo DATETIME NOT NULL,
+    BeforeAfter TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE SchoolTerm (
+    SchoolTermId INTEGER PRIMARY KEY,
+    Description TEXT COLLATE NOCASE NOT NULL,
+    DateFrom DATETIME NOT NULL,
+    DateTo DATETIME NOT NULL,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE t_is_location (
+    library_code TEXT COLLATE NOCASE NOT NULL,
+    locn_code TEXT COLLATE NOCASE NOT NULL,
+    description TEXT COLLATE NOCASE,
+    location_description TEXT COLLATE NOCASE,
+    sort_order SMALLINT,
+    deleted_ind BIT NOT NULL DEFAULT 0,
+    datecreated DATETIME,
+    created_by TEXT COLLATE NOCASE,
+    last_updated DATETIME,
+    updated_by TEXT COLLATE NOCASE,
+    PRIMARY KEY (library_code, locn_code)
+);
+
+CREATE TABLE RefPublisher (
+    Name TEXT COLLATE NOCASE PRIMARY KEY,
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE REF_SERIES (
+    SERIES_ID INTEGER PRIMARY KEY,
+    DESCRIPTION TEXT COLLATE NOCASE NOT NULL UNIQUE,
+    SORT_ORDER SMALLINT,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+CREATE VIEW RefSeries AS SELECT DESCRIPTION AS Description FROM REF_SERIES;
+
+CREATE TRIGGER RefSeries_Delete INSTEAD OF DELETE ON RefSeries
+BEGIN
+    DELETE FROM REF_SERIES WHERE DESCRIPTION = OLD.Description;
+END;
+
+CREATE TABLE REF_SUBJECT (
+    CLASS_CODE TEXT COLLATE NOCASE NOT NULL,
+    SUBJECT_DESCRIPTION TEXT COLLATE NOCASE NOT NULL,
+    FICTION_IND BIT NOT NULL DEFAULT 0,
+    SORT_ORDER INTEGER,
+    DELETED_IND BIT NOT NULL DEFAULT 0,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE,
+    PRIMARY KEY (CLASS_CODE, SUBJECT_DESCRIPTION)
+);
+
+CREATE TABLE refScheme (
+    SchemeCode TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    SortOrder SMALLINT,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE RefBookTag (
+    Isbn TEXT COLLATE NOCASE NOT NULL,
+    Tag TEXT COLLATE NOCASE NOT NULL,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE NOT NULL,
+    PRIMARY KEY (Isbn, Tag)
+);
+
+CREATE TABLE refKeyword (
+    Isbn TEXT COLLATE NOCASE NOT NULL,
+    Keyword TEXT COLLATE NOCASE NOT NULL,
+    Source TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE,
+    PRIMARY KEY (Isbn, Keyword)
+);
+
+CREATE VIEW vwKeywordUnique AS SELECT DISTINCT Keyword FROM refKeyword;
+
+CREATE TABLE CAT_AUTHORITY (
+    HEADING TEXT COLLATE NOCASE NOT NULL
+);
+
+CREATE TABLE tblTitleMetadata (
+    ILLUSTRATOR TEXT COLLATE NOCASE NOT NULL
+);
+
+CREATE TABLE RESERVATION (
+    RESERVATION_ID INTEGER PRIMARY KEY,
+    TRN_ID INTEGER,
+    ISBN TEXT COLLATE NOCASE NOT NULL,
+    ASSET_NBR TEXT COLLATE NOCASE,
+    CLASS_CODE TEXT COLLATE NOCASE,
+    SUBJ_DESCRIPTION TEXT COLLATE NOCASE,
+    PERSON_ID INTEGER,
+    RESERVE_STARTDATE DATETIME NOT NULL,
+    DATE_CREATED DATETIME,
+    CREATED_BY TEXT COLLATE NOCASE,
+    LAST_UPDATED DATETIME,
+    UPDATED_BY TEXT COLLATE NOCASE
+);
+
+-- The tables the reservation view joins.
+CREATE TABLE PER_PERSON (
+    PERSON_ID INTEGER PRIMARY KEY,
+    FIRST_NAMES TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    SURNAME TEXT COLLATE NOCASE NOT NULL DEFAULT ''
+);
+
+CREATE TABLE BIB_ITEM (
+    REF_ISBN TEXT COLLATE NOCASE NOT NULL,
+    ASSET_NBR TEXT COLLATE NOCASE,
+    BARCODE TEXT COLLATE NOCASE,
+    DAMAGE_IND BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE dbo_BIB_TITLE (
+    REF_ISBN TEXT COLLATE NOCASE PRIMARY KEY,
+    TITLE TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    AUTHOR TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    SERIES_DESCRIPTION TEXT COLLATE NOCASE
+);
+
+CREATE TABLE TRN_TRANSACTION (
+    TRN_ID INTEGER PRIMARY KEY,
+    RESERVATION_ID INTEGER,
+    DUE_DATE DATETIME
+);
+
+CREATE TABLE Reviews (
+    ReviewId INTEGER PRIMARY KEY,
+    Isbn TEXT COLLATE NOCASE NOT NULL,
+    PersonId INTEGER,
+    BorrowerName TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    ClsCode TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    ClsDescription TEXT COLLATE NOCASE,
+    YearCode TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Comments TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Submitted BIT NOT NULL DEFAULT 0,
+    ReviewComments TEXT COLLATE NOCASE,
+    Approved BIT NOT NULL DEFAULT 0,
+    ApprovedBy TEXT COLLATE NOCASE,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- The tables the review reports join.
+CREATE TABLE BibInformation (
+    Isbn TEXT COLLATE NOCASE PRIMARY KEY,
+    Title TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Author TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    SubjDescription TEXT COLLATE NOCASE NOT NULL DEFAULT ''
+);
+
+CREATE TABLE CopyInformation (
+    BarCode TEXT COLLATE NOCASE PRIMARY KEY
+);
+
+CREATE TABLE NameInformation (
+    PersonId INTEGER PRIMARY KEY
+);
+
+CREATE TABLE Loans (
+    PersonId INTEGER,
+    Isbn TEXT COLLATE NOCASE,
+    BarCode TEXT COLLATE NOCASE
+);
+
+CREATE TABLE SchoolBarcodePrints (
+    SbpId INTEGER PRIMARY KEY,
+    BarcodeFrom TEXT COLLATE NOCASE NOT NULL,
+    BarcodeTo TEXT COLLATE NOCASE NOT NULL,
+    DatePrinted DATETIME NOT NULL,
+    PrintedBy TEXT COLLATE NOCASE NOT NULL
+);
+
+CREATE TABLE StockTakeLocation (
+    STL_ID INTEGER PRIMARY KEY,
+    ST_ID INTEGER,
+    LibraryCode TEXT COLLATE NOCASE NOT NULL,
+    LocnCode TEXT COLLATE NOCASE NOT NULL,
+    ProcessedInd BIT NOT NULL DEFAULT 0,
+    Notes TEXT COLLATE NOCASE,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE NOT NULL,
+    DateCompleted DATETIME,
+    CompletedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE StockTakeInput (
+    STI_ID INTEGER PRIMARY KEY,
+    STL_ID INTEGER NOT NULL,
+    Barcode TEXT COLLATE NOCASE NOT NULL,
+    Notes TEXT COLLATE NOCASE,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE NOT NULL,
+    DateCompleted DATETIME,
+    CompletedBy TEXT COLLATE NOCASE
+);
+
+-- The stock expected in each stock-take, by barcode.
+CREATE TABLE IntlStockTake (
+    ST_ID INTEGER,
+    Item_Barcode TEXT COLLATE NOCASE NOT NULL,
+    Isbn TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Title TEXT COLLATE NOCASE,
+    Author TEXT COLLATE NOCASE,
+    CatStsCode TEXT COLLATE NOCASE
+);
+
+-- The copies of a location that its stock-take has not scanned.
+CREATE VIEW StockMissingView AS
+SELECT stl.STL_ID AS StlId, stl.LibraryCode, stl.LocnCode, stl.ProcessedInd, stl.Notes, c.barcode AS Barcode,
+    c.isbn AS Isbn, b.Author, b.Title, c.cat_sts_code AS CatStsCode
+FROM StockTakeLocation stl
+    INNER JOIN catalogue c ON c.lib_code = stl.LibraryCode AND c.locn_code = stl.LocnCode
+    LEFT JOIN RefBook b ON b.Isbn = c.isbn
+WHERE NOT EXISTS (SELECT 1 FROM StockTakeInput sti WHERE sti.STL_ID = stl.STL_ID AND sti.Barcode = c.barcode);
+
+CREATE TABLE SysConfig (
+    chCode TEXT COLLATE NOCASE PRIMARY KEY,
+    chValue TEXT COLLATE NOCASE NOT NULL DEFAULT ''
+);
+
+CREATE TABLE TransNote (
+    TRN_NOTE_ID INTEGER PRIMARY KEY,
+    TRN_ID INTEGER NOT NULL,
+    TRN_NA_TYPE TEXT COLLATE NOCASE NOT NULL,
+    TRN_NOTES TEXT COLLATE NOCASE,
+    TRN_DATE_CREATED DATETIME,
+    TRN_CREATED_BY TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- A loan: the copy's barcode, the borrower and the borrower's class and year at the time.
+CREATE TABLE tblTrans (
+    TRAN_ID INTEGER PRIMARY KEY,
+    Barcode TEXT COLLATE NOCASE NOT NULL,
+    PERSON_ID INTEGER,
+    FIRST_NAMES TEXT COLLATE NOCASE,
+    SURNAME TEXT COLLATE NOCASE,
+    CLAS_CODE TEXT COLLATE NOCASE,
+    YEAR_CODE TEXT COLLATE NOCASE,
+    YEAR_NO SMALLINT,
+    GENDER TEXT COLLATE NOCASE,
+    DateBorrowed DATETIME NOT NULL,
+    DueDate DATETIME NOT NULL,
+    DateReturned DATETIME,
+    ReturnedBy TEXT COLLATE NOCASE,
+    DateLost DATETIME,
+    LossRecordedBy TEXT COLLATE NOCASE,
+    Damaged BIT NOT NULL DEFAULT 0,
+    DamageRecordedBy TEXT COLLATE NOCASE,
+    DamageDateEntered DATETIME,
+    DamagedRepairable BIT,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE tblRenewals (
+    TrnRenewalId INTEGER PRIMARY KEY,
+    TrnId INTEGER NOT NULL,
+    DateBorrowed DATETIME NOT NULL,
+    DueDate DATETIME NOT NULL,
+    DateReturned DATETIME,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- The tables the loan summaries join.
+CREATE TABLE Trans (
+    ItemNumber INTEGER PRIMARY KEY,
+    CatSource TEXT COLLATE NOCASE,
+    LibraryCode TEXT COLLATE NOCASE,
+    CurrentIssueId INTEGER,
+    CurrentIssue INTEGER,
+    Date_Out DATETIME,
+    Date_Returned DATETIME,
+    Returned BIT NOT NULL DEFAULT 0,
+    Renewals SMALLINT NOT NULL DEFAULT 0,
+    IsDamaged BIT NOT NULL DEFAULT 0,
+    IsLost BIT NOT NULL DEFAULT 0,
+    DateLost DATETIME
+);
+
+CREATE TABLE Books (
+    CatSource TEXT COLLATE NOCASE PRIMARY KEY
+);
+
+CREATE TABLE Issues (
+    IssueId INTEGER PRIMARY KEY,
+    PersonId INTEGER
+);
+
+CREATE TABLE People (
+    PersonId INTEGER PRIMARY KEY,
+    Surname TEXT COLLATE NOCASE,
+    FirstNames TEXT COLLATE NOCASE,
+    Gender TEXT COLLATE NOCASE,
+    ClsCode TEXT COLLATE NOCASE
+);
+
+CREATE TABLE Lookup_Libraries (
+    Code TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    SortOrder SMALLINT
+);
+
+CREATE TABLE Lookup_Years (
+    [Year] SMALLINT PRIMARY KEY,
+    YearCode TEXT COLLATE NOCASE,
+    Description TEXT COLLATE NOCASE,
+    SortOrder SMALLINT
+);
+
+CREATE TABLE Lookup_Genders (
+    Code TEXT COLLATE NOCASE PRIMARY KEY,
+    Description TEXT COLLATE NOCASE,
+    SortOrder SMALLINT
+);
+
+-- Each class with its loans out, those overdue and the most days any is overdue.
+CREATE VIEW Bd_ClassViewModel AS
+SELECT c.ClsCode, c.Description, c.SortOrder, c.DeletedInd,
+    COUNT(t.TRAN_ID) AS BooksOut,
+    COUNT(CASE WHEN t.DueDate < datetime('now', 'localtime') THEN 1 END) AS BooksOverdue,
+    COALESCE(MAX(CAST(julianday('now', 'localtime') - julianday(t.DueDate) AS INTEGER)), 0) AS MaxDaysOverdue
+FROM Bd_Class c
+    LEFT JOIN tblTrans t ON t.CLAS_CODE = c.ClsCode AND t.DateReturned IS NULL AND t.DateLost IS NULL
+GROUP BY c.ClsCode, c.Description, c.SortOrder, c.DeletedInd;
+
+-- Loans not returned or lost whose due date has passed.
+CREATE VIEW v_is_overdue_books AS
+SELECT c.isbn AS isbn, t.Barcode AS barcode, b.Title AS title, b.Author AS author, t.PERSON_ID AS b_person_id,
+    t.FIRST_NAMES AS b_first_names, t.SURNAME AS b_surname, t.CLAS_CODE AS b_cls_code, t.YEAR_CODE AS b_year_code,
+    t.YEAR_NO AS year_no, c.lib_code AS library_code, c.locn_code AS locn_code, b.ClassCode AS class_code,
+    t.DateBorrowed AS date_borrowed, t.DueDate AS due_date,
+    CAST(julianday('now', 'localtime') - julianday(t.DueDate) AS INTEGER) AS days_overdue,
+    b.Price AS price, NULL AS library_sort_order, l.sort_order AS locn_sort_order
+FROM tblTrans t
+    INNER JOIN catalogue c ON c.barcode = t.Barcode
+    INNER JOIN RefBook b ON b.Isbn = c.isbn
+    LEFT JOIN t_is_location l ON l.library_code = c.lib_code AND l.locn_code = c.locn_code
+WHERE t.DateReturned IS NULL AND t.DateLost IS NULL AND t.DueDate < datetime('now', 'localtime');
+
+-- Every copy with its book, lookups and, while it is out, the loan and borrower.
+CREATE VIEW CatalogueView AS
+SELECT c.barcode AS Barcode, c.isbn AS ISBN, b.Title, c.cat_sts_code AS CatStsCode, t.DueDate,
+    c.reference_ind AS ReferenceInd, b.YearNoMinAllowed, c.lib_code AS LibraryCode, c.locn_code AS LocnCode,
+    lib.lib_desc AS LibraryDescription, l.location_description AS LocnDescription, b.Author, b.ClassCode,
+    b.SubjectDescription, b.FormatCode, b.MediaCode, b.SchemeCode, s.Description AS SchemeDescription,
+    NULL AS FormatDescription, m.DESCRIPTION AS MediaDescription, b.SeriesDescription, b.LevelNumber AS LevelNo,
+    b.PublisherName, b.PublicationYear, b.Price, c.created_by AS CreatedBy, c.date_created AS DateCreated,
+    c.updated_by AS UpdatedBy, c.last_updated AS LastUpdated, c.source_library AS SourceLibrary,
+    t.FIRST_NAMES AS FirstNames, t.SURNAME AS Surname, t.CLAS_CODE AS ClsCode, cls.Description AS ClsDescription,
+    b.SubjectDescription2, b.ClassCode2, b.Illustrator, b.AccelReaderRef
+FROM catalogue c
+    INNER JOIN RefBook b ON b.Isbn = c.isbn
+    LEFT JOIN refScheme s ON s.SchemeCode = b.SchemeCode
+    LEFT JOIN ABRA_BD_MEDIA m ON m.MEDIA_CODE = b.MediaCode
+    LEFT JOIN library lib ON lib.lib_code = c.lib_code
+    LEFT JOIN t_is_location l ON l.library_code = c.lib_code AND l.locn_code = c.locn_code
+    LEFT JOIN tblTrans t ON t.Barcode = c.barcode AND t.DateReturned IS NULL AND t.DateLost IS NULL
+    LEFT JOIN Bd_Class cls ON cls.ClsCode = t.CLAS_CODE;
+
+-- The copies as entered on the add-books screen, with their book.
+CREATE VIEW _AddBooksView AS
+SELECT b.Isbn AS IsbnCode, b.Title, b.Author, b.ClassCode, b.SubjectDescription AS SubjDescription, b.MediaCode,
+    b.SchemeCode, s.Description AS SchemeDesc, b.Isbn10, b.Illustrator, b.AccelReaderRef, c.barcode AS Barcode,
+    c.cat_sts_code AS CatStsCode, c.lib_code AS LibraryCode, c.locn_code AS LocnCode, c.created_by AS CreatedBy,
+    c.date_created AS DateCreated, c.updated_by AS UpdatedBy, c.last_updated AS LastUpdated
+FROM catalogue c
+    INNER JOIN RefBook b ON b.Isbn = c.isbn
+    LEFT JOIN refScheme s ON s.SchemeCode = b.SchemeCode;
+
+-- Loans of each book by the day they were made, per library and location.
+CREATE VIEW refBookTransView AS
+SELECT b.Isbn, b.Title, b.Author, c.lib_code AS libraryCode, c.locn_code AS LocnCode, b.ClassCode,
+    b.SubjectDescription, b.PublicationYear, datetime(date(t.DateBorrowed)) AS TransactionDate,
+    COUNT(DISTINCT c.barcode) AS BookCount, COUNT(t.TRAN_ID) AS TransCount,
+    (SELECT COUNT(*) FROM tblRenewals r INNER JOIN tblTrans rt ON rt.TRAN_ID = r.TrnId
+        INNER JOIN catalogue rc ON rc.barcode = rt.Barcode WHERE rc.isbn = b.Isbn) AS TransRenewalCount,
+    MAX(t.DateBorrowed) AS LastBorrowed, MIN(t.DateBorrowed) AS FirstBorrowed, MIN(c.date_created) AS FirstDateCreated,
+    cs.SearchInd AS IsActive
+FROM RefBook b
+    INNER JOIN catalogue c ON c.isbn = b.Isbn
+    LEFT JOIN Bd_CatalogueStatus cs ON cs.CatStsCode = c.cat_sts_code
+    LEFT JOIN tblTrans t ON t.Barcode = c.barcode
+GROUP BY b.Isbn, b.Title, b.Author, c.lib_code, c.locn_code, b.ClassCode, b.SubjectDescription, b.PublicationYear,
+    datetime(date(t.DateBorrowed));
+
+-- The Dewey ranges the stock reports group copies by.
+CREATE VIEW ResourceSubjectGroupView AS
+SELECT DeweyNoFrom AS SubjectParentGroupingNo, DeweyNoFrom, DeweyNoTo, Description FROM Bd_DeweyColour;
