@@ -28,10 +28,10 @@ namespace ZaldevexBackup.ZaldevexOnlineService {
         System.Threading.Tasks.Task<bool> HasSoftwareAssuranceAsync();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IZaldevexOnlineService/GetSasData", ReplyAction="http://tempuri.org/IZaldevexOnlineService/GetSasDataResponse")]
-        ZaldevexBackup.ZaldevexOnlineService.SasData GetSasData();
+        Syrenor.Zaldevex.Azure.Models.SasData GetSasData();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IZaldevexOnlineService/GetSasData", ReplyAction="http://tempuri.org/IZaldevexOnlineService/GetSasDataResponse")]
-        System.Threading.Tasks.Task<ZaldevexBackup.ZaldevexOnlineService.SasData> GetSasDataAsync();
+        System.Threading.Tasks.Task<Syrenor.Zaldevex.Azure.Models.SasData> GetSasDataAsync();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IZaldevexOnlineService/UpdateCustomer", ReplyAction="http://tempuri.org/IZaldevexOnlineService/UpdateCustomerResponse")]
         void UpdateCustomer(ZaldevexBackup.ZaldevexOnlineService.CustomerUpdate customerUpdate);
