@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # One entry for the project: `bash run.sh test` installs what the build and tests need, builds the
-# solution and runs the tests under Mono.
+# solution and runs the tests under Mono. `bash run.sh services` starts the stand-ins the program
+# talks to in the background: Azurite (blob storage) and the online-service stand-in.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -16,6 +17,49 @@ install() {
     local sudo=""; [ "$(id -u)" = 0 ] || sudo=sudo
     $sudo apt-get update -q
     DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
+  fi
+  install_azurite
+}
+
+# Azurite comes from npm into .tools/ (not committed).
+AZURITE_VERSION=3.37.0
+AZURITE=.tools/azurite/node_modules/.bin/azurite-blob
+
+install_azurite() {
+  grep -qs "\"version\": \"$AZURITE_VERSION\"" .tools/azurite/node_modules/azurite/package.json ||
+    npm install --prefix .tools/azurite --no-audit --no-fund --loglevel=error "azurite@$AZURITE_VERSION"
+}
+
+# Waits up to a minute for a line in a log file, while the process of the pid file runs.
+wait_for() {
+  for _ in $(seq 60); do
+    grep -qs "$2" "$1" && return 0
+    kill -0 "$(cat "$3")" 2>/dev/null || break
+    sleep 1
+  done
+  echo "not started, see $1" >&2
+  return 1
+}
+
+# Starts Azurite on 127.0.0.1:10000 (data in .tools/azurite-data) and the online-service stand-in
+# (address in stubs/ZaldevexOnlineService/App.config) in the background, each unless its pid file
+# names a running process. Logs and pid files: .tools/azurite.* and .tools/online-service.*.
+services() {
+  install_azurite
+  mkdir -p .tools/azurite-data
+  if ! kill -0 "$(cat .tools/azurite.pid 2>/dev/null)" 2>/dev/null; then
+    : > .tools/azurite.log
+    nohup "$AZURITE" --blobHost 127.0.0.1 --blobPort 10000 --location .tools/azurite-data \
+      --skipApiVersionCheck --loose >> .tools/azurite.log 2>&1 &
+    echo $! > .tools/azurite.pid
+    wait_for .tools/azurite.log "successfully listens" .tools/azurite.pid
+  fi
+  if ! kill -0 "$(cat .tools/online-service.pid 2>/dev/null)" 2>/dev/null; then
+    dotnet build stubs/ZaldevexOnlineService/ZaldevexOnlineService.csproj -nologo -v q
+    : > .tools/online-service.log
+    nohup mono stubs/ZaldevexOnlineService/bin/Debug/net48/ZaldevexOnlineService.exe >> .tools/online-service.log 2>&1 &
+    echo $! > .tools/online-service.pid
+    wait_for .tools/online-service.log "listening on" .tools/online-service.pid
   fi
 }
 
@@ -33,8 +77,12 @@ case "${1:-test}" in
     display
     dotnet test Zaldevex.sln
     ;;
+  services)
+    install
+    services
+    ;;
   *)
-    echo "usage: bash run.sh test" >&2
+    echo "usage: bash run.sh test|services" >&2
     exit 2
     ;;
 esac
