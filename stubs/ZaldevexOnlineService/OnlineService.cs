@@ -22,9 +22,15 @@ namespace ZaldevexOnlineService
             return ConfigurationManager.AppSettings[name];
         }
 
+        /// <summary>
+        /// No customer signs in under other credentials: the answer is then null.
+        /// </summary>
         public Customer GetCustomer()
         {
-            CheckCredentials();
+            if (!CredentialsMatch())
+            {
+                return null;
+            }
             return new Customer
             {
                 CustomerName = Setting("CustomerName"),
@@ -77,6 +83,7 @@ namespace ZaldevexOnlineService
         /// </summary>
         public SasData GetSasData()
         {
+            CheckCredentials();
             var customer = GetCustomer();
             var service = new BlobServiceClient(Setting("StorageConnectionString"));
             var container = service.GetBlobContainerClient(BackupHelper.GetContainerName(customer.CustomerName, customer.BackupContainerGuid.Value));
@@ -112,13 +119,18 @@ namespace ZaldevexOnlineService
         /// </summary>
         private static void CheckCredentials()
         {
-            var request = (HttpRequestMessageProperty)OperationContext.Current.IncomingMessageProperties[HttpRequestMessageProperty.Name];
-            var authorization = request.Headers["Authorization"];
-            var expected = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Setting("UserName") + ":" + Setting("SerialNumber")));
-            if (authorization != expected)
+            if (!CredentialsMatch())
             {
                 throw new FaultException("Authentication Error");
             }
+        }
+
+        private static bool CredentialsMatch()
+        {
+            var request = (HttpRequestMessageProperty)OperationContext.Current.IncomingMessageProperties[HttpRequestMessageProperty.Name];
+            var authorization = request.Headers["Authorization"];
+            var expected = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Setting("UserName") + ":" + Setting("SerialNumber")));
+            return authorization == expected;
         }
     }
 }
