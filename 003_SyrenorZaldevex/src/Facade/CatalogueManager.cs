@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syrenor.Zaldevex.Data;
-using Syrenor.Zaldevex.Interfaces.Commands;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Model;
-using Syrenor.Lib.Registrar;
 
 namespace Syrenor.Zaldevex.Facade
 {

@@ -5,7 +5,6 @@ using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Model;
-using Syrenor.Lib.Registrar;
 
 namespace Syrenor.Zaldevex.Facade
 {

@@ -45,10 +45,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public CheckListTaskViewModel Get(long checkListTaskId)
 		{
-			CreateLoggingContext(new
-			{
-				checkListTaskId
-			});
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 
 			CheckListTaskViewModel result = checkListTaskRepository.Get(checkListTaskId);
 
@@ -57,10 +54,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public bool Exists(long checkListTaskId)
 		{
-			CreateLoggingContext(new
-			{
-				checkListTaskId
-			});
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 			// Fetches the whole view model only to test it for null.
 			bool result = checkListTaskRepository.Get(checkListTaskId) != null;
 
@@ -69,7 +63,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public long Insert(CheckListTask checkListTask)
 		{
-			CreateLoggingContext(new {checkListTask});
+			CreateLoggingContext(nameof(checkListTask), checkListTask);
 
 			long result = 0;
 			checkListTaskLogic.AddRepositoriesToUnitOfWork(unitOfWork);
@@ -82,17 +76,14 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void Update(CheckListTask checkListTask)
 		{
-			CreateLoggingContext(new {checkListTask});
+			CreateLoggingContext(nameof(checkListTask), checkListTask);
 
 			unitOfWork.DoTransaction(() => { });
 		}
 
 		public bool CanDelete(long checkListTaskId, out string message)
 		{
-			CreateLoggingContext(new
-			{
-				checkListTaskId
-			});
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 
 			message = string.Empty;
 
@@ -101,16 +92,13 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void Delete(long checkListTaskId)
 		{
-			CreateLoggingContext(new
-			{
-				checkListTaskId
-			});
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 			unitOfWork.DoTransaction(() => { });
 		}
 
 		public void DoAction(long checkListTaskId)
 		{
-			CreateLoggingContext(new { checkListTaskId });
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 
 			// Both repositories are enlisted before the transaction starts, so the task change and
 			// any repeat period change commit or roll back together.
@@ -121,7 +109,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void DoUnAction(long checkListTaskId)
 		{
-			CreateLoggingContext(new { checkListTaskId });
+			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
 
 			// Same enlistment as DoAction, so undoing an action stays atomic across both
 			// repositories.

@@ -5,7 +5,6 @@ using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Model;
-using Syrenor.Lib.Common.Constants;
 
 namespace Syrenor.Zaldevex.Facade
 {
@@ -42,7 +41,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForBorrowerOutstanding(long personId)
         {
-            using var logctx = CreateLoggingContext(nameof(personId), personId);
+            CreateLoggingContext(nameof(personId), personId);
             // Only reservations whose expiry date is today or later are kept; DateTime.Today has
             // no time part, so one expiring today still counts as outstanding.
             var q = reservationRepository.GetForBorrower(personId)
@@ -55,7 +54,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForBorrower(long personId)
         {
-            using var logctx = CreateLoggingContext(nameof(personId), personId);
+            CreateLoggingContext(nameof(personId), personId);
             // Same ordering as the outstanding list but with no expiry filter, so expired
             // reservations are included.
             var q = reservationRepository.GetForBorrower(personId)
@@ -67,7 +66,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void RemoveReservation(long resId)
         {
-            using var logctx = CreateLoggingContext(nameof(RemoveReservation), resId);
+            CreateLoggingContext(nameof(RemoveReservation), resId);
             // The logic object registers its own repositories with the unit of work before the
             // transaction starts, so the removal it performs runs inside that transaction.
             reservationLogic.AddRepositoriesToUnitOfWork(unitOfWork);
@@ -86,7 +85,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long MakeReservation(long pupilId, string isbn)
         {
-            using var logctx = CreateLoggingContext(new Dictionary<string, object>
+            CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(pupilId), pupilId},
                 {nameof(isbn), isbn}
@@ -121,7 +120,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public bool HasReservation(long pupilId, string isbn)
         {
-            using var logctx = CreateLoggingContext(new Dictionary<string, object>
+            CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(pupilId), pupilId},
                 {nameof(isbn), isbn}
@@ -136,7 +135,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForIsbn(string isbn)
         {
-            using var logctx = CreateLoggingContext(nameof(isbn), isbn);
+            CreateLoggingContext(nameof(isbn), isbn);
             var q = reservationRepository.GetAllForIsbn(isbn);
             return q;
         }
@@ -144,7 +143,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForIsbnAndBorrower(string isbn, long personId)
         {
-            using var logctx = CreateLoggingContext(new Dictionary<string, object>
+            CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(isbn), isbn},
                 {nameof(personId), personId}

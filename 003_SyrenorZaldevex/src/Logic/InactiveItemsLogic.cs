@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Syrenor.Zaldevex.Common.Logic;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Model;

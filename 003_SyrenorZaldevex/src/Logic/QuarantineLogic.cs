@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Syrenor.Zaldevex.Common.Logic;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Syrenor.Zaldevex.Common.Logic;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Model;

@@ -1,7 +1,5 @@
 using System;
 using Syrenor.Lib.Common.Extensions;
-using Syrenor.Zaldevex.Common.Constants;
-using Syrenor.Zaldevex.Forms.Logic;
 
 namespace Syrenor.Zaldevex.Model
 {

@@ -1,5 +1,3 @@
-using Syrenor.Zaldevex.Forms.Logic;
-using Syrenor.Lib.Common.Logic;
 
 namespace Syrenor.Zaldevex.Model
 {

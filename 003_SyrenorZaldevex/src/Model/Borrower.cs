@@ -1,4 +1,3 @@
-using Syrenor.Zaldevex.Common.Constants;
 using System;
 using Syrenor.Lib.Common.Extensions;
 

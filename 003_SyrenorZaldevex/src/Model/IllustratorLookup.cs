@@ -2,7 +2,6 @@ using Syrenor.Lib.Common.Extensions;
 
 namespace Syrenor.Zaldevex.Model
 {
-    using Syrenor.Lib.Common.Model;
     
     
     /// <summary>

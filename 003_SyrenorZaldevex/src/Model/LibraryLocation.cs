@@ -4,7 +4,6 @@ using System;
 namespace Syrenor.Zaldevex.Model
 {
     using System;
-    using Syrenor.Lib.Common.Model;
     
     
     

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 namespace Syrenor.Zaldevex.Model
 {
     using System.Collections.Generic;
-    using Syrenor.Lib.Common.Model;
 
 
     /// <summary>

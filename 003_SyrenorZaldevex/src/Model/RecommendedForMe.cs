@@ -1,6 +1,5 @@
 namespace Syrenor.Zaldevex.Model
 {
-    using Syrenor.Lib.Common.Model;
     
     
     public class RecommendedForMe

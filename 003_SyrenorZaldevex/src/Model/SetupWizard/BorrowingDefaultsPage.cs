@@ -1,0 +1,7 @@
+namespace Syrenor.Zaldevex.Model.SetupWizard {
+  /// <summary>
+  /// Wizard page for borrowing defaults.
+  /// </summary>
+  public class BorrowingDefaultsPage {
+  }
+}

@@ -1,0 +1,7 @@
+namespace Syrenor.Zaldevex.Model.SetupWizard {
+  /// <summary>
+  /// Wizard page for checklists.
+  /// </summary>
+  public class ChecklistSetupPage {
+  }
+}

@@ -1,0 +1,7 @@
+namespace Syrenor.Zaldevex.Model.SetupWizard {
+  /// <summary>
+  /// Wizard page for reviews.
+  /// </summary>
+  public class ReviewsPage {
+  }
+}

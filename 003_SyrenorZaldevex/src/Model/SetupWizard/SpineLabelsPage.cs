@@ -1,0 +1,7 @@
+namespace Syrenor.Zaldevex.Model.SetupWizard {
+  /// <summary>
+  /// Wizard page for spine labels.
+  /// </summary>
+  public class SpineLabelsPage {
+  }
+}
