@@ -42,13 +42,13 @@ namespace Syrenor.Zaldevex.Facade
         /// <summary>
         /// Filtering happens in memory after loading every class.
         /// </summary>
-        public IEnumerable<BdClass> GetAllNotDeleted() => _bdClassRepository.GetAll().Where(c => !c.IsDeleted);
+        public IEnumerable<BdClass> GetAllNotDeleted() => _bdClassRepository.GetAll().Where(c => !c.DeletedInd);
 
         /// <summary>
         /// Classes that are not deleted, ordered by Year and then Code for display.
         /// </summary>
         public IEnumerable<BdClass> GetAllActive() =>
-            _bdClassRepository.GetAll().Where(c => !c.IsDeleted).OrderBy(c => c.Year).ThenBy(c => c.Code);
+            _bdClassRepository.GetAll().Where(c => !c.DeletedInd).OrderBy(c => c.YearCode).ThenBy(c => c.ClsCode);
 
         public BdClass Get(string clsCode)
         {
@@ -172,8 +172,8 @@ namespace Syrenor.Zaldevex.Facade
         }
 
         public IEnumerable<BdClassViewModel> GetAllActiveViewModels() =>
-            _bdClassViewModelRepository.GetAll().Where(c => !c.IsDeleted)
-                .OrderBy(c => c.Year).ThenBy(c => c.Code);
+            _bdClassViewModelRepository.GetAll().Where(c => !c.DeletedInd)
+                .OrderBy(c => c.SortOrder).ThenBy(c => c.ClsCode);
 
         /// <summary>
         /// Matches by YearCode and includes deleted classes.
@@ -193,7 +193,7 @@ namespace Syrenor.Zaldevex.Facade
         {
             var borrowers = _borrowerRepository.GetForClass(clsCode);
 
-            return borrowers.Any(b => !b.IsHidden);
+            return borrowers.Any(b => !b.DeletedInd);
         }
     }
 }

@@ -356,7 +356,7 @@ namespace Syrenor.Zaldevex.Facade
                     counter++;
                 }
 
-                var classes = _bdClassRepository.GetAllActive().Where(c => c.ClsCode != Constants.ADMIN_CLASS)
+                var classes = _bdClassManager.GetAllActive().Where(c => c.ClsCode != Constants.ADMIN_CLASS)
                     .ToList();
 
                 foreach (var cls in classes)

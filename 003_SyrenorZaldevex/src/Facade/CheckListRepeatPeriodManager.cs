@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Syrenor.Zaldevex.Common.Helpers;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
@@ -60,7 +62,7 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.DoTransaction(() =>
             {
                 _checkListRepeatPeriodRepository.Insert(checkListRepeatPeriod);
-                _activityHistoryLogic.AddCheckListRepeatPeriodInsert(checkListRepeatPeriod);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, "CheckListRepeatPeriod", "CheckListRepeatPeriod", "Insert", checkListRepeatPeriod.RepeatPeriodCode, false, UserHelper.GetUserName());
             });
         }
 
@@ -71,7 +73,7 @@ namespace Syrenor.Zaldevex.Facade
             {
                 // The update and its history entry share one transaction.
                 _checkListRepeatPeriodRepository.Update(checkListRepeatPeriod);
-                _activityHistoryLogic.AddCheckListRepeatPeriodUpdate(checkListRepeatPeriod);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, "CheckListRepeatPeriod", "CheckListRepeatPeriod", "Update", checkListRepeatPeriod.RepeatPeriodCode, false, UserHelper.GetUserName());
             });
         }
 
@@ -99,7 +101,7 @@ namespace Syrenor.Zaldevex.Facade
                 // The delete and its history entry share one transaction. The history records only
                 // the code, not the deleted row.
                 _checkListRepeatPeriodRepository.Delete(repeatPeriodCode);
-                _activityHistoryLogic.AddCheckListRepeatPeriodDelete(repeatPeriodCode);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, "CheckListRepeatPeriod", "CheckListRepeatPeriod", "Delete", repeatPeriodCode, false, UserHelper.GetUserName());
             });
         }
     }

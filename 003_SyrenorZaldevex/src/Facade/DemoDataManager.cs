@@ -40,7 +40,12 @@ namespace Syrenor.Zaldevex.Facade
 
             var daysToAdd = numberOfDays - 2;
             // The shift runs in one transaction, so either every loan moves or none does.
-            _unitOfWork.DoTransaction(() => { _transRepository.AddDaysToAllTransactions(daysToAdd); });
+            _unitOfWork.DoTransaction(() =>
+            {
+                _transRepository.UpdateDateBorrowedAndDueDatesAllRecords(daysToAdd);
+                _transRepository.UpdateDatesReturnedAllRecords(daysToAdd);
+                _transRepository.UpdateDatesLostAllRecords(daysToAdd);
+            });
 
             // Record the update time in the registry
             const string key = "DemoData_Update_Date";

@@ -2,14 +2,15 @@ namespace Syrenor.Zaldevex.Facade
 {
     using System;
     using System.Collections.Generic;
+    using Common.Helpers;
     using Interfaces.Data;
     using Interfaces.Facade;
     using Interfaces.Logic;
     using Model;
 
     /// <summary>
-    /// Holiday changes write an activity history row in the same transaction, with 0, 1 and 2
-    /// marking insert, update and delete.
+    /// Holiday changes write an activity history row in the same transaction, naming the insert,
+    /// update or delete.
     /// </summary>
     public class HolidayManager : BaseManager, IHolidayManager
     {
@@ -49,9 +50,8 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.DoTransaction(() =>
             {
                 newId = _holidayRepository.Insert(holiday);
-                
-                // The id is cast to int; ids above int.MaxValue would overflow.
-                _activityHistoryLogic.Add(ActivityHistoryType.Holidays, (int)newId, 0);
+
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.Holidays, ActivityHistoryType.Holidays, "Insert", newId.ToString(), false, UserHelper.GetUserName());
             });
             
             return newId;
@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.Facade
             {
                 _holidayRepository.Update(holiday);
                 
-                _activityHistoryLogic.Add(ActivityHistoryType.Holidays, (int)holiday.HolidayId, 1);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.Holidays, ActivityHistoryType.Holidays, "Update", holiday.HolidayId.ToString(), false, UserHelper.GetUserName());
             });
         }
 
@@ -90,7 +90,7 @@ namespace Syrenor.Zaldevex.Facade
                 // Delete and its history row share a transaction, so a failed history write rolls
                 // back the delete.
                 _holidayRepository.Delete(holidayId);
-                _activityHistoryLogic.Add(ActivityHistoryType.Holidays, (int)holidayId, 2);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.Holidays, ActivityHistoryType.Holidays, "Delete", holidayId.ToString(), false, UserHelper.GetUserName());
             });
         }
 

@@ -1,8 +1,10 @@
 namespace Syrenor.Zaldevex.Facade
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using Resources;
+    using Common.Helpers;
     using Interfaces.Data;
     using Interfaces.Facade;
     using Interfaces.Logic;
@@ -40,10 +42,10 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext(nameof(libraryCode), libraryCode);
             
             // Filtering and ordering happen in memory after loading every location; ties on
-            // OrdinalPos fall back to Description.
+            // SortOrder fall back to Description.
             var result = _libraryLocationRepository.GetAll()
                 .Where(y => y.LibraryCode == libraryCode)
-                .OrderBy(z => z.OrdinalPos)
+                .OrderBy(z => z.SortOrder)
                 .ThenBy(z => z.Description);
 
             return result;
@@ -70,8 +72,8 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.DoTransaction(() =>
             {
                 _libraryLocationRepository.Insert(libraryLocation);
-                // Insert and its history row (type 0) commit together or not at all.
-                _activityHistoryLogic.Add(ActivityHistoryType.LibraryLocations, libraryLocation.LibraryCode, libraryLocation.LocnCode, 0);
+                // Insert and its history row commit together or not at all.
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.LibraryLocations, ActivityHistoryType.LibraryLocations, "Insert", libraryLocation.LibraryCode + " " + libraryLocation.LocnCode, false, UserHelper.GetUserName());
             });
         }
 
@@ -83,8 +85,8 @@ namespace Syrenor.Zaldevex.Facade
             {
                 _libraryLocationRepository.Update(libraryLocation);
 
-                _activityHistoryLogic.Add(ActivityHistoryType.LibraryLocations, libraryLocation.LibraryCode,
-                    libraryLocation.LocnCode, 1);
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.LibraryLocations, ActivityHistoryType.LibraryLocations, "Update",
+                    libraryLocation.LibraryCode + " " + libraryLocation.LocnCode, false, UserHelper.GetUserName());
             });
         }
 
@@ -129,9 +131,9 @@ namespace Syrenor.Zaldevex.Facade
             {
                 _libraryLocationRepository.Delete(libraryCode, locnCode);
 
-                // Type 2 records the deletion; it rolls back with the delete on failure.
-                _activityHistoryLogic.Add(ActivityHistoryType.LibraryLocations, libraryCode, locnCode,
-                    2);
+                // The history row records the deletion; it rolls back with the delete on failure.
+                _activityHistoryLogic.AddActivityHistory(DateTime.Now, ActivityHistoryType.LibraryLocations, ActivityHistoryType.LibraryLocations, "Delete",
+                    libraryCode + " " + locnCode, false, UserHelper.GetUserName());
             });
         }
     }

@@ -53,7 +53,7 @@ namespace Syrenor.Zaldevex.Facade
             var id = 0L;
             unitOfWork.DoTransaction(() =>
             {
-                id = schoolTermRepository.Add(schoolTerm);
+                id = schoolTermRepository.Insert(schoolTerm);
 
                 // The history entry is written in the same transaction as the insert, so neither
                 // is kept without the other; its SchoolTermId is the one on the object, which may

@@ -47,7 +47,8 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.AddRepository(_userAccountRepository);
             _unitOfWork.DoTransaction(() =>
             {
-                _userAccountRepository.Create(username, password, rolename);
+                _userAccountRepository.Create(username, password);
+                _userAccountRepository.AddToRole(username, rolename);
             });
         }
 

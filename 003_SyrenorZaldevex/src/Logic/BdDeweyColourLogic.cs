@@ -16,9 +16,9 @@ namespace Syrenor.Zaldevex.Logic
 
         public BdDeweyColour GetColourForClass(IList<BdDeweyColour> deweyColours, string classCode)
         {
-            // Only an exact match on IntlMinCode qualifies, and the entry with the smallest
-            // IntlLengthMin wins; an empty match gives null.
-            var range = deweyColours.Where(x => x.IntlMinCode.Equals(classCode)).OrderBy(y => y.IntlLengthMin).ToList();
+            // Only an exact match on DeweyNoFrom qualifies, and the entry with the smallest
+            // DeweyNoRange wins; an empty match gives null.
+            var range = deweyColours.Where(x => x.DeweyNoFrom.Equals(classCode)).OrderBy(y => y.DeweyNoRange).ToList();
             var result = range.Count == 0 ? null : range.First();
             return result;
         }

@@ -378,7 +378,7 @@ namespace Syrenor.Zaldevex.Logic
             var allRefBookTags = _catalogueTagViewRepository.GetAllTagsForIsbn(refBook.Isbn);
             var refBookTagsToBeDeleted =
                 allRefBookTags
-                    .Where(x => string.IsNullOrEmpty(x.Barcode) && catalogueTagViewList.All(c => c.LongTagDescription != x.LongTagDescription));
+                    .Where(x => string.IsNullOrEmpty(x.Barcode) && catalogueTagViewList.All(c => c.TagCode != x.TagCode));
             foreach (var catalogueTagView in refBookTagsToBeDeleted)
             {
                 _refBookTagRepository.Delete(new RefBookTag(catalogueTagView));

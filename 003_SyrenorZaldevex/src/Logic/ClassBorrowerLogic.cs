@@ -67,9 +67,9 @@ namespace Syrenor.Zaldevex.Logic
             if (borrower == null)
                 return null;
 
-            var cls = _classRepository.Get(sql: "SELECT " + BdClass.TableFields + " " +
+            var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
                                    "FROM " + TableNames.BD_CLASSES + " " +
-                                   "WHERE cls_code = :pr_CLS_CODE ", parms: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
+                                   "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
 
             if (!borrower.BooksAllowed.HasValue)
             {
@@ -158,7 +158,7 @@ namespace Syrenor.Zaldevex.Logic
                             validated = false;
                         }
 
-                        if (!genders.Any(f => f.Code == l.Gender))
+                        if (!genders.Any(f => f.Gender == l.Gender))
                         {
                             AddMessage("Gender indicator not known.  Validation Failed: " + l.Gender);
                             validated = false;
@@ -444,9 +444,9 @@ namespace Syrenor.Zaldevex.Logic
                 borrower.UpdatedBy = UserHelper.GetUserName();
                 _borrowerRepository.Update(borrower);
 
-                var cls = _classRepository.Get(sql: "SELECT " + BdClass.TableFields + " " +
+                var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
                                        "FROM " + TableNames.BD_CLASSES + " " +
-                                       "WHERE cls_code = :pr_CLS_CODE ", parms: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
+                                       "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
 
                 // This skips a write when the class is already flagged. The check runs for every
                 // borrower, because each one may belong to a different class.
@@ -608,9 +608,9 @@ namespace Syrenor.Zaldevex.Logic
         /// </summary>
         public void MarkClassBarcodesNeedPrinting(string clsCode)
         {
-            var cls = _classRepository.Get(sql: "SELECT " + BdClass.TableFields + " " +
+            var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
                                    "FROM " + TableNames.BD_CLASSES + " " +
-                                   "WHERE cls_code = :pr_CLS_CODE ", parms: new DbParameter("PR_CLS_CODE", clsCode));
+                                   "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", clsCode));
 
             cls.DeletedInd = false;
             cls.BarcodesNeedPrinting = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Syrenor.Zaldevex.Model;
 
@@ -10,5 +11,9 @@ namespace Syrenor.Zaldevex.Interfaces.Data
         bool Exists(string clsCode);
         void Delete(string clsCode);
         bool HasChanges(BdClass bdClass);
+        /// <summary>
+        /// Clears BarcodesNeedPrinting on each of the classes named.
+        /// </summary>
+        void MarkClassesAsPrinted(IEnumerable<string> clsCodes);
     }
 }
