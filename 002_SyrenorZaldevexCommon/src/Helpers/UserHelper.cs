@@ -11,6 +11,10 @@ namespace Syrenor.Zaldevex.Common.Helpers
     {
         public const string WindowsAuthenticationType = "NTLM";
         public const string SqlAuthenticationType = "Sql";
+        /// <summary>
+        /// The where clause that finds a user's row by the Username parameter.
+        /// </summary>
+        public const string GET_QUERY = "Username = @Username";
 
         /// <summary>
         /// Replaces the principal on the calling thread only. The identity is always marked

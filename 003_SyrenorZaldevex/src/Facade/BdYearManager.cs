@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Syrenor.Zaldevex.Common.Helpers;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Interfaces.Logic;
@@ -53,20 +55,11 @@ namespace Syrenor.Zaldevex.Facade
         {
             CreateLoggingContext(LogKeys.Model, bdYear);
 
-            // The optional history record and the year row are written in one transaction, so a
-            // failure in either leaves neither stored.
+            // The history record and the year row are written in one transaction, so a failure in
+            // either leaves neither stored.
             unitOfWork.DoTransaction(() =>
                 {
-                    // Cleared first so that, when history recording is off, the new year is stored
-                    // with no link to a trans row.
-                    bdYear.TransId = null;
-                    // Trans must be inserted before the year so that the year's TransId can refer
-                    // to it.
-                    if (activityHistoryLogic.RecordEnabled)
-                    {
-                        activityHistoryLogic.SetActivityHistory(bdYear);
-                        transRepository.Insert(bdYear.Trans);
-                    }
+                    activityHistoryLogic.AddActivityHistory(DateTime.Now, "BdYear", "BdYear", "Insert", bdYear.YearCode, false, UserHelper.GetUserName());
 
                     bdYearRepository.Insert(bdYear);
                 });
@@ -78,13 +71,7 @@ namespace Syrenor.Zaldevex.Facade
 
             unitOfWork.DoTransaction(() =>
                     {
-                        // Unlike Insert, TransId is not cleared here, so with recording off the
-                        // year keeps whatever TransId it already carries.
-                        if (activityHistoryLogic.RecordEnabled)
-                        {
-                            activityHistoryLogic.SetActivityHistory(bdYear);
-                            transRepository.Insert(bdYear.Trans);
-                        }
+                        activityHistoryLogic.AddActivityHistory(DateTime.Now, "BdYear", "BdYear", "Update", bdYear.YearCode, false, UserHelper.GetUserName());
 
                         bdYearRepository.Update(bdYear);
                     });
@@ -122,7 +109,7 @@ namespace Syrenor.Zaldevex.Facade
                 {
                     // The history entry is written in the same transaction as the delete, so a
                     // failed delete leaves no history entry.
-                    activityHistoryLogic.SetActivityHistoryForAction(yearCode);
+                    activityHistoryLogic.AddActivityHistory(DateTime.Now, "BdYear", "BdYear", "Delete", yearCode, false, UserHelper.GetUserName());
                     bdYearRepository.Delete(yearCode);
                 });
         }

@@ -163,7 +163,7 @@ namespace Syrenor.Zaldevex.Facade
             // Need to put all in a single transaction
             _unitOfWork.DoTransaction(() =>
             {
-                _classBorrowerLogic.Delete(personId);
+                _borrowerLogic.RemoveBorrower(_borrowerRepository.Get(personId));
             });
         }
 
@@ -190,7 +190,7 @@ namespace Syrenor.Zaldevex.Facade
                 if (_borrowerLogic.CanRemoveBorrower(borrower.PersonId))
                     _unitOfWork.DoTransaction(() =>
                     {
-                        _classBorrowerLogic.Delete(borrower.PersonId);
+                        _borrowerLogic.RemoveBorrower(borrower);
                         deletedCount++;
                     });
 
@@ -237,7 +237,7 @@ namespace Syrenor.Zaldevex.Facade
 
             var orderedBorrowers = borrowers
                 .OrderBy(x => x.ClsCode)
-                .ThenBy(x => x.SurName);
+                .ThenBy(x => x.Surname);
 
             return orderedBorrowers;
         }
@@ -252,7 +252,7 @@ namespace Syrenor.Zaldevex.Facade
             var borrowers = _borrowerRepository.GetForClass(clsCode)
                 .Where(x => x.ClsCode != Constants.DELETED_BORROWERS_CLASS)
                 .OrderBy(x => x.ClsCode)
-                .ThenBy(x => x.SurName);
+                .ThenBy(x => x.Surname);
 
             return borrowers;
         }
@@ -267,7 +267,7 @@ namespace Syrenor.Zaldevex.Facade
             var borrowers = _borrowerViewModelRepository.GetAllForClass(clsCode)
                 .Where(x => x.ClsCode != Constants.DELETED_BORROWERS_CLASS)
                 .OrderBy(x => x.ClsCode)
-                .ThenBy(x => x.SurName);
+                .ThenBy(x => x.Surname);
 
             return borrowers;
         }
@@ -328,8 +328,8 @@ namespace Syrenor.Zaldevex.Facade
             var borrowers = GetAllCurrent()
                 .Where(x => x.ClsCode != Constants.DELETED_BORROWERS_CLASS)
                 .OrderBy(x => x.ClsCode)
-                .ThenBy(x => x.SurName)
-                .ThenBy(x => x.Forename)
+                .ThenBy(x => x.Surname)
+                .ThenBy(x => x.FirstNames)
                 .ToList();
 
             var existingBarcodes = borrowers.Select(b => b.Barcode).Distinct();
@@ -406,7 +406,7 @@ namespace Syrenor.Zaldevex.Facade
 
             var pupils = _borrowerRepository.GetForClass(clsCode).Where(x => x.ClsCode != Constants.ADMIN_CLASS)
                 .OrderBy(x => x.ClsCode)
-                .ThenBy(x => x.SurName).ToList();
+                .ThenBy(x => x.Surname).ToList();
 
             var feesPaid = _borrowerFeePaidRepository.GetAll()
                 .Where(x => x.Approved && pupils.Any(p => p.PersonId == x.PersonId)).ToList();
@@ -476,7 +476,7 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.DoTransaction(() =>
             {
                 //Remove barcode and set as deleted, all those currently at year 13
-                var at13 = borrowers.Where(b => b.YearNo == 13);
+                var at13 = borrowers.Where(b => _borrowerRepository.GetYearNoForBorrower(b.PersonId) == 13);
 
                 foreach (var borrower in at13)
                 {

@@ -74,13 +74,7 @@ namespace Syrenor.Zaldevex.Facade
             {
                 foreach (var item in bookQuarantines)
                 {
-                    item.RemovedBy = userName;
-                    item.DateRemoved = now;
-                    item.UpdateDate = now;
-                    item.UpdateUserId = userName;
-                    item.TimeStamp = DateTime.Now.ToString();
-
-                    _quarantineLogic.UpdateQuarantine(item);
+                    _quarantineLogic.RemoveFromQuarantine(item.Barcode, now, userName);
                 }
             });
         }
@@ -93,7 +87,7 @@ namespace Syrenor.Zaldevex.Facade
             long newId = 0;
             _unitOfWork.DoTransaction(() =>
             {
-                newId = _quarantineLogic.AddToQuarantine(barcode, dateRecorded, recordedBy, notes);
+                newId = _quarantineLogic.PutIntoQuarantine(barcode, dateRecorded, recordedBy, notes);
             });
 
             return newId;

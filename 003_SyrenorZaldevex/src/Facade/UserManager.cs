@@ -78,7 +78,8 @@ namespace Syrenor.Zaldevex.Facade
             _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
             _unitOfWork.DoTransaction(() =>
             {
-                _userAccountRepository.Create(userAccount);
+                _userAccountRepository.Create(userAccount.Name, userAccount.Password);
+                _userAccountRepository.AddToRole(userAccount.Name, userAccount.RoleName);
             });
         }
 
@@ -88,7 +89,7 @@ namespace Syrenor.Zaldevex.Facade
             _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
             _unitOfWork.DoTransaction(() =>
             {
-                _userAccountRepository.Delete(username);
+                _userAccountRepository.Remove(username);
             });
         }
 

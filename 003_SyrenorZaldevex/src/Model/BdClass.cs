@@ -35,6 +35,10 @@ namespace Syrenor.Zaldevex.Model
         public DateTime? LastUpdated { get; set; }
         public string UpdatedBy { get; set; }
         public short? SortOrder { get; set; }
+        /// <summary>
+        /// Set by the year-end screen on a class it has just added; not stored.
+        /// </summary>
+        public bool IsNew { get; set; }
     }
 
     /// <summary>

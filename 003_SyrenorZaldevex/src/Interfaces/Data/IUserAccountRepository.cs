@@ -17,6 +17,11 @@ namespace Syrenor.Zaldevex.Interfaces.Data
         /// </summary>
         void Create(string username, string password);
 
+        /// <summary>
+        /// Gives the account the password and role it holds.
+        /// </summary>
+        void Update(UserAccount userAccount);
+
         void Remove(string username);
 
         void AddToRole(string username, string rolename);

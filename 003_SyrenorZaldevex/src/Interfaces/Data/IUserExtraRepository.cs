@@ -5,7 +5,7 @@ namespace Syrenor.Zaldevex.Interfaces.Data
     /// <summary>
     /// Adds write members to a read-only base repository, and rows are keyed by username.
     /// </summary>
-    public interface IUserExtraRepository : IBaseReadableRepository<UserExtra>
+    public interface IUserExtraRepository : IBaseReadableRepository<UserExtra>, IRepository
     {
         void Insert(UserExtra userExtra);
 
