@@ -48,7 +48,7 @@ namespace Syrenor.Zaldevex.Facade
 
         /// <summary>
         /// Inserts without checking for an existing link; callers use RefBookTagExists first to
-        /// avoid duplicates. The history entry uses the tag's DateAdded rather than the current
+        /// avoid duplicates. The history entry uses the tag's DateCreated rather than the current
         /// time.
         /// </summary>
         public void AddRefBookTag(RefBookTag refBookTag)
@@ -56,9 +56,9 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext("refBookTag", refBookTag);
             _unitOfWork.DoTransaction(() =>
             {
-                _refBookTagRepository.Insert(refBookTag);
+                _refBookTagRepository.Add(refBookTag);
 
-                _activityHistoryLogic.AddActivityHistory(refBookTag.DateAdded, TransactionTypes.CreateRefBookTag, "Tags", TransactionTypes.TransactionTypeCreate, refBookTag.Isbn + " " + refBookTag.Tag + " " + "at 0", false, UserHelper.GetUserName());
+                _activityHistoryLogic.AddActivityHistory(refBookTag.DateCreated, TransactionTypes.CreateRefBookTag, "Tags", TransactionTypes.TransactionTypeCreate, refBookTag.Isbn + " " + refBookTag.Tag + " " + "at 0", false, UserHelper.GetUserName());
             });
         }
 
@@ -81,9 +81,9 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext("catalogueTag", catalogueTag);
             _unitOfWork.DoTransaction(() =>
             {
-                _catalogueTagRepository.Insert(catalogueTag);
+                _catalogueTagRepository.Add(catalogueTag);
 
-                _activityHistoryLogic.AddActivityHistory(catalogueTag.DateAdded, TransactionTypes.CreateCatTag, "Tags", TransactionTypes.TransactionTypeCreate, catalogueTag.Barcode + " " + catalogueTag.Tag + " " + "at 0", false, UserHelper.GetUserName());
+                _activityHistoryLogic.AddActivityHistory(catalogueTag.DateCreated, TransactionTypes.CreateCatTag, "Tags", TransactionTypes.TransactionTypeCreate, catalogueTag.Barcode + " " + catalogueTag.Tag + " " + "at 0", false, UserHelper.GetUserName());
             });
         }
 
@@ -107,11 +107,11 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext("tag", tag);
             _unitOfWork.DoTransaction(() =>
             {
-                if (!TagExists(tag.Name))
+                if (!TagExists(tag.TagCode))
                 {
-                    _tagRepository.Insert(tag);
+                    _tagRepository.Add(tag);
 
-                    _activityHistoryLogic.AddActivityHistory(tag.DateAdded, TransactionTypes.CreateTag, "Tags", TransactionTypes.TransactionTypeCreate, tag.Name + " at 0", false, UserHelper.GetUserName());
+                    _activityHistoryLogic.AddActivityHistory(tag.DateCreated, TransactionTypes.CreateTag, "Tags", TransactionTypes.TransactionTypeCreate, tag.TagCode + " at 0", false, UserHelper.GetUserName());
                 }
             });
         }

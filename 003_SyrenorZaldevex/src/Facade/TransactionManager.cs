@@ -154,8 +154,8 @@ namespace Syrenor.Zaldevex.Facade {
 		}
 		public IEnumerable<TransView> GetTransForBarcode(string barcode) {
 			CreateLoggingContext(new Dictionary<string, object> { { "barcode", barcode } });
-			// History for a barcode is returned with the most recent issue first, using OutDate.
-			var result = transViewRepository.GetAll("bc.cdtnum = @barcode", new DbParameter("barcode", barcode)).OrderByDescending(t => t.OutDate);
+			// History for a barcode is returned with the most recent issue first, using DateBorrowed.
+			var result = transViewRepository.GetAll("bc.cdtnum = @barcode", new DbParameter("barcode", barcode)).OrderByDescending(t => t.DateBorrowed);
 			return result;
 		}
 		public void Delete(long trnId) {
@@ -236,16 +236,16 @@ namespace Syrenor.Zaldevex.Facade {
 		public IEnumerable<TransView> GetAllDamagedTransView() {
 			// TrnId <> 0 excludes rows with a zero id. The results are newest damage first and
 			// materialised into a list.
-			var result = transViewRepository.GetAll("TrnId <> 0 AND DamageDate is not null").OrderByDescending(t=>t.DamageDate).ToList();
+			var result = transViewRepository.GetAll("TrnId <> 0 AND DamageDate is not null").OrderByDescending(t=>t.DamageDateEntered).ToList();
 			return result;
 		}
 		public IEnumerable<TransNote> GetAllDamagedNotes() {
-			var trans = transViewRepository.GetAll("TrnId <> 0 AND DamageDate is not null").OrderByDescending(t=>t.DamageDate);
+			var trans = transViewRepository.GetAll("TrnId <> 0 AND DamageDate is not null").OrderByDescending(t=>t.DamageDateEntered);
 			var result = new List<TransNote>();
 			foreach (var tran in trans) {
-				// Only Priority notes are collected. They are grouped in the order of the
+				// Only damage notes are collected. They are grouped in the order of the
 				// transactions, from the newest damage date to the oldest.
-				result.AddRange(transNoteRepository.GetAllForTrnId(tran.TrnId).Where(t=>t.Priority));
+				result.AddRange(transNoteRepository.GetAllForTrnId(tran.TrnId).Where(t=>t.NoteType == TransNote.NoteTypeDamaged));
 			}
 			return result;
 		}
@@ -257,17 +257,17 @@ namespace Syrenor.Zaldevex.Facade {
 			unitOfWork.AddRepository(transNoteRepository);
 			unitOfWork.AddRepository(catalogueRepository);
 			unitOfWork.DoTransaction(() => {
-				var trans = transRepository.Get(trnId);
+				var trans = transRepository.GetTransaction(trnId);
 				// Clearing DamageDate takes the transaction out of the "DamageDate is not null"
 				// damaged listings.
-				trans.DamageDate = null;
-				trans.DamageRepairable = false;
-				transRepository.Save(trans);
-				// Every note on the transaction is deleted, not only the priority ones that the
+				trans.DamageDateEntered = null;
+				trans.DamagedRepairable = false;
+				transRepository.UpdateDamageData(trans);
+				// Every note on the transaction is deleted, not only the damage ones that the
 				// damaged-note queries return.
 				var notes = transNoteRepository.GetAllForTrnId(trnId);
 				foreach (var note in notes) {
-					transNoteRepository.Delete(note.TrnNteId);
+					transNoteRepository.Delete(note.TrnNoteId);
 				}
 			});
 		}
@@ -280,15 +280,15 @@ namespace Syrenor.Zaldevex.Facade {
 		public IEnumerable<TransNote> GetDamagedNotesForTransaction(long trnId) {
 			CreateLoggingContext(new Dictionary<string, object> { { "trnId", trnId } });
 			var result = new List<TransNote>();
-			// As with the all-damaged list, only Priority notes count as damage notes.
-			result.AddRange(transNoteRepository.GetAllForTrnId(trnId).Where(t=>t.Priority));
+			// As with the all-damaged list, only notes of the damage type count.
+			result.AddRange(transNoteRepository.GetAllForTrnId(trnId).Where(t=>t.NoteType == TransNote.NoteTypeDamaged));
 			return result;
 		}
 		public IEnumerable<TransView> GetAllTransViewForIsbn(string isbn) {
 			CreateLoggingContext(new Dictionary<string, object> { { "isbn", isbn } });
 			var filter = " 1=1 ";
 			var parameters = new IDbDataParameter[]{new DbParameter("Isbn", isbn)};
-			var result = transViewRepository.GetAll(filter, parameters).OrderByDescending(t => t.OutDate);
+			var result = transViewRepository.GetAll(filter, parameters).OrderByDescending(t => t.DateBorrowed);
 			return result;
 		}
 		/// <summary>
@@ -305,7 +305,7 @@ namespace Syrenor.Zaldevex.Facade {
 			}
 			// Only books currently in Lost status can produce a warning, and only when their
 			// latest transaction recorded a lost date.
-			if (catalogue.CatStsCode == StatusCode.Lost) {
+			if (catalogue.CatStsCode == BdCatalogueStatus.CatStatusCodeLost) {
 				var latestTransactionForBarcode = GetLatestTransactionForBarcode(barcode);
 				if (latestTransactionForBarcode != null) {
 					// The payment lookup runs only when lost payments are enabled, because &&
@@ -328,7 +328,7 @@ namespace Syrenor.Zaldevex.Facade {
 			// written while reactivating are committed with the status change.
 			activityHistoryLogic.AddRepositoriesToUnitOfWork(unitOfWork);
 			unitOfWork.DoTransaction(() => {
-				transactionProcessorLogic.MakeCatalogueActive(barcode);
+				transactionProcessorLogic.DoMakeActive(barcode);
 			});
 		}
 		public void DoMakeActive(IEnumerable<string> barcodes) {
@@ -337,7 +337,9 @@ namespace Syrenor.Zaldevex.Facade {
 			// one transaction, so one failure rolls back every barcode.
 			activityHistoryLogic.AddRepositoriesToUnitOfWork(unitOfWork);
 			unitOfWork.DoTransaction(() => {
-				transactionProcessorLogic.MakeCataloguesActive(barcodes);
+				foreach (var barcode in barcodes) {
+					transactionProcessorLogic.DoMakeActive(barcode);
+				}
 			});
 		}
 
@@ -349,13 +351,13 @@ namespace Syrenor.Zaldevex.Facade {
 		}
 		public IEnumerable<TransNote> GetAllNotesForTransaction(long trnId) {
 			CreateLoggingContext(new Dictionary<string, object> { { "TrnId", trnId } });
-			// Notes are ordered newest first by NoteDatentime.
-			var result = transNoteRepository.GetAllForTrnId(trnId).OrderByDescending(t => t.NoteDatentime);
+			// Notes are ordered newest first by DateCreated.
+			var result = transNoteRepository.GetAllForTrnId(trnId).OrderByDescending(t => t.DateCreated);
 			return result;
 		}
 		/// <summary>
 		/// The caller must pass the complete note list for the transaction, including unchanged
-		/// notes. Any stored note whose TrnNteId is missing from the list is deleted, so an empty
+		/// notes. Any stored note whose TrnNoteId is missing from the list is deleted, so an empty
 		/// collection removes every note.
 		/// </summary>
 		public void SaveNotesForTransaction(long trnId, IEnumerable<TransNote> transNotes) {
@@ -370,20 +372,20 @@ namespace Syrenor.Zaldevex.Facade {
 			unitOfWork.AddRepository(transNoteRepository);
 			unitOfWork.DoTransaction(() => {
 				foreach (var note in notes) {
-					// New notes are saved first and edited notes second. Both go through Save, so
-					// the Action flag only decides which loop handles a note.
+					// New notes are inserted first and edited notes updated second; the Action
+					// flag decides which loop handles a note.
 					if (note.Action == TransactionAction.New) {
-						transNoteRepository.Save(note);
+						transNoteRepository.Insert(note);
 					}
 				}
 				foreach (var editedNote in notes.Where(t=>t.Action == TransactionAction.Edit)) {
-					transNoteRepository.Save(editedNote);
+					transNoteRepository.Update(editedNote);
 				}
-				// A note passed with Action New and a TrnNteId that matches no stored row is not
+				// A note passed with Action New and a TrnNoteId that matches no stored row is not
 				// matched here. Only stored rows that are absent from the list are deleted.
 				foreach (var transNote in allNotesForTransaction) {
-					if (notes.All(t => t.TrnNteId != transNote.TrnNteId)) {
-						transNoteRepository.Delete(transNote.TrnNteId);
+					if (notes.All(t => t.TrnNoteId != transNote.TrnNoteId)) {
+						transNoteRepository.Delete(transNote.TrnNoteId);
 					}
 				}
 
@@ -393,7 +395,7 @@ namespace Syrenor.Zaldevex.Facade {
 			CreateLoggingContext(new Dictionary<string, object> { { "barcode", barcode } });
 			var filter = " bc.cdtnum = @barcode ";
 			var parameters = new IDbDataParameter[]{new DbParameter("barcode", barcode)};
-			var result = transViewRepository.GetAll(filter, parameters).OrderByDescending(t => t.OutDate);
+			var result = transViewRepository.GetAll(filter, parameters).OrderByDescending(t => t.DateBorrowed);
 			return result;
 		}
 

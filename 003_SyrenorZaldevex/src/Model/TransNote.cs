@@ -29,5 +29,9 @@ namespace Syrenor.Zaldevex.Model
 		public string CreatedBy { get; set; }
 		public DateTime? LastUpdated { get; set; }
 		public string UpdatedBy { get; set; }
+		/// <summary>
+		/// Set by the notes screen to TransactionAction.New or Edit; not stored.
+		/// </summary>
+		public string Action { get; set; }
 	}
 }

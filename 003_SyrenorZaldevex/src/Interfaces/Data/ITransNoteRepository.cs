@@ -10,6 +10,10 @@ namespace Syrenor.Zaldevex.Interfaces.Data
 	{
 		IEnumerable<TransNote> GetAllForTrnId(long trnId);
 		long Insert(TransNote transNote);
+		/// <summary>
+		/// Writes the note's type and text back to the stored note of the same TrnNoteId.
+		/// </summary>
+		void Update(TransNote transNote);
 		void Delete(long trnNoteId);
 	}
 }
