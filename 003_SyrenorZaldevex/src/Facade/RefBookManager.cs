@@ -87,23 +87,7 @@ namespace Syrenor.Zaldevex.Facade
 
             _unitOfWork.DoTransaction(() =>
             {
-                IDictionary<string, object> parameters = new Dictionary<string, object> {{"book", book}};
-                _bookLogic.Insert(parameters);
-
-                parameters = new Dictionary<string, object>{{ "catalogue", catalogue }};
-                _bookLogic.Insert(parameters);
-
-                if (keywords != null)
-                {
-                    foreach (var refKeyword in keywords)
-                    {
-                        // The dictionary from the catalogue step is reused, so it is cleared first
-                        // to leave only the current keyword.
-                        parameters.Clear();
-                        parameters.Add("keyword", refKeyword);
-                        _refKeywordLogic.Insert(parameters);
-                    }
-                }
+                _bookLogic.InsertOrUpdateBook(book, catalogue, keywords ?? Enumerable.Empty<RefKeyword>());
             });
         }
 
@@ -162,12 +146,12 @@ namespace Syrenor.Zaldevex.Facade
         {
             CreateLoggingContext(nameof(isbn), isbn);
 
-            // A copy counts as active when its current status is one of the codes marked active in
+            // A copy counts as active when its current status is one of the codes marked searchable in
             // the status list.
-            var activeStatusCodes = _bdCatalogueStatusManager.GetAll().Where(x => x.IsActive).Select(x => x.CatalogueStatus);
+            var activeStatusCodes = _bdCatalogueStatusManager.GetAll().Where(x => x.SearchInd).Select(x => x.CatStsCode);
 
             var catalogueDataForIsbn = _catalogueRepository.GetAllSearchableForIsbn(isbn);
-            var exists =  catalogueDataForIsbn.Any(x => activeStatusCodes.Contains(x.CurrentStatus));
+            var exists =  catalogueDataForIsbn.Any(x => activeStatusCodes.Contains(x.CatStsCode));
             return exists;
         }
 
@@ -180,19 +164,13 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext(nameof(book), book);
 
             var filterWords = _bdFilterWordRepository.GetAll()
-                .Select(x => x.FilterWord);
+                .Select(x => x.Word);
             var keywords = _refKeywordLogic.GenerateKeywordsForBook(book, filterWords);
 
             _unitOfWork.DoTransaction(() =>
             {
-                IDictionary<string, object> parameters = new Dictionary<string, object>{{ "book", book }};
-                _bookLogic.Update(parameters);
-
-                foreach (var refKeyword in keywords)
-                {
-                    parameters = new Dictionary<string, object>{{ "keyword", refKeyword }};
-                    _refKeywordLogic.Update(parameters);
-                }
+                _bookLogic.MaintainRefBook(book);
+                _refKeywordLogic.AddOrUpdateKeywords(book.Isbn, keywords.ToList());
             });
         }
 
@@ -206,7 +184,7 @@ namespace Syrenor.Zaldevex.Facade
 
             _unitOfWork.DoTransaction(() =>
             {
-                _bookLogic.MaintainCatalogues(isbn, cats);
+                _bookLogic.MaintainCatalogue(isbn, cats);
                 
             });
         }
@@ -219,7 +197,7 @@ namespace Syrenor.Zaldevex.Facade
 
             _unitOfWork.DoTransaction(() =>
             {
-                _bookLogic.MaintainRefKeywords(isbn, refKeywords);
+                _bookLogic.MaintainKeywords(isbn, refKeywords);
             });
         }
 
