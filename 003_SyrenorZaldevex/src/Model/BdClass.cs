@@ -9,6 +9,11 @@ namespace Syrenor.Zaldevex.Model
         /// </summary>
         public const string ClsCodeLeavers = "LEAVERS";
         public const string ClsCodeStaff = "STAFF";
+        /// <summary>
+        /// The class table's columns, for a select list.
+        /// </summary>
+        public const string TableFields = "ClsCode, Description, BooksAllowed, ReservationsAllowed, RenewalsAllowed, LossesAllowed, YearCode, " +
+                                          "ClsCodeNextYear, DeletedInd, BarcodesNeedPrinting, DateCreated, CreatedBy, LastUpdated, UpdatedBy, SortOrder";
         public string ClsCode { get; set; }
         public string Description { get; set; }
         /// <summary>
@@ -30,6 +35,10 @@ namespace Syrenor.Zaldevex.Model
         public DateTime? LastUpdated { get; set; }
         public string UpdatedBy { get; set; }
         public short? SortOrder { get; set; }
+        /// <summary>
+        /// Set by the year-end screen on a class it has just added; not stored.
+        /// </summary>
+        public bool IsNew { get; set; }
     }
 
     /// <summary>
