@@ -11,7 +11,6 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Layout;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.Win32;
 

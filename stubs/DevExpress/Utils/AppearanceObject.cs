@@ -1,4 +1,5 @@
-// Stand-in for the DevExpress AppearanceObject: the text options a control applies to its text.
+// Stand-in for the DevExpress AppearanceObject: the font and text options a control applies to its
+// text.
 using System;
 
 namespace DevExpress.Utils
@@ -6,8 +7,12 @@ namespace DevExpress.Utils
     /// <summary>Appearance of a control's text; every change is handed to the control.</summary>
     public class AppearanceObject
     {
+        private readonly Action changed;
+        private System.Drawing.Font font;
+
         internal AppearanceObject(Action changed)
         {
+            this.changed = changed;
             Options = new AppearanceOptions(changed);
             TextOptions = new TextOptions(changed);
         }
@@ -15,6 +20,13 @@ namespace DevExpress.Utils
         public AppearanceOptions Options { get; }
 
         public TextOptions TextOptions { get; }
+
+        /// <summary>The text's font; null keeps the control's own.</summary>
+        public System.Drawing.Font Font
+        {
+            get { return font; }
+            set { font = value; changed(); }
+        }
     }
 
     /// <summary>Which parts of the appearance the control uses.</summary>

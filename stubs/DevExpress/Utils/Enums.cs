@@ -12,6 +12,7 @@ namespace DevExpress.Utils
     public enum HorzAlignment
     {
         Default,
+        Near,
         Center
     }
 

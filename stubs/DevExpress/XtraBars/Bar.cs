@@ -9,6 +9,7 @@ namespace DevExpress.XtraBars
     /// <summary>The side of the form a bar is docked to.</summary>
     public enum BarDockStyle
     {
+        Top,
         Bottom
     }
 
@@ -20,6 +21,14 @@ namespace DevExpress.XtraBars
         {
             OptionsBar = new BarOptions(Strip);
             LinksPersistInfo = new LinksInfo(Strip);
+            ItemLinks = new BarItemLinkCollection(Strip, false);
+        }
+
+        public BarItemLinkCollection ItemLinks { get; }
+
+        public BarItemLink AddItem(BarItem item)
+        {
+            return ItemLinks.Add(item);
         }
 
         public string BarName
@@ -75,7 +84,7 @@ namespace DevExpress.XtraBars
         public void AddRange(LinkPersistInfo[] links)
         {
             foreach (LinkPersistInfo link in links)
-                strip.Items.Add(link.Item.Button);
+                strip.Items.Add(link.Item.BarControl);
         }
     }
 
@@ -91,6 +100,15 @@ namespace DevExpress.XtraBars
         }
 
         public bool AllowQuickCustomization { get; set; }
+
+        public bool AllowRename { get; set; }
+
+        /// <summary>Items that do not fit wrap onto further rows.</summary>
+        public bool MultiLine
+        {
+            get { return strip.LayoutStyle == ToolStripLayoutStyle.Flow; }
+            set { strip.LayoutStyle = value ? ToolStripLayoutStyle.Flow : ToolStripLayoutStyle.HorizontalStackWithOverflow; }
+        }
 
         public bool DisableClose { get; set; }
 

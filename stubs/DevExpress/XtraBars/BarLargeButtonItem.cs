@@ -1,10 +1,11 @@
 // Stand-in for the DevExpress BarLargeButtonItem: a bar button showing a large image above its
-// caption, taken from the manager's LargeImages.
+// caption, taken from the manager's LargeImages or from its own glyphs.
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public class BarLargeButtonItem : BarItem
+    public class BarLargeButtonItem : BarButtonItem
     {
         private int largeImageIndexHot = -1;
         private bool hot;
@@ -19,7 +20,33 @@ namespace DevExpress.XtraBars
             Button.MouseLeave += (sender, e) => { hot = false; UpdateImage(); };
         }
 
+        public BarLargeButtonItem(BarManager manager, string caption)
+            : this()
+        {
+            Caption = caption;
+            SetManager(manager);
+        }
+
         public BarItemImageOptions ImageOptions { get; }
+
+        public int LargeImageIndex
+        {
+            get { return ImageOptions.LargeImageIndex; }
+            set { ImageOptions.LargeImageIndex = value; }
+        }
+
+        public int LargeImageIndexDisabled
+        {
+            get { return ImageOptions.DisabledLargeImageIndex; }
+            set { ImageOptions.DisabledLargeImageIndex = value; }
+        }
+
+        /// <summary>Images of its own, shown instead of the manager's LargeImages when set.</summary>
+        public Image LargeGlyph { get; set; }
+
+        public Image LargeGlyphDisabled { get; set; }
+
+        public Image LargeGlyphHot { get; set; }
 
         /// <summary>The image shown while the pointer is over the button.</summary>
         public int LargeImageIndexHot
@@ -31,6 +58,12 @@ namespace DevExpress.XtraBars
         /// <summary>The disabled image while disabled, the hot one under the pointer, else the large one.</summary>
         internal override void UpdateImage()
         {
+            Image glyph = !Enabled ? LargeGlyphDisabled ?? LargeGlyph : (hot ? LargeGlyphHot : null) ?? LargeGlyph;
+            if (glyph != null)
+            {
+                Button.Image = glyph;
+                return;
+            }
             ImageList images = Manager?.LargeImages;
             int index = !Enabled ? ImageOptions.DisabledLargeImageIndex : hot ? LargeImageIndexHot : ImageOptions.LargeImageIndex;
             if (hot && index < 0)

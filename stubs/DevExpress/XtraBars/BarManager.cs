@@ -10,6 +10,7 @@ namespace DevExpress.XtraBars
     {
         public BarManager(IContainer container)
         {
+            Items = new BarItemCollection(this);
             container.Add(this);
         }
 
@@ -17,7 +18,15 @@ namespace DevExpress.XtraBars
 
         public List<BarDockControl> DockControls { get; } = new List<BarDockControl>();
 
-        public List<BarItem> Items { get; } = new List<BarItem>();
+        public event ItemClickEventHandler ItemClick;
+
+        public BarItemCollection Items { get; }
+
+        /// <summary>The images the bar items and menu entries show, by index.</summary>
+        public ImageList Images { get; set; }
+
+        /// <summary>The bar that holds the form's menus.</summary>
+        public Bar MainMenu { get; set; }
 
         public Control Form { get; set; }
 
@@ -26,12 +35,12 @@ namespace DevExpress.XtraBars
 
         public int MaxItemId { get; set; }
 
-        void ISupportInitialize.BeginInit()
+        public void BeginInit()
         {
         }
 
         /// <summary>Hands the items their images and docks each bar.</summary>
-        void ISupportInitialize.EndInit()
+        public void EndInit()
         {
             foreach (BarItem item in Items)
                 item.SetManager(this);
@@ -41,6 +50,32 @@ namespace DevExpress.XtraBars
                 BarDockControl dockControl = DockControls.Find(d => d.Dock == side);
                 dockControl?.Controls.Add(bar.Strip);
             }
+        }
+
+        internal void OnItemClick(ItemClickEventArgs e)
+        {
+            ItemClick?.Invoke(this, e);
+        }
+    }
+
+    /// <summary>A manager's items; an item added here is the manager's, and is found by name.</summary>
+    public class BarItemCollection : List<BarItem>
+    {
+        private readonly BarManager manager;
+
+        internal BarItemCollection(BarManager manager)
+        {
+            this.manager = manager;
+        }
+
+        public BarItem this[string name] => Find(i => i.Name == name);
+
+        /// <summary>Returns the item's index.</summary>
+        public new int Add(BarItem item)
+        {
+            base.Add(item);
+            item.SetManager(manager);
+            return Count - 1;
         }
     }
 }

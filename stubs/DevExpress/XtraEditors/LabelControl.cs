@@ -5,11 +5,13 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    /// <summary>Horizontal: an undocked label grows to fit its text; None: it keeps the size it is given.</summary>
+    /// <summary>Horizontal: an undocked label grows to fit its text; Vertical: it keeps its width and
+    /// takes the height its wrapped text needs; None: it keeps the size it is given.</summary>
     public enum LabelAutoSizeMode
     {
         None,
-        Horizontal
+        Horizontal,
+        Vertical
     }
 
     public class LabelControl : Label
@@ -39,10 +41,18 @@ namespace DevExpress.XtraEditors
             ApplyAutoSize();
         }
 
+        protected override void OnTextChanged(System.EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ApplyAutoSize();
+        }
+
         /// <summary>A docked label takes the size its dock gives it.</summary>
         private void ApplyAutoSize()
         {
             AutoSize = autoSizeMode == LabelAutoSizeMode.Horizontal && Dock == DockStyle.None;
+            if (autoSizeMode == LabelAutoSizeMode.Vertical && Dock == DockStyle.None)
+                Height = TextRenderer.MeasureText(Text, Font, new Size(Width, 0), TextFormatFlags.WordBreak).Height;
         }
 
         /// <summary>With UseTextOptions, a centred label centres its text; a Label wraps on its own.</summary>
@@ -50,6 +60,8 @@ namespace DevExpress.XtraEditors
         {
             bool center = Appearance.Options.UseTextOptions && Appearance.TextOptions.HAlignment == HorzAlignment.Center;
             TextAlign = center ? ContentAlignment.TopCenter : ContentAlignment.TopLeft;
+            if (Appearance.Font != null)
+                Font = Appearance.Font;
         }
     }
 }

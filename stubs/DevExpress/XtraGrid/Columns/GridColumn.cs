@@ -22,7 +22,30 @@ namespace DevExpress.XtraGrid.Columns
             DisplayFormat = new FormatInfo(ApplyFormat);
         }
 
-        internal string FieldName { get; }
+        public string FieldName { get; }
+
+        public object Tag { get; set; }
+
+        public bool Visible
+        {
+            get { return column.Visible; }
+            set { column.Visible = value; }
+        }
+
+        public int Width
+        {
+            get { return column.Width; }
+            set { column.Width = value; }
+        }
+
+        /// <summary>The column's place among the shown columns.</summary>
+        public int VisibleIndex
+        {
+            get { return column.DisplayIndex; }
+            set { column.DisplayIndex = value; }
+        }
+
+        internal DataGridViewColumn Column => column;
 
         /// <summary>Descending sorts the grid's rows by this column, largest first.</summary>
         public ColumnSortOrder SortOrder

@@ -1,11 +1,15 @@
 // Stand-in for the DevExpress GridView: shows the rows of its GridControl's DataSource, a column
-// per public property, and keeps track of the focused row.
+// per public property, keeps track of the focused row, writes edited cells back into the row
+// objects, adds and deletes rows of a DataSource list, and saves and restores its layout.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 
@@ -31,9 +35,199 @@ namespace DevExpress.XtraGrid.Views.Grid
         private const int InvalidRowHandle = int.MinValue;
         private List<object> rows = new List<object>();
         private int focusedRowHandle = InvalidRowHandle;
+        private int newRowHandle = InvalidRowHandle;
         private bool filling;
+        private BaseEdit activeEditor;
+        private Form customization;
+
+        public GridView()
+        {
+            OptionsBehavior.Changed = ApplyOptions;
+            OptionsView.Changed = ApplyOptions;
+        }
+
+        public GridView(GridControl grid)
+            : this()
+        {
+            GridControl = grid;
+        }
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
+
+        /// <summary>Raised before a cell's editor opens; Cancel keeps it closed.</summary>
+        public event CancelEventHandler ShowingEditor;
+
+        public event EventHandler ShownEditor;
+
+        public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
+
+        public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
+
+        public int RowCount => GridControl.Rows.Count;
+
+        /// <summary>The visible index of the first row shown.</summary>
+        public int TopRowIndex
+        {
+            get { return System.Math.Max(GridControl.FirstDisplayedScrollingRowIndex, 0); }
+            set
+            {
+                if (value >= 0 && value < RowCount)
+                    GridControl.FirstDisplayedScrollingRowIndex = value;
+            }
+        }
+
+        /// <summary>The column of the focused cell.</summary>
+        public GridColumn FocusedColumn => Columns.FirstOrDefault(c => c.Column == GridControl.CurrentCell?.OwningColumn);
+
+        /// <summary>The open cell editor, or null.</summary>
+        public BaseEdit ActiveEditor => GridControl.EditingControl == null ? null : activeEditor ?? (activeEditor = new CellEditor(this));
+
+        protected override string ViewName => "GridView";
+
+        public void MoveFirst()
+        {
+            FocusedRowHandle = GetVisibleRowHandle(0);
+        }
+
+        public object GetRowCellValue(int rowHandle, string fieldName)
+        {
+            object row = GetRow(rowHandle);
+            return row?.GetType().GetProperty(fieldName)?.GetValue(row);
+        }
+
+        /// <summary>Opens the focused cell's editor.</summary>
+        public void ShowEditor()
+        {
+            GridControl.BeginEdit(true);
+        }
+
+        /// <summary>Adds a new row object to the DataSource list and focuses it; it stays the new row
+        /// until UpdateCurrentRow or CancelUpdateCurrentRow.</summary>
+        public virtual void AddNewRow()
+        {
+            if (!(GridControl.DataSource is IList list))
+                return;
+            list.Add(System.Activator.CreateInstance(RowType(list)));
+            LoadRows();
+            newRowHandle = list.Count - 1;
+            FocusedRowHandle = newRowHandle;
+        }
+
+        public bool IsNewItemRow(int rowHandle)
+        {
+            return rowHandle >= 0 && rowHandle == newRowHandle;
+        }
+
+        /// <summary>Ends the cell edit, keeping the value; the new row becomes a row like the others.</summary>
+        public bool UpdateCurrentRow()
+        {
+            if (!GridControl.EndEdit())
+                return false;
+            newRowHandle = InvalidRowHandle;
+            return true;
+        }
+
+        /// <summary>Ends the cell edit, dropping the value; a new row is taken out again.</summary>
+        public void CancelUpdateCurrentRow()
+        {
+            GridControl.CancelEdit();
+            GridControl.EndEdit();
+            if (newRowHandle >= 0 && GridControl.DataSource is IList list)
+            {
+                list.RemoveAt(newRowHandle);
+                newRowHandle = InvalidRowHandle;
+                LoadRows();
+            }
+        }
+
+        /// <summary>Takes the row out of the DataSource list.</summary>
+        public void DeleteRow(int rowHandle)
+        {
+            if (GridControl.DataSource is IList list && rowHandle >= 0 && rowHandle < list.Count)
+            {
+                list.RemoveAt(rowHandle);
+                LoadRows();
+            }
+        }
+
+        /// <summary>Opens a window listing the columns, where each can be shown or hidden.</summary>
+        public void ShowCustomization()
+        {
+            DestroyCustomization();
+            var list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+            foreach (GridColumn column in Columns)
+                list.Items.Add(column.FieldName, column.Visible);
+            list.ItemCheck += (sender, e) => Columns[e.Index].Visible = e.NewValue == CheckState.Checked;
+            customization = new Form { Text = "Customization", FormBorderStyle = FormBorderStyle.SizableToolWindow, ShowInTaskbar = false, Owner = GridControl.FindForm() };
+            customization.Controls.Add(list);
+            customization.Show();
+        }
+
+        public void DestroyCustomization()
+        {
+            customization?.Dispose();
+            customization = null;
+        }
+
+        /// <summary>Writes the columns' visibility, width and order and the view options to the file.</summary>
+        public void SaveLayoutToXml(string xmlFile)
+        {
+            new XElement("Layout",
+                new XAttribute("ShowAutoFilterRow", OptionsView.ShowAutoFilterRow),
+                new XAttribute("ShowGroupPanel", OptionsView.ShowGroupPanel),
+                new XAttribute("RowAutoHeight", OptionsView.RowAutoHeight),
+                new XAttribute("ColumnAutoWidth", OptionsView.ColumnAutoWidth),
+                Columns.Select(c => new XElement("Column",
+                    new XAttribute("FieldName", c.FieldName),
+                    new XAttribute("Visible", c.Visible),
+                    new XAttribute("Width", c.Width),
+                    new XAttribute("VisibleIndex", c.VisibleIndex)))).Save(xmlFile);
+        }
+
+        /// <summary>Reads back what SaveLayoutToXml wrote; columns the view lacks are skipped.</summary>
+        public void RestoreLayoutFromXml(string xmlFile)
+        {
+            XElement layout = XElement.Load(xmlFile);
+            OptionsView.ShowAutoFilterRow = (bool)layout.Attribute("ShowAutoFilterRow");
+            OptionsView.ShowGroupPanel = (bool)layout.Attribute("ShowGroupPanel");
+            OptionsView.RowAutoHeight = (bool)layout.Attribute("RowAutoHeight");
+            OptionsView.ColumnAutoWidth = (bool)layout.Attribute("ColumnAutoWidth");
+            foreach (XElement element in layout.Elements("Column"))
+            {
+                GridColumn column = Columns[(string)element.Attribute("FieldName")];
+                if (column == null)
+                    continue;
+                column.Visible = (bool)element.Attribute("Visible");
+                column.Width = (int)element.Attribute("Width");
+                column.VisibleIndex = (int)element.Attribute("VisibleIndex");
+            }
+        }
+
+        internal void OnShowingEditor(CancelEventArgs e)
+        {
+            ShowingEditor?.Invoke(this, e);
+        }
+
+        internal void OnShownEditor()
+        {
+            ShownEditor?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Writes an edited cell's value into its row object.</summary>
+        internal void StoreCellValue(int rowIndex, int columnIndex)
+        {
+            if (filling || rowIndex < 0 || columnIndex < 0)
+                return;
+            DataGridViewRow gridRow = GridControl.Rows[rowIndex];
+            object row = gridRow.Tag is int handle ? GetRow(handle) : null;
+            PropertyInfo property = row?.GetType().GetProperty(GridControl.Columns[columnIndex].Name);
+            if (property != null && property.CanWrite)
+            {
+                object value = gridRow.Cells[columnIndex].Value;
+                System.Type type = System.Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                property.SetValue(row, value == null || value is System.DBNull ? null : System.Convert.ChangeType(value, type));
+            }
+        }
 
         public DrawFocusRectStyle FocusRectStyle { get; set; }
 
@@ -152,6 +346,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (GridControl == null)
                 return;
             GridControl.ReadOnly = !OptionsBehavior.Editable;
+            GridControl.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
+            GridControl.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
             GridControl.RowHeadersVisible = OptionsView.ShowIndicator;
             GridControl.SelectionMode = FocusRectStyle == DrawFocusRectStyle.RowFullFocus
                 ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect;
@@ -160,7 +356,46 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsBehavior
     {
-        public bool Editable { get; set; } = true;
+        private bool editable = true;
+
+        internal System.Action Changed;
+
+        public bool Editable
+        {
+            get { return editable; }
+            set { editable = value; Changed?.Invoke(); }
+        }
+    }
+
+    /// <summary>What the user may rearrange; the stand-in offers no column moving or grouping.</summary>
+    public class GridOptionsCustomization
+    {
+        public bool AllowColumnMoving { get; set; } = true;
+
+        public bool AllowGroup { get; set; } = true;
+    }
+
+    /// <summary>The column header menu; the stand-in has none.</summary>
+    public class GridOptionsMenu
+    {
+        public bool EnableColumnMenu { get; set; } = true;
+    }
+
+    /// <summary>The open cell editor of a view: its ReadOnly setting goes to the grid's editing control.</summary>
+    internal class CellEditor : TextEdit
+    {
+        private readonly GridView view;
+
+        internal CellEditor(GridView view)
+        {
+            this.view = view;
+        }
+
+        internal override void ApplyProperties()
+        {
+            if (view?.GridControl.EditingControl is TextBoxBase box)
+                box.ReadOnly = base.Properties.ReadOnly;
+        }
     }
 
     public class GridOptionsSelection
@@ -168,9 +403,28 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableAppearanceFocusedCell { get; set; } = true;
     }
 
-    /// <summary>ShowIndicator shows the row headers; the stand-in has no group panel or filter row.</summary>
+    /// <summary>ShowIndicator shows the row headers; RowAutoHeight sizes rows to their cells;
+    /// ColumnAutoWidth makes the columns fill the grid's width. The stand-in has no group panel or
+    /// filter row.</summary>
     public class GridOptionsView
     {
+        private bool rowAutoHeight;
+        private bool columnAutoWidth;
+
+        internal System.Action Changed;
+
+        public bool RowAutoHeight
+        {
+            get { return rowAutoHeight; }
+            set { rowAutoHeight = value; Changed?.Invoke(); }
+        }
+
+        public bool ColumnAutoWidth
+        {
+            get { return columnAutoWidth; }
+            set { columnAutoWidth = value; Changed?.Invoke(); }
+        }
+
         public GridBestFitMode BestFitMode { get; set; }
 
         public bool EnableAppearanceEvenRow { get; set; }

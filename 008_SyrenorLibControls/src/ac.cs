@@ -1,0 +1,11 @@
+/// <summary>
+/// The code's table of hidden strings. The table itself does not ship, so an id is not decoded:
+/// it comes back as its number, as text.
+/// </summary>
+internal static class ac
+{
+    internal static string du(int id)
+    {
+        return id.ToString();
+    }
+}
