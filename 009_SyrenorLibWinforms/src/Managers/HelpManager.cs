@@ -78,13 +78,12 @@ namespace Syrenor.Lib.Winforms.Managers {
                 directory = Path.GetDirectoryName(directory);
 
                 // Looks beside the assembly first, then falls back to a help subfolder without
-                // checking that the file exists there. The name is appended to the directory text
-                // as given, with no separator inserted.
-                if (!File.Exists(directory + helpFilename)) {
+                // checking that the file exists there.
+                if (!File.Exists(Path.Combine(directory, helpFilename))) {
                     directory = directory + "\\help";
                 }
 
-                result = directory + helpFilename;
+                result = Path.Combine(directory, helpFilename);
             }
 
             return result;
