@@ -97,7 +97,7 @@ namespace DevExpress.XtraBars
         {
             get
             {
-                var button = new ToolStripDropDownButton(Caption) { DropDown = menu, ShowDropDownArrow = false, Enabled = Enabled };
+                var button = new ToolStripDropDownButton(Caption) { DropDown = menu, ShowDropDownArrow = false, Enabled = Enabled, Alignment = Button.Alignment };
                 Links.Add(button);
                 return button;
             }
