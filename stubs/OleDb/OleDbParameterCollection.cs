@@ -34,6 +34,8 @@ namespace System.Data.OleDb
 
         public OleDbParameter Add(string parameterName, OleDbType oleDbType) => Add(new OleDbParameter(parameterName, oleDbType));
 
+        public OleDbParameter Add(string parameterName, object value) => Add(new OleDbParameter(parameterName, value));
+
         public OleDbParameter AddWithValue(string parameterName, object value) => Add(new OleDbParameter(parameterName, value));
 
         public override int Add(object value)

@@ -9,6 +9,7 @@ namespace DevExpress.Utils
     {
         private readonly Action changed;
         private System.Drawing.Font font;
+        private System.Drawing.Color backColor;
 
         internal AppearanceObject(Action changed)
         {
@@ -27,6 +28,13 @@ namespace DevExpress.Utils
             get { return font; }
             set { font = value; changed(); }
         }
+
+        /// <summary>The back colour, used with Options.UseBackColor.</summary>
+        public System.Drawing.Color BackColor
+        {
+            get { return backColor; }
+            set { backColor = value; changed(); }
+        }
     }
 
     /// <summary>Which parts of the appearance the control uses.</summary>
@@ -34,6 +42,7 @@ namespace DevExpress.Utils
     {
         private readonly Action changed;
         private bool useTextOptions;
+        private bool useBackColor;
 
         internal AppearanceOptions(Action changed)
         {
@@ -45,6 +54,15 @@ namespace DevExpress.Utils
             get { return useTextOptions; }
             set { useTextOptions = value; changed(); }
         }
+
+        public bool UseBackColor
+        {
+            get { return useBackColor; }
+            set { useBackColor = value; changed(); }
+        }
+
+        /// <summary>The stand-in's controls use a font they are given whatever this says.</summary>
+        public bool UseFont { get; set; }
     }
 
     /// <summary>Alignment and wrapping of the text.</summary>
