@@ -6,7 +6,7 @@ using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Logic;
 using Syrenor.Zaldevex.Model;
-using Syrenor.Zaldevex.Resources;
+using Syrenor.Zaldevex.Facade.Resources;
 using Xunit;
 
 namespace Zaldevex.Tests

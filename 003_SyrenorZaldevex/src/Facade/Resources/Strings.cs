@@ -1,4 +1,4 @@
-namespace Syrenor.Zaldevex.Resources
+namespace Syrenor.Zaldevex.Facade.Resources
 {
     /// <summary>
     /// Messages the facade managers hand back to the user.

@@ -1,4 +1,4 @@
-namespace Syrenor.Zaldevex.Resources
+namespace Syrenor.Zaldevex.Facade.Resources
 {
     /// <summary>
     /// Messages for school years.
