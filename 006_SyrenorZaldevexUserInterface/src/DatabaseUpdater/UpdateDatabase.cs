@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Syrenor.Lib.Winforms.DatabaseUpdater;
 
 namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater

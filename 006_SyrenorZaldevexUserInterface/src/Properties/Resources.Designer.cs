@@ -1105,6 +1105,24 @@ namespace Syrenor.Zaldevex.UserInterface.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to No help text was found for this screen..
+        /// </summary>
+        public static string UserInterfaceLoadHelpTextNotfound {
+            get {
+                return ResourceManager.GetString("UserInterfaceLoadHelpTextNotfound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        public static string UserInterfaceLoadHelpTextNotfoundCaption {
+            get {
+                return ResourceManager.GetString("UserInterfaceLoadHelpTextNotfoundCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         public static System.Drawing.Bitmap Write_E_Mail28x28 {

@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 using (var textReader = new StringReader(Properties.Resources.Bd_Media))
                 using (var csv = new CsvReader(textReader, System.Globalization.CultureInfo.CurrentCulture, false))
                 {
-                    var refItems = csv.GetRecords<CsvBdMediaRow>();
+                    var refItems = csv.GetRecords<MediaLookup>();
                     foreach (var refItem in refItems)
                     {
                         // Existing media are overwritten from the CSV, but the creation date and
@@ -100,7 +100,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 using (var textReader = new StringReader(Properties.Resources.Bd_Format))
                 using (var csv = new CsvReader(textReader, System.Globalization.CultureInfo.CurrentCulture, false))
                 {
-                    var refItems = csv.GetRecords<CsvBdFormatRow>();
+                    var refItems = csv.GetRecords<MediaFormat>();
                     foreach (var refItem in refItems)
                     {
                         // Formats are matched on the pair of media code and format code.
@@ -134,7 +134,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 using (var textReader = new StringReader(Properties.Resources.Subjects))
                 using (var csv = new CsvReader(textReader, System.Globalization.CultureInfo.CurrentCulture, false))
                 {
-                    var refItems = csv.GetRecords<CsvRefSubjectRow>();
+                    var refItems = csv.GetRecords<BookClassification>();
                     foreach (var refItem in refItems)
                     {
                         // Subjects are only inserted, never updated; a row is skipped when its

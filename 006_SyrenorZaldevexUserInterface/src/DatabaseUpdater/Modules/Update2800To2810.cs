@@ -1,3 +1,4 @@
+using Syrenor.Zaldevex.Common;
 using Syrenor.Zaldevex.Data.OleDb.ExtensionMethods;
 using Syrenor.Zaldevex.Interfaces.Data;
 using System;

@@ -1,4 +1,3 @@
-using DevExpress.Data.Utils;
 using DevExpress.XtraEditors;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.UserInterface.Properties;

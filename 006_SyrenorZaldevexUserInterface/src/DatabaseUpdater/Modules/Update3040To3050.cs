@@ -1,10 +1,12 @@
 using NLog;
 using NLog.Fluent;
-using Syrenor.Zaldevex.Common.Constants;
 using Syrenor.Zaldevex.Data.OleDb.ExtensionMethods;
 using Syrenor.Zaldevex.Interfaces.Data;
 using DevExpress.XtraEditors;
+using System;
+using System.Collections.Generic;
 using System.Data.OleDb;
+using System.Threading;
 
 namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
 {

@@ -1,6 +1,5 @@
 using NLog;
 using NLog.Fluent;
-using Syrenor.Zaldevex.Common.Constants;
 using Syrenor.Zaldevex.Data.OleDb.ExtensionMethods;
 using Syrenor.Zaldevex.Interfaces.Data;
 using DevExpress.XtraEditors;
