@@ -2,6 +2,7 @@
 // repository item registered under its EditorTypeName.
 using System;
 using System.Windows.Forms;
+using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
 
@@ -70,6 +71,17 @@ namespace DevExpress.XtraEditors
             EditValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>With a RegEx mask, a character typed is kept only while the text can still become
+        /// a match of the mask.</summary>
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (e.Handled || char.IsControl(e.KeyChar) || !(Properties is RepositoryItemTextEdit item) || item.Mask.MaskType != MaskType.RegEx)
+                return;
+            string text = Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, e.KeyChar.ToString());
+            e.Handled = !RegExMask.Accepts(item.Mask.EditMask, text);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
@@ -89,7 +101,7 @@ namespace DevExpress.XtraEditors
         /// <summary>The repository item registered under EditorTypeName, or a plain text item.</summary>
         private RepositoryItem CreateProperties()
         {
-            EditorClassInfo info = EditorRegistrationInfo.Default.Editors[EditorTypeName];
+            EditorClassInfo info = EditorRegistrationInfo.Default.Find(EditorTypeName, GetType().Assembly);
             return info != null ? (RepositoryItem)Activator.CreateInstance(info.PropertiesType) : new RepositoryItemTextEdit();
         }
     }

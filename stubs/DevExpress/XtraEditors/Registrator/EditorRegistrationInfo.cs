@@ -3,6 +3,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors.Registrator
@@ -31,6 +32,22 @@ namespace DevExpress.XtraEditors.Registrator
         }
 
         public EditorClassInfoCollection Editors { get; } = new EditorClassInfoCollection();
+
+        /// <summary>The entry for the name; when there is none yet, the repository items of the
+        /// editor's assembly first run the register methods their UserRepositoryItem names.</summary>
+        internal EditorClassInfo Find(string name, Assembly editorAssembly)
+        {
+            if (Editors[name] == null)
+            {
+                foreach (Type type in editorAssembly.GetTypes())
+                {
+                    var attribute = (UserRepositoryItemAttribute)Attribute.GetCustomAttribute(type, typeof(UserRepositoryItemAttribute));
+                    if (attribute != null)
+                        type.GetMethod(attribute.RegisterMethodName, BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
+                }
+            }
+            return Editors[name];
+        }
     }
 
     /// <summary>The registered editors; the latest entry for a name wins.</summary>
