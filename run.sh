@@ -6,7 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 APT_PACKAGES="mono-devel libmono-system-windows-forms4.0-cil libmono-system-servicemodel4.0a-cil
-  libmono-sqlite4.0-cil libsqlite3-0 sqlite3 libgdiplus xvfb xauth"
+  libmono-sqlite4.0-cil libsqlite3-0 sqlite3 libgdiplus xvfb xauth gcc libc6-dev"
 
 install() {
   local missing=""
