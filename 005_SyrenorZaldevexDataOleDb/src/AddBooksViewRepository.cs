@@ -151,7 +151,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         private void SetTags(AddBooksView addBooksView, IEnumerable<CatalogueTagView> allCatalogueTagViews)
         {
-            var catalogueTagViews = allCatalogueTagViews.Where(w => w.IsbnCode == addBooksView.Isbn &&
+            var catalogueTagViews = allCatalogueTagViews.Where(w => w.Isbn == addBooksView.Isbn &&
                                                                     w.Barcode == addBooksView.Barcode)
                 .OrderBy(o => o.TagCode);
             addBooksView.Tags = string.Empty;

@@ -53,7 +53,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         public IEnumerable<AppForm> GetAll()
         {
-            IEnumerable<AppForm> appForms = _appForms.OrderBy(x => x.Name).ToList();
+            IEnumerable<AppForm> appForms = _appForms.OrderBy(x => x.FormName).ToList();
             return appForms;
         }
 
@@ -62,7 +62,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         public IEnumerable<AppForm> GetAllCheckListable()
         {
-            IEnumerable<AppForm> appForms = _appForms.Where(x => x.IsCheckListable).OrderBy(x => x.Name).ToList();
+            IEnumerable<AppForm> appForms = _appForms.Where(x => x.CheckListAllowed).OrderBy(x => x.FormName).ToList();
             return appForms;
         }
     }

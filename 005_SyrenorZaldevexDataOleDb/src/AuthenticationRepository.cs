@@ -17,7 +17,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// Initializes a new instance of the <see cref="AuthenticationRepository"/> class.
         /// </summary>
         /// <param name="connection">The connection.</param>
-        public AuthenticationRepository(System.Data.OleDb.OleDbConnection connection) : base(connection)
+        public AuthenticationRepository(OleDbConnection connection) : base(connection)
         {
         }
 
@@ -39,7 +39,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 throw new NotImplementedException("IsValidUser not implemented for client code");
             }
 
-            using (System.Data.OleDb.OleDbConnection connection = ConnectionHelper.CreateConnection())
+            using (OleDbConnection connection = ConnectionHelper.CreateConnection())
             {
                 try
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Base;
@@ -172,6 +173,21 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
             var hasChanges = !entityFromDb.ObjectsAreEqual(bdClass);
             return hasChanges;
+        }
+
+        public void MarkClassesAsPrinted(IEnumerable<string> clsCodes)
+        {
+            const string updateSql = @"UPDATE Bd_Class SET BarcodesNeedPrinting = ? WHERE ClsCode = ?";
+            foreach (string clsCode in clsCodes)
+            {
+                using (var cmd = CreateOleDbCommand(updateSql))
+                {
+                    cmd.Parameters.AddWithValue("@BarcodesNeedPrinting", false);
+                    cmd.Parameters.AddWithValue("@ClsCode", clsCode);
+
+                    cmd.ExecuteNonQuery();
+                }
+            }
         }
 
         /// <summary>

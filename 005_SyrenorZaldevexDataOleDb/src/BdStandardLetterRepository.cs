@@ -2,7 +2,6 @@ using Syrenor.Zaldevex.Data.OleDb.Base;
 using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Model;
 using Syrenor.Lib.Common.Extensions;
-using Syrenor.Lib.Common.OleDb.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

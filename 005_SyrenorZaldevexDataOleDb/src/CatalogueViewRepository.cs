@@ -15,7 +15,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
     {
         private readonly ICatalogueTagViewRepository _catalogueTagViewRepository;
 
-        public CatalogueViewRepository(System.Data.OleDb.OleDbConnection connection, ICatalogueTagViewRepository catalogueTagViewRepository)
+        public CatalogueViewRepository(OleDbConnection connection, ICatalogueTagViewRepository catalogueTagViewRepository)
             : base(connection)
         {
             _catalogueTagViewRepository = catalogueTagViewRepository;
@@ -213,7 +213,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// throw on a database null. Columns read with "as" become null instead, including when the
         /// stored type differs from the target type.
         /// </summary>
-        private CatalogueView CreateObjectFromSqlDataReader(System.Data.OleDb.OleDbDataReader reader)
+        private CatalogueView CreateObjectFromSqlDataReader(OleDbDataReader reader)
         {
             return new CatalogueView
             {

@@ -13,7 +13,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
     /// </summary>
     public class CheckListRepeatPeriodRepository : BaseRepository, ICheckListRepeatPeriodRepository
     {
-        public CheckListRepeatPeriodRepository(System.Data.OleDb.OleDbConnection connection)
+        public CheckListRepeatPeriodRepository(OleDbConnection connection)
             : base(connection)
         {
         }
@@ -168,7 +168,7 @@ WHERE [RepeatPeriodCode] = @RepeatPeriodCode;";
         /// directly and throw on a database null. SortOrder, Description, LastUpdated and UpdatedBy
         /// may be null.
         /// </summary>
-        private CheckListRepeatPeriod GetCheckListRepeatPeriod(System.Data.OleDb.OleDbDataReader reader)
+        private CheckListRepeatPeriod GetCheckListRepeatPeriod(OleDbDataReader reader)
         {
             var checkListRepeatPeriod = new CheckListRepeatPeriod
             {

@@ -203,6 +203,16 @@ namespace Syrenor.Zaldevex.Data.OleDb
         }
 
         /// <summary>
+        /// Reads the stored book by ISBN and compares it field by field with the given one; true
+        /// means the stored row differs.
+        /// </summary>
+        public bool HasChanges(RefBook refBook)
+        {
+            var storedBook = Get("Isbn = ?", new IDbDataParameter[] { new DbParameter("Isbn", refBook.Isbn) });
+            return !refBook.ObjectsAreEqual(storedBook);
+        }
+
+        /// <summary>
         /// Returns null when the user has created no book. Otherwise it returns the row with the
         /// latest DateCreated.
         /// </summary>

@@ -5,7 +5,6 @@ namespace Syrenor.Zaldevex.Data.OleDb
     using System.Collections.Generic;
     using System.Data.Common;
 
-    using System.Data.OleDb;
 
     using Interfaces.Data;
     using Model;

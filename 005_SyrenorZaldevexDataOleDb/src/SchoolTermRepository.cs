@@ -3,7 +3,6 @@ namespace Syrenor.Zaldevex.Data.OleDb
     using System;
     using System.Collections.Generic;
 
-    using System.Data.OleDb;
     using Base;
     using Interfaces.Data;
     using Lib.Common.Extensions;

@@ -65,6 +65,11 @@ join sys.database_principals dpm on dpm.principal_id = drm.role_principal_id";
             throw new System.NotImplementedException();
         }
 
+        public void Update(UserAccount userAccount)
+        {
+            throw new System.NotImplementedException();
+        }
+
         public void Remove(string username)
         {
             throw new System.NotImplementedException();

@@ -23,7 +23,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         public IEnumerable<TransNote> GetAllForTrnId(long trnId)
         {
-            const string selectSql = "SELECT * FROM TransNote WHERE TRN_ID = @TRN_ID ORDER BY TrnDateCreated DESC;";
+            const string selectSql = "SELECT * FROM TransNote WHERE TRN_ID = @TRN_ID ORDER BY TRN_DATE_CREATED DESC;";
 
             var list = new List<TransNote>();
 
@@ -49,9 +49,9 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 TrnNoteId = Convert.ToInt64(dataReader["TRN_NOTE_ID"]),
                 TrnId = Convert.ToInt64(dataReader["TRN_ID"]),
                 NoteType = (string)dataReader["TRN_NA_TYPE"],
-                Notes = (string)dataReader["Notes"],
-                DateCreated = dataReader["DateCreated"] as DateTime?,
-                CreatedBy = dataReader["CreatedBy"] as string,
+                Notes = (string)dataReader["TRN_NOTES"],
+                DateCreated = dataReader["TRN_DATE_CREATED"] as DateTime?,
+                CreatedBy = dataReader["TRN_CREATED_BY"] as string,
                 LastUpdated = dataReader["LastUpdated"] as DateTime?,
                 UpdatedBy = dataReader["UpdatedBy"] as string
             };
@@ -89,12 +89,25 @@ namespace Syrenor.Zaldevex.Data.OleDb
             }
         }
 
+        public void Update(TransNote transNote)
+        {
+            const string updateSql = "UPDATE TransNote SET TRN_NA_TYPE = @TRN_NA_TYPE, TRN_NOTES = @TRN_NOTES WHERE TRN_NOTE_ID = @TRN_NOTE_ID;";
+
+            using (MyOleDbCommand command = CreateOleDbCommand(updateSql))
+            {
+                command.Parameters.AddWithValue("@TRN_NA_TYPE", transNote.NoteType);
+                command.Parameters.AddWithValue("@TRN_NOTES", transNote.Notes);
+                command.Parameters.AddWithValue("@TRN_NOTE_ID", transNote.TrnNoteId);
+                command.ExecuteNonQueryErrorIfNoRows();
+            }
+        }
+
         /// <summary>
         /// Deleting an id that is not there raises no error.
         /// </summary>
         public void Delete(long trnNoteId)
         {
-            const string deleteSql = "DELETE FROM TRANS_NOTES WHERE TRN_NOTE_ID = @TRN_NOTE_ID;";
+            const string deleteSql = "DELETE FROM TransNote WHERE TRN_NOTE_ID = @TRN_NOTE_ID;";
 
             using (MyOleDbCommand command = CreateOleDbCommand(deleteSql))
             {

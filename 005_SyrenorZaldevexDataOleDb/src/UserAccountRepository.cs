@@ -85,6 +85,12 @@ public class UserAccountRepository(OdbcConnection connection)
         }
     }
 
+    public void Update(UserAccount userAccount)
+    {
+        ResetPassword(userAccount.Name, userAccount.Password);
+        AddToRole(userAccount.Name, userAccount.RoleName);
+    }
+
     public void Remove(string username)
     {
         string sql = $"DROP USER {ToSafeIdentifier(username)}";
