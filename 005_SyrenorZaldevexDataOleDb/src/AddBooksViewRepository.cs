@@ -92,7 +92,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public AddBooksView GetUsingBarcode(string barcode)
         {
             AddBooksView addBooksView = null;
-            var sql = SelectSql + " WHERE Barcode = :Barcode";
+            var sql = SelectSql + " WHERE av.Barcode = :Barcode";
             using (var cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("Barcode", barcode);

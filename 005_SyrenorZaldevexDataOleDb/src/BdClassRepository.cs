@@ -169,7 +169,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         {
             // Get is inherited from the base class and may find no row for an unsaved class, in
             // which case entityFromDb is null.
-            var entityFromDb = Get(bdClass.ClsCode);
+            var entityFromDb = Get("ClsCode = ?", new DbParameter("ClsCode", bdClass.ClsCode));
 
             var hasChanges = !entityFromDb.ObjectsAreEqual(bdClass);
             return hasChanges;

@@ -249,7 +249,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         public bool HasChanges(Catalogue catalogue)
         {
-            var checkCatalogue = Get("and a.barcode = ?", new IDbDataParameter[] { new DbParameter("barcode", catalogue.Barcode) });
+            var checkCatalogue = Get("a.barcode = ?", new IDbDataParameter[] { new DbParameter("barcode", catalogue.Barcode) });
             bool hasChanges = !catalogue.ObjectsAreEqual(checkCatalogue);
             return hasChanges;
         }

@@ -90,9 +90,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
             using (var cmd = CreateOleDbCommand(sql))
             {
-                // This value is bound to the isbn placeholder; binding is positional, so the name
-                // has no effect.
-                cmd.Parameters.AddWithValue("nBarcodeKey", isbn);
+                cmd.Parameters.AddWithValue("nIsbn", isbn);
                 cmd.Parameters.AddWithValue("nTagCode", tag);
                 return (cmd.ExecuteScalar() as string) == "T";
             }

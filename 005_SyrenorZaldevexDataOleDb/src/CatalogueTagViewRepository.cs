@@ -82,7 +82,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
                     union
 
-                    select a.isbn,
+                    select b.isbn,
                            b.barcode,
                            a.tag_code,
                            c.tag_desc,
@@ -137,7 +137,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
                 union
 
-                select a.isbn,
+                select b.isbn,
                        b.barcode,
                        a.tag_code,
                        c.tag_desc,
@@ -191,7 +191,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
                     union
 
-                    select a.isbn,
+                    select b.isbn,
                            b.barcode,
                            a.tag_code,
                            c.tag_desc,
@@ -230,7 +230,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         {
             var list = new List<CatalogueTagView>();
             const string sql = @"
-                select a.isbn,
+                select b.isbn,
                        b.barcode,
                        a.tag_code,
                        c.tag_desc,

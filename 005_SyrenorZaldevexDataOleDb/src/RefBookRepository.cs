@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool BookExists(string isbn)
         {
             bool results;
-            string sql = "SELECT * FROM RefBook WHERE Isbn = ?";
+            string sql = "SELECT 'Y' FROM RefBook WHERE Isbn = ?";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("Isbn", isbn);
@@ -266,7 +266,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool MediaAndFormatCodesUsed(string mediaCode, string formatCode)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE MediaCode = ? AND FormatCode = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE MediaCode = ? AND FormatCode = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("MediaCode", mediaCode);
@@ -279,7 +279,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool MediaCodesUsed(string mediaCode)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE MediaCode = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE MediaCode = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("MediaCode", mediaCode);
@@ -291,7 +291,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool SchemeCodesUsed(string schemeCode)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE SchemeCode = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE SchemeCode = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("SchemeCode", schemeCode);
@@ -303,7 +303,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool SubjectUsed(string classCode, string subjectDescription)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE ClassCode = ? AND SubjectDescription = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE ClassCode = ? AND SubjectDescription = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("ClassCode", classCode);
@@ -316,7 +316,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool SeriesUsed(string description)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE SeriesDescription = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE SeriesDescription = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("SeriesDescription", description);
@@ -328,7 +328,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool PublisherUsed(string name)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE PublisherName = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE PublisherName = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("PublisherName", name);
@@ -340,7 +340,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public bool ReadingLevelUsed(string levelNo)
         {
             bool results;
-            string sql = "SELECT COUNT(*) FROM RefBook WHERE LevelNumber = ?;";
+            string sql = "SELECT 'Y' FROM RefBook WHERE LevelNumber = ?;";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("@levelNo", levelNo);

@@ -56,7 +56,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
         public bool Exists(string isbn, string tag)
         {
-            string sql = "SELECT Isbn FROM RefBookTag WHERE Isbn = ? AND Tag = ?";
+            string sql = "SELECT 'Y' FROM RefBookTag WHERE Isbn = ? AND Tag = ?";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("Isbn", isbn);
@@ -70,7 +70,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         {
             // The join goes through BarCode, so a copy's barcode is checked against the tags of
             // the book it belongs to.
-            string sql = "SELECT RefBook.Isbn FROM RefBook INNER JOIN BarCode ON RefBook.Isbn = BarCode.Isbn WHERE BarCode.Barcode = ? AND Tag = ?";
+            string sql = "SELECT 'Y' FROM (RefBook INNER JOIN BarCode ON RefBook.Isbn = BarCode.Isbn) INNER JOIN RefBookTag ON RefBookTag.Isbn = RefBook.Isbn WHERE BarCode.Barcode = ? AND Tag = ?";
             using (MyOleDbCommand cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("Barcode", barcode);

@@ -150,11 +150,11 @@ namespace Syrenor.Zaldevex.Data.OleDb
                                                         ([Isbn] = @Isbn)
                                                         AND ([Keyword] = @Keyword)"))
             {
-                cmd.Parameters.AddWithValue("@Isbn", refKeyword.Isbn.Truncate(13));
-                cmd.Parameters.AddWithValue("@Keyword", refKeyword.Keyword.Truncate(25));
                 cmd.Parameters.AddWithValue("@Source", refKeyword.Source.Truncate(15));
                 cmd.Parameters.AddWithValue("@LastUpdated", refKeyword.LastUpdated.GetDateTimeWithoutMilliseconds());
                 cmd.Parameters.AddWithValue("@UpdatedBy", refKeyword.UpdatedBy.Truncate(30));
+                cmd.Parameters.AddWithValue("@Isbn", refKeyword.Isbn.Truncate(13));
+                cmd.Parameters.AddWithValue("@Keyword", refKeyword.Keyword.Truncate(25));
 
                 // Throws when no row matches the Isbn and Keyword pair.
                 cmd.ExecuteNonQueryErrorIfNoRows();

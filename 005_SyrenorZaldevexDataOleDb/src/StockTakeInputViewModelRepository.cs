@@ -26,7 +26,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
             // The expected-stock match needs both the location's ST_ID and the barcode, so an item
             // from another stock-take never matches.
             const string selectSql =
-                @"SELECT STI_ID, STI.STL_ID, Barcode, Notes, STI.DateCreated, STI.CreatedBy, STI.DateCompleted, STI.CompletedBy, 
+                @"SELECT STI_ID, STI.STL_ID, Barcode, STI.Notes, STI.DateCreated, STI.CreatedBy, STI.DateCompleted, STI.CompletedBy, 
                         Isbn, Title, Author, LibraryCode, LocnCode, CatStsCode 
                         FROM StockTakeInput STI 
                         LEFT JOIN StockTakeLocation STL ON STI.STL_ID = STL.STL_ID 
@@ -54,7 +54,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public StockTakeInputViewModel Get(long stiId)
         {
             const string selectSql =
-                @"SELECT STI_ID, STI.STL_ID, Barcode, Notes, STI.DateCreated, STI.CreatedBy, STI.DateCompleted, STI.CompletedBy, 
+                @"SELECT STI_ID, STI.STL_ID, Barcode, STI.Notes, STI.DateCreated, STI.CreatedBy, STI.DateCompleted, STI.CompletedBy, 
                         Isbn, Title, Author, LibraryCode, LocnCode, CatStsCode 
                         FROM StockTakeInput STI 
                         LEFT JOIN StockTakeLocation STL ON STI.STL_ID = STL.STL_ID 

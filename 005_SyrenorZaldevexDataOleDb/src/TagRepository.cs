@@ -97,10 +97,10 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
             using (MyOleDbCommand command = CreateOleDbCommand(sql))
             {
-                command.Parameters.AddWithValue("@TagCode", tag.TagCode);
                 command.Parameters.AddWithValue("@Description", tag.Description);
                 command.Parameters.AddWithValue("@LastUpdated", tag.LastUpdated.GetDateTimeWithoutMilliseconds());
                 command.Parameters.AddWithValue("@UpdatedBy", tag.UpdatedBy.Truncate(30));
+                command.Parameters.AddWithValue("@TagCode", tag.TagCode);
 
                 command.ExecuteNonQueryErrorIfNoRows();
             }

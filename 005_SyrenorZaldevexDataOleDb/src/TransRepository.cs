@@ -128,11 +128,9 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
         public void UpdateLostDate(long trnId)
         {
-            // The placeholder name @DateReturned here only labels the DateLost value; binding is
-            // by position, so the name does not matter.
-            using (MyOleDbCommand command = CreateOleDbCommand("UPDATE tblTrans SET DateLost = @DateReturned,  LossRecordedBy = @LossRecordedBy, LastUpdated = @LastUpdated, UpdatedBy = @UpdatedBy WHERE TRAN_ID = @TrnId"))
+            using (MyOleDbCommand command = CreateOleDbCommand("UPDATE tblTrans SET DateLost = @DateLost,  LossRecordedBy = @LossRecordedBy, LastUpdated = @LastUpdated, UpdatedBy = @UpdatedBy WHERE TRAN_ID = @TrnId"))
             {
-                command.Parameters.AddWithValue("@DateReturned", DateTime.Now.GetDateTimeWithoutMilliseconds());
+                command.Parameters.AddWithValue("@DateLost", DateTime.Now.GetDateTimeWithoutMilliseconds());
                 command.Parameters.AddWithValue("@LossRecordedBy", UserHelper.GetUserName().Truncate(30));
                 command.Parameters.AddWithValue("@LastUpdated", DateTime.Now.GetDateTimeWithoutMilliseconds());
                 command.Parameters.AddWithValue("@UpdatedBy", UserHelper.GetUserName().Truncate(30));

@@ -174,7 +174,7 @@ GROUP BY P.PersonId,
                 retSql += "P.ClsCode=@PARAM_ClassCode";
             }
 
-            return retSql;
+            return retSql.Length > 0 ? " AND " + retSql : retSql;
         }
 
         #endregion

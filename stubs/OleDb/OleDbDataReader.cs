@@ -2,6 +2,7 @@
 // query, each value in the type the Access provider gives for its column (AccessSql.ToAccess).
 using System.Collections;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
@@ -41,7 +42,11 @@ namespace System.Data.OleDb
             _command.Dispose();
         }
 
-        public override string GetName(int ordinal) => _reader.GetName(ordinal);
+        /// <summary>
+        /// SQLite tells apart two columns of one name from a parenthesized join by a ":n" suffix,
+        /// which Access does not add.
+        /// </summary>
+        public override string GetName(int ordinal) => Regex.Replace(_reader.GetName(ordinal), @":\d+$", string.Empty);
 
         /// <summary>
         /// Names match without case; of two columns with one name the first is found.

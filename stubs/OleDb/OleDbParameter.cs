@@ -81,7 +81,23 @@ namespace System.Data.OleDb
             }
         }
 
-        public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
+        private ParameterDirection _direction = ParameterDirection.Input;
+
+        /// <summary>
+        /// As with the Access provider, a value that names no direction is refused.
+        /// </summary>
+        public override ParameterDirection Direction
+        {
+            get { return _direction; }
+            set
+            {
+                if (!Enum.IsDefined(typeof(ParameterDirection), value))
+                {
+                    throw new ArgumentOutOfRangeException(nameof(value), "Invalid ParameterDirection value " + (int)value + ".");
+                }
+                _direction = value;
+            }
+        }
 
         public override bool IsNullable { get; set; }
 

@@ -112,9 +112,9 @@ namespace Syrenor.Zaldevex.Data.OleDb.Base
             List<T> list = new List<T>();
 
             if (!string.IsNullOrEmpty(whereSql) && !whereSql.StartsWith("WHERE ", StringComparison.InvariantCultureIgnoreCase)) whereSql = " WHERE " + whereSql;
-            string groupBy = GroupBySql;
+            string groupBy = GroupBySql.Trim();
             if (!string.IsNullOrEmpty(groupBy) && !groupBy.StartsWith("Group By ", StringComparison.InvariantCultureIgnoreCase)) groupBy = "Group By " + groupBy;
-            string orderBy = OrderBySql;
+            string orderBy = OrderBySql.Trim();
             if (!string.IsNullOrEmpty(orderBy) && !orderBy.StartsWith("Order By ", StringComparison.InvariantCultureIgnoreCase)) orderBy = "Order By " + orderBy;
             if (!string.IsNullOrEmpty(havingSql) && !havingSql.StartsWith("Having ", StringComparison.InvariantCultureIgnoreCase)) havingSql = "Having " + havingSql;
             string sql = selectSql + " " + whereSql + " " + groupBy + " " + havingSql + " " + orderBy;
@@ -194,7 +194,10 @@ namespace Syrenor.Zaldevex.Data.OleDb.Base
                 cmd.Parameters.AddWithValue(parameter.ParameterName, parameter.Value);
                 cmd.Parameters[parameter.ParameterName].DbType = parameter.DbType;
                 cmd.Parameters[parameter.ParameterName].Size = parameter.Size;
-                cmd.Parameters[parameter.ParameterName].Direction = parameter.Direction;
+                if (parameter.Direction != 0)
+                {
+                    cmd.Parameters[parameter.ParameterName].Direction = parameter.Direction;
+                }
                 cmd.Parameters[parameter.ParameterName].IsNullable = parameter.IsNullable;
                 cmd.Parameters[parameter.ParameterName].Precision = parameter.Precision;
                 cmd.Parameters[parameter.ParameterName].Scale = parameter.Scale;
