@@ -344,17 +344,13 @@ SELECT library_code AS lib_code, locn_code, description AS locn_desc FROM t_is_l
 CREATE VIEW catalogue_status AS
 SELECT CatStsCode AS cat_sts_code, Description AS cat_sts_desc, SearchInd AS available_ind FROM Bd_CatalogueStatus;
 
--- A school class (ClsCode, ...) to the loan summaries, a Dewey class (class_code, ...) to the
--- catalogue.
-CREATE TABLE Class (
-    ClsCode TEXT COLLATE NOCASE,
-    Description TEXT COLLATE NOCASE,
-    SortOrder SMALLINT,
-    [Year] SMALLINT,
-    class_code TEXT COLLATE NOCASE,
-    full_description TEXT COLLATE NOCASE,
-    reference_class_ind BIT NOT NULL DEFAULT 0
-);
+-- The school classes with their year, as the loan summaries read them; the catalogue also looks
+-- a Dewey class up here (class_code, ...), which no school class has.
+CREATE VIEW Class AS
+SELECT c.ClsCode, c.Description, c.SortOrder, y.YEAR_NO AS [Year], NULL AS class_code, NULL AS full_description,
+    0 AS reference_class_ind
+FROM Bd_Class c
+    LEFT JOIN ABRA_BD_YEAR y ON y.YEAR_CODE = c.YearCode;
 
 CREATE TABLE CheckListRepeatPeriod (
     RepeatPeriodCode TEXT COLLATE NOCASE PRIMARY KEY,
@@ -530,32 +526,36 @@ CREATE TABLE RESERVATION (
     UPDATED_BY TEXT COLLATE NOCASE
 );
 
--- The tables the reservation view joins.
-CREATE TABLE PER_PERSON (
-    PERSON_ID INTEGER PRIMARY KEY,
-    FIRST_NAMES TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    SURNAME TEXT COLLATE NOCASE NOT NULL DEFAULT ''
-);
+-- A reservation is of a book; the copy (ASSET_NBR) and the book's subject it is listed under are
+-- the book's first copy and its subject unless given.
+CREATE TRIGGER RESERVATION_Book AFTER INSERT ON RESERVATION
+BEGIN
+    UPDATE RESERVATION SET
+        ASSET_NBR = COALESCE(NEW.ASSET_NBR, (SELECT MIN(barcode) FROM catalogue WHERE isbn = NEW.ISBN)),
+        CLASS_CODE = COALESCE(NEW.CLASS_CODE, (SELECT ClassCode FROM RefBook WHERE Isbn = NEW.ISBN)),
+        SUBJ_DESCRIPTION = COALESCE(NEW.SUBJ_DESCRIPTION, (SELECT SubjectDescription FROM RefBook WHERE Isbn = NEW.ISBN))
+    WHERE RESERVATION_ID = NEW.RESERVATION_ID;
+END;
 
-CREATE TABLE BIB_ITEM (
-    REF_ISBN TEXT COLLATE NOCASE NOT NULL,
-    ASSET_NBR TEXT COLLATE NOCASE,
-    BARCODE TEXT COLLATE NOCASE,
-    DAMAGE_IND BIT NOT NULL DEFAULT 0
-);
+-- The borrowers, books, copies and loans under the names the reservation view joins.
+CREATE VIEW PER_PERSON AS
+SELECT p.PersonId AS PERSON_ID, COALESCE(p.FirstNames, '') AS FIRST_NAMES, p.Surname AS SURNAME, p.ClsCode AS CLS_CODE,
+    cls.Description AS CLS_DESCRIPTION
+FROM People p
+    LEFT JOIN Bd_Class cls ON cls.ClsCode = p.ClsCode;
 
-CREATE TABLE dbo_BIB_TITLE (
-    REF_ISBN TEXT COLLATE NOCASE PRIMARY KEY,
-    TITLE TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    AUTHOR TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    SERIES_DESCRIPTION TEXT COLLATE NOCASE
-);
+CREATE VIEW BIB_ITEM AS
+SELECT c.isbn AS REF_ISBN, c.barcode AS ASSET_NBR, c.barcode AS BARCODE,
+    EXISTS (SELECT 1 FROM tblTrans t WHERE t.Barcode = c.barcode AND t.Damaged = 1) AS DAMAGE_IND
+FROM catalogue c;
 
-CREATE TABLE TRN_TRANSACTION (
-    TRN_ID INTEGER PRIMARY KEY,
-    RESERVATION_ID INTEGER,
-    DUE_DATE DATETIME
-);
+CREATE VIEW dbo_BIB_TITLE AS
+SELECT Isbn AS REF_ISBN, Title AS TITLE, COALESCE(Author, '') AS AUTHOR, SeriesDescription AS SERIES_DESCRIPTION FROM RefBook;
+
+CREATE VIEW TRN_TRANSACTION AS
+SELECT r.TRN_ID, r.RESERVATION_ID, t.DueDate AS DUE_DATE
+FROM RESERVATION r
+    INNER JOIN tblTrans t ON t.TRAN_ID = r.TRN_ID;
 
 CREATE TABLE Reviews (
     ReviewId INTEGER PRIMARY KEY,
@@ -576,27 +576,18 @@ CREATE TABLE Reviews (
     UpdatedBy TEXT COLLATE NOCASE
 );
 
--- The tables the review reports join.
-CREATE TABLE BibInformation (
-    Isbn TEXT COLLATE NOCASE PRIMARY KEY,
-    Title TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    Author TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    SubjDescription TEXT COLLATE NOCASE NOT NULL DEFAULT ''
-);
+-- The books, copies, borrowers and loans under the names the review reports join.
+CREATE VIEW BibInformation AS
+SELECT Isbn, Title, COALESCE(Author, '') AS Author, COALESCE(SubjectDescription, '') AS SubjDescription FROM RefBook;
 
-CREATE TABLE CopyInformation (
-    BarCode TEXT COLLATE NOCASE PRIMARY KEY
-);
+CREATE VIEW CopyInformation AS SELECT barcode AS BarCode FROM catalogue;
 
-CREATE TABLE NameInformation (
-    PersonId INTEGER PRIMARY KEY
-);
+CREATE VIEW NameInformation AS SELECT PersonId FROM People;
 
-CREATE TABLE Loans (
-    PersonId INTEGER,
-    Isbn TEXT COLLATE NOCASE,
-    BarCode TEXT COLLATE NOCASE
-);
+CREATE VIEW Loans AS
+SELECT t.PERSON_ID AS PersonId, c.isbn AS Isbn, t.Barcode AS BarCode
+FROM tblTrans t
+    INNER JOIN catalogue c ON c.barcode = t.Barcode;
 
 -- Catalogue rows read from another library system, checked before they are added.
 CREATE TABLE SchoolLibraryCatalogueImport (
@@ -637,9 +628,9 @@ CREATE TABLE SchoolBarcodePrints (
     PrintedBy TEXT COLLATE NOCASE NOT NULL
 );
 
+-- Each location counted is its own stock-take (ST_ID).
 CREATE TABLE StockTakeLocation (
     STL_ID INTEGER PRIMARY KEY,
-    ST_ID INTEGER,
     LibraryCode TEXT COLLATE NOCASE NOT NULL,
     LocnCode TEXT COLLATE NOCASE NOT NULL,
     ProcessedInd BIT NOT NULL DEFAULT 0,
@@ -647,7 +638,8 @@ CREATE TABLE StockTakeLocation (
     DateCreated DATETIME NOT NULL,
     CreatedBy TEXT COLLATE NOCASE NOT NULL,
     DateCompleted DATETIME,
-    CompletedBy TEXT COLLATE NOCASE
+    CompletedBy TEXT COLLATE NOCASE,
+    ST_ID INTEGER GENERATED ALWAYS AS (STL_ID)
 );
 
 CREATE TABLE StockTakeInput (
@@ -661,15 +653,12 @@ CREATE TABLE StockTakeInput (
     CompletedBy TEXT COLLATE NOCASE
 );
 
--- The stock expected in each stock-take, by barcode.
-CREATE TABLE IntlStockTake (
-    ST_ID INTEGER,
-    Item_Barcode TEXT COLLATE NOCASE NOT NULL,
-    Isbn TEXT COLLATE NOCASE NOT NULL DEFAULT '',
-    Title TEXT COLLATE NOCASE,
-    Author TEXT COLLATE NOCASE,
-    CatStsCode TEXT COLLATE NOCASE
-);
+-- The stock each stock-take knows, by barcode: every copy with its book and status.
+CREATE VIEW IntlStockTake AS
+SELECT stl.ST_ID, c.barcode AS Item_Barcode, c.isbn AS Isbn, b.Title, b.Author, c.cat_sts_code AS CatStsCode
+FROM StockTakeLocation stl
+    CROSS JOIN catalogue c
+    LEFT JOIN RefBook b ON b.Isbn = c.isbn;
 
 -- The copies of a location that its stock-take has not scanned.
 CREATE VIEW StockMissingView AS
@@ -735,57 +724,29 @@ CREATE TABLE tblRenewals (
     UpdatedBy TEXT COLLATE NOCASE
 );
 
--- The tables the loan summaries join.
-CREATE TABLE Trans (
-    ItemNumber INTEGER PRIMARY KEY,
-    CatSource TEXT COLLATE NOCASE,
-    LibraryCode TEXT COLLATE NOCASE,
-    CurrentIssueId INTEGER,
-    CurrentIssue INTEGER,
-    Date_Out DATETIME,
-    Date_Returned DATETIME,
-    Returned BIT NOT NULL DEFAULT 0,
-    Renewals SMALLINT NOT NULL DEFAULT 0,
-    IsDamaged BIT NOT NULL DEFAULT 0,
-    IsLost BIT NOT NULL DEFAULT 0,
-    DateLost DATETIME
-);
+-- The loans, copies, borrowers and lookups under the names the loan summaries join: each loan
+-- is an item out on its issue to a person.
+CREATE VIEW Trans AS
+SELECT t.TRAN_ID AS ItemNumber, c.isbn AS CatSource, c.lib_code AS LibraryCode, t.TRAN_ID AS CurrentIssueId,
+    t.PERSON_ID AS CurrentIssue, t.DateBorrowed AS Date_Out, t.DateReturned AS Date_Returned,
+    t.DateReturned IS NOT NULL AS Returned,
+    (SELECT COUNT(*) FROM tblRenewals r WHERE r.TrnId = t.TRAN_ID) AS Renewals, t.Damaged AS IsDamaged,
+    t.DateLost IS NOT NULL AS IsLost, t.DateLost
+FROM tblTrans t
+    INNER JOIN catalogue c ON c.barcode = t.Barcode;
 
-CREATE TABLE Books (
-    CatSource TEXT COLLATE NOCASE PRIMARY KEY
-);
+CREATE VIEW Books AS SELECT Isbn AS CatSource FROM RefBook;
 
-CREATE TABLE Issues (
-    IssueId INTEGER PRIMARY KEY,
-    PersonId INTEGER
-);
+CREATE VIEW Issues AS SELECT TRAN_ID AS IssueId, PERSON_ID AS PersonId FROM tblTrans;
 
-CREATE TABLE People (
-    PersonId INTEGER PRIMARY KEY,
-    Surname TEXT COLLATE NOCASE,
-    FirstNames TEXT COLLATE NOCASE,
-    Gender TEXT COLLATE NOCASE,
-    ClsCode TEXT COLLATE NOCASE
-);
+CREATE VIEW Lookup_Libraries AS
+SELECT LIBRARY_CODE AS Code, DESCRIPTION AS Description, SORT_ORDER AS SortOrder FROM ABRA_BD_LIBRARY;
 
-CREATE TABLE Lookup_Libraries (
-    Code TEXT COLLATE NOCASE PRIMARY KEY,
-    Description TEXT COLLATE NOCASE,
-    SortOrder SMALLINT
-);
+CREATE VIEW Lookup_Years AS
+SELECT YEAR_NO AS [Year], YEAR_CODE AS YearCode, DESCRIPTION AS Description, SORT_ORDER AS SortOrder FROM ABRA_BD_YEAR;
 
-CREATE TABLE Lookup_Years (
-    [Year] SMALLINT PRIMARY KEY,
-    YearCode TEXT COLLATE NOCASE,
-    Description TEXT COLLATE NOCASE,
-    SortOrder SMALLINT
-);
-
-CREATE TABLE Lookup_Genders (
-    Code TEXT COLLATE NOCASE PRIMARY KEY,
-    Description TEXT COLLATE NOCASE,
-    SortOrder SMALLINT
-);
+CREATE VIEW Lookup_Genders AS
+SELECT GENDER AS Code, DESCRIPTION AS Description, SORT_ORDER AS SortOrder FROM BD_GENDER;
 
 -- Each class with its loans out, those overdue and the most days any is overdue.
 CREATE VIEW Bd_ClassViewModel AS
@@ -860,3 +821,145 @@ GROUP BY b.Isbn, b.Title, b.Author, c.lib_code, c.locn_code, b.ClassCode, b.Subj
 -- The Dewey ranges the stock reports group copies by.
 CREATE VIEW ResourceSubjectGroupView AS
 SELECT DeweyNoFrom AS SubjectParentGroupingNo, DeweyNoFrom, DeweyNoTo, Description FROM Bd_DeweyColour;
+
+-- The borrowers (pupils and staff), by PersonId; the loan summaries read them as People too.
+CREATE TABLE People (
+    PersonId INTEGER PRIMARY KEY,
+    FirstNames TEXT COLLATE NOCASE,
+    Surname TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    Gender TEXT COLLATE NOCASE,
+    ClsCode TEXT COLLATE NOCASE NOT NULL DEFAULT '',
+    ClsCodeNextYear TEXT COLLATE NOCASE,
+    DeletedInd BIT NOT NULL DEFAULT 0,
+    Notes TEXT COLLATE NOCASE,
+    Barcode TEXT COLLATE NOCASE,
+    Username TEXT COLLATE NOCASE,
+    PasswordHash TEXT COLLATE NOCASE,
+    BooksAllowed INTEGER,
+    ReservationsAllowed INTEGER,
+    RenewalsAllowed INTEGER,
+    LossesAllowed INTEGER,
+    DateCreated DATETIME,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+CREATE TABLE BorrowerFeePaid (
+    BorrowerFeePaidId INTEGER PRIMARY KEY,
+    PersonId INTEGER NOT NULL,
+    PaymentTypeCode TEXT COLLATE NOCASE,
+    PaidDate DATETIME NOT NULL,
+    FeePaidAmount CURRENCY NOT NULL DEFAULT 0,
+    Notes TEXT COLLATE NOCASE,
+    Barcode TEXT COLLATE NOCASE,
+    Approved BIT NOT NULL DEFAULT 0,
+    DateCreated DATETIME NOT NULL,
+    CreatedBy TEXT COLLATE NOCASE,
+    LastUpdated DATETIME,
+    UpdatedBy TEXT COLLATE NOCASE
+);
+
+-- Each payment with its borrower, class and, for a lost book, the book's title.
+CREATE VIEW BorrowerFeePaidViewModel AS
+SELECT f.*, p.ClsCode, cls.Description AS ClsDescription, p.FirstNames AS BorrowerFirstNames,
+    p.Surname AS BorrowerSurname, b.Title AS BookTitle
+FROM BorrowerFeePaid f
+    LEFT JOIN People p ON p.PersonId = f.PersonId
+    LEFT JOIN Bd_Class cls ON cls.ClsCode = p.ClsCode
+    LEFT JOIN catalogue c ON c.barcode = f.Barcode
+    LEFT JOIN RefBook b ON b.Isbn = c.isbn;
+
+-- Each borrower with the loans out, those overdue, the most days any is overdue, whether an
+-- approved fee is paid and the last day a book was borrowed.
+CREATE VIEW BorrowerViewModel AS
+SELECT p.PersonId, p.FirstNames, p.Surname, p.DeletedInd, p.ClsCode,
+    COUNT(t.TRAN_ID) AS BooksOut,
+    COUNT(CASE WHEN t.DueDate < datetime('now', 'localtime') THEN 1 END) AS BooksOverdue,
+    COALESCE(MAX(CASE WHEN t.DueDate < datetime('now', 'localtime')
+        THEN CAST(julianday('now', 'localtime') - julianday(t.DueDate) AS INTEGER) END), 0) AS MaxDaysOverdue,
+    EXISTS (SELECT 1 FROM BorrowerFeePaid f WHERE f.PersonId = p.PersonId AND f.Approved = 1) AS HasPaid,
+    (SELECT MAX(u.DateBorrowed) FROM tblTrans u WHERE u.PERSON_ID = p.PersonId) AS LastUsedDate
+FROM People p
+    LEFT JOIN tblTrans t ON t.PERSON_ID = p.PersonId AND t.DateReturned IS NULL AND t.DateLost IS NULL
+GROUP BY p.PersonId, p.FirstNames, p.Surname, p.DeletedInd, p.ClsCode;
+
+-- Copies set aside for a time after their return, each at most once open (not yet removed).
+CREATE TABLE BookQuarantine (
+    BookQuarantineId INTEGER PRIMARY KEY,
+    Barcode TEXT COLLATE NOCASE NOT NULL,
+    DateQuarantined DATETIME NOT NULL,
+    QuarantinedBy TEXT COLLATE NOCASE,
+    QuarantineUntilDate DATETIME NOT NULL,
+    LibraryCode TEXT COLLATE NOCASE,
+    LocnCode TEXT COLLATE NOCASE,
+    OriginalLocnCode TEXT COLLATE NOCASE,
+    DateRemovedFromQuarantine DATETIME,
+    RemovedFromQuarantineBy TEXT COLLATE NOCASE,
+    Notes TEXT COLLATE NOCASE
+);
+
+CREATE VIEW BookQuarantineViewModel AS
+SELECT q.*, c.isbn AS Isbn, b.Title, b.Author
+FROM BookQuarantine q
+    LEFT JOIN catalogue c ON c.barcode = q.Barcode
+    LEFT JOIN RefBook b ON b.Isbn = c.isbn;
+
+CREATE TABLE BookRequest (
+    BookRequestId INTEGER PRIMARY KEY,
+    RequestDate DATETIME NOT NULL,
+    RequestedBy TEXT COLLATE NOCASE,
+    PersonId INTEGER,
+    BookTitle TEXT COLLATE NOCASE,
+    ISBN TEXT COLLATE NOCASE,
+    Notes TEXT COLLATE NOCASE
+);
+
+-- The requests for each book, with the earliest.
+CREATE VIEW BookRequestSummaryView AS
+SELECT BookTitle, ISBN AS Isbn, MIN(RequestDate) AS EarliestDateRequested, COUNT(*) AS RequestCount
+FROM BookRequest
+GROUP BY BookTitle, ISBN;
+
+-- Each book with its searchable copies, the copies on loan and its reading level.
+CREATE VIEW BookSearchViewModel AS
+SELECT b.Isbn, b.Author, b.Title, b.SubjectDescription, b.ClassCode AS DeweyNo,
+    (SELECT COUNT(*) FROM catalogue c INNER JOIN Bd_CatalogueStatus s ON s.CatStsCode = c.cat_sts_code
+        WHERE c.isbn = b.Isbn AND s.SearchInd = 1) AS BooksActiveCount,
+    (SELECT COUNT(*) FROM tblTrans t INNER JOIN catalogue c ON c.barcode = t.Barcode
+        WHERE c.isbn = b.Isbn AND t.DateReturned IS NULL AND t.DateLost IS NULL) AS BooksOnLoanCount,
+    b.LevelNumber AS LevelNo, r.LEVEL_NAME AS LevelName, r.YEAR_CODE AS LevelYearCode, b.Illustrator,
+    b.SubjectDescription2, b.ClassCode2 AS DeweyNumber2, b.DateCreated, b.AccelReaderRef
+FROM RefBook b
+    LEFT JOIN ABRA_BD_READING_LEVEL r ON r.LEVEL_NO = b.LevelNumber;
+
+-- Every loan with the book, copy, borrower, class, library and location; the circulation
+-- screens filter it also by LocLibraryId, LocCode, BorSstId (the year) and DamageDate.
+CREATE VIEW TransView AS
+SELECT t.TRAN_ID AS TrnId, t.Barcode, t.PERSON_ID AS PersonId, t.FIRST_NAMES AS FirstNames, t.SURNAME AS Surname,
+    t.DateBorrowed, t.DueDate, t.DateReturned, t.DateCreated, t.CreatedBy, t.LastUpdated, t.UpdatedBy,
+    c.isbn AS Isbn, b.Title, b.Author, b.SubjectDescription, b.ClassCode, t.GENDER AS Gender, t.CLAS_CODE AS ClsCode,
+    cls.Description AS ClsDescription, t.YEAR_CODE AS YearCode, t.YEAR_NO AS YearNo, t.DateLost, s.SearchInd,
+    c.lib_code AS LibraryCode, lib.DESCRIPTION AS LibraryDescription, c.locn_code AS LocnCode,
+    l.location_description AS LocnDescription, b.Price, lib.SORT_ORDER AS LibrarySortOrder, cls.SortOrder AS ClsSortOrder,
+    l.sort_order AS LocnSortOrder, t.Damaged, t.DamageRecordedBy, t.DamageDateEntered, t.DamagedRepairable,
+    t.ReturnedBy, t.LossRecordedBy, c.lib_code AS LocLibraryId, c.locn_code AS LocCode, t.YEAR_CODE AS BorSstId,
+    t.DamageDateEntered AS DamageDate
+FROM tblTrans t
+    LEFT JOIN catalogue c ON c.barcode = t.Barcode
+    LEFT JOIN RefBook b ON b.Isbn = c.isbn
+    LEFT JOIN Bd_CatalogueStatus s ON s.CatStsCode = c.cat_sts_code
+    LEFT JOIN ABRA_BD_LIBRARY lib ON lib.LIBRARY_CODE = c.lib_code
+    LEFT JOIN t_is_location l ON l.library_code = c.lib_code AND l.locn_code = c.locn_code
+    LEFT JOIN Bd_Class cls ON cls.ClsCode = t.CLAS_CODE;
+
+-- The loans of books their borrower has not reviewed.
+CREATE VIEW BorrowedNotReviewedViewModel AS
+SELECT c.isbn AS Isbn, t.YEAR_CODE AS YearCode, t.CLAS_CODE AS ClsCode, cls.Description AS ClsDescription,
+    t.PERSON_ID AS PersonId, t.FIRST_NAMES AS FirstNames, t.SURNAME AS Surname, t.DateBorrowed, t.DateReturned,
+    t.DateLost, b.Title, b.Author, b.SubjectDescription AS SubjDescription
+FROM tblTrans t
+    INNER JOIN catalogue c ON c.barcode = t.Barcode
+    INNER JOIN RefBook b ON b.Isbn = c.isbn
+    LEFT JOIN Bd_Class cls ON cls.ClsCode = t.CLAS_CODE
+WHERE NOT EXISTS (SELECT 1 FROM Reviews r WHERE r.Isbn = c.isbn AND r.PersonId = t.PERSON_ID);
