@@ -49,7 +49,7 @@ namespace Syrenor.Zaldevex.Facade
         public IEnumerable<BookQuarantineViewModel> GetAllStillInQuarantine()
         {
             // Uses local time for today, unlike the UTC date used by the demo date shift.
-            var result = _bookQuarantineViewModelRepository.GetAll("Quarantine_Still_In_Date_Range",
+            var result = _bookQuarantineViewModelRepository.GetAll("QuarantineUntilDate >= @today AND DateRemovedFromQuarantine IS NULL",
                 new DbParameter("today", DateTime.Now)).OrderByDescending(x => x.QuarantineUntilDate);
             
             return result;
@@ -57,7 +57,7 @@ namespace Syrenor.Zaldevex.Facade
 
         public IEnumerable<BookQuarantineViewModel> GetAllInQuarantineCanBeRemoved()
         {
-            var result = _bookQuarantineViewModelRepository.GetAll("Quarantine_Can_Be_Removed_Date_Range",
+            var result = _bookQuarantineViewModelRepository.GetAll("QuarantineUntilDate < @today AND DateRemovedFromQuarantine IS NULL",
                 new DbParameter("today", DateTime.Now)).OrderByDescending(x => x.QuarantineUntilDate);
             
             return result;

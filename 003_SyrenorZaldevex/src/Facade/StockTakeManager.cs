@@ -323,7 +323,7 @@ namespace Syrenor.Zaldevex.Facade
 
                     // A scanned barcode with no catalogue row makes catalogueItem null and aborts
                     // the whole completion.
-                    var catalogueItem = _catalogueRepository.Get("SELECT * FROM BdCatalogue WHERE Barcode = @Barcode",
+                    var catalogueItem = _catalogueRepository.Get("a.barcode = @Barcode",
                         new DbParameter("@Barcode", input.Barcode));
 
                     var catalogueStatus = _cataloguStatusRepository.Get(catalogueItem.CatStsCode);

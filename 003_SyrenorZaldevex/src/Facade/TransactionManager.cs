@@ -286,7 +286,7 @@ namespace Syrenor.Zaldevex.Facade {
 		}
 		public IEnumerable<TransView> GetAllTransViewForIsbn(string isbn) {
 			CreateLoggingContext(new Dictionary<string, object> { { "isbn", isbn } });
-			var filter = " 1=1 ";
+			var filter = " t.Isbn = @Isbn ";
 			var parameters = new IDbDataParameter[]{new DbParameter("Isbn", isbn)};
 			var result = transViewRepository.GetAll(filter, parameters).OrderByDescending(t => t.DateBorrowed);
 			return result;
@@ -299,7 +299,7 @@ namespace Syrenor.Zaldevex.Facade {
 		public string TryMakeActive(string barcode) {
 			CreateLoggingContext(new Dictionary<string, object> { { "barcode", barcode } });
 			var warningString = string.Empty;
-			var catalogue = catalogueRepository.Get("cdt_barcode = @barcode", new DbParameter("barcode", barcode));
+			var catalogue = catalogueRepository.Get("a.barcode = @barcode", new DbParameter("barcode", barcode));
 			if (catalogue == null) {
 				throw new ArgumentException("Unable to find catalogue entry for barcode: " + barcode, "barcode");
 			}

@@ -151,7 +151,7 @@ namespace Syrenor.Zaldevex.Logic
             // The copy is looked up by barcode alone. When it exists, only library, location,
             // source library, reference flag and status are copied over, and any other field of
             // the passed catalogue is ignored.
-            var existingCatalogue = _catalogueRepository.Get("select * from Catalogue where barcode = @barcode",
+            var existingCatalogue = _catalogueRepository.Get("a.barcode = @barcode",
                 new IDbDataParameter[] {new DbParameter("@barcode", catalogue.Barcode)});
 
             if (existingCatalogue != null)
@@ -189,7 +189,7 @@ namespace Syrenor.Zaldevex.Logic
         /// </summary>
         public bool? IsFiction(string isbn)
         {
-            var refBook = _refBookRepository.Get("select * from refbook where isbn = @isbn", 
+            var refBook = _refBookRepository.Get("isbn = @isbn", 
                 new IDbDataParameter[]{new DbParameter("@isbn",isbn)});
 
             if (refBook == null)
@@ -266,7 +266,7 @@ namespace Syrenor.Zaldevex.Logic
                         // The borrower and class lookups run only for changed reviews, so
                         // unchanged reviews keep whatever name and year they already hold.
                         var borrower = _borrowerRepository.Get(review.PersonId);
-                        var bdClass = _bdClassRepository.Get("select * from BdClass where clsCode = @clsCode",
+                        var bdClass = _bdClassRepository.Get("clsCode = @clsCode",
                             new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
                       
                         review.BorrowerName = borrower.BorrowerNameFirstNameFirst;
@@ -282,7 +282,7 @@ namespace Syrenor.Zaldevex.Logic
                     // New reviews are attached to this book's ISBN whatever ISBN the caller set.
                     review.Isbn = refBook.Isbn;
                     var borrower = _borrowerRepository.Get(review.PersonId);
-                    var bdClass = _bdClassRepository.Get("select * from BdClass where clsCode = @clsCode",
+                    var bdClass = _bdClassRepository.Get("clsCode = @clsCode",
                         new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
 
                     review.BorrowerName = borrower.BorrowerNameFirstNameFirst;
@@ -460,7 +460,7 @@ namespace Syrenor.Zaldevex.Logic
                         // class fields follow the current borrower record instead of what the
                         // caller sent.
                         var borrower = _borrowerRepository.Get(review.PersonId);
-                        var bdClass = _bdClassRepository.Get("select * from BdClass where clsCode = @clsCode", new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
+                        var bdClass = _bdClassRepository.Get("clsCode = @clsCode", new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
                      
                         review.BorrowerName = borrower.BorrowerNameFirstNameFirst;
                         review.YearCode = bdClass.YearCode;
@@ -480,7 +480,7 @@ namespace Syrenor.Zaldevex.Logic
                     // unlike those added by UpdateCatalogueCard.
                     review.Isbn = isbn;
                     var borrower = _borrowerRepository.Get(review.PersonId);
-                    var @class = _bdClassRepository.Get("select * from BdClass where clsCode = @clsCode", new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
+                    var @class = _bdClassRepository.Get("clsCode = @clsCode", new IDbDataParameter[] { new DbParameter("@clsCode", borrower.ClsCode) });
                     review.BorrowerName = borrower.BorrowerNameFirstNameFirst;
                     review.YearCode = @class.YearCode;
                     review.ClsCode = @class.ClsCode;

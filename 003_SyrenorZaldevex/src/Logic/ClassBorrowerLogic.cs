@@ -67,9 +67,7 @@ namespace Syrenor.Zaldevex.Logic
             if (borrower == null)
                 return null;
 
-            var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
-                                   "FROM " + TableNames.BD_CLASSES + " " +
-                                   "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
+            var cls = _classRepository.Get(whereSql: "ClsCode = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
 
             if (!borrower.BooksAllowed.HasValue)
             {
@@ -444,9 +442,7 @@ namespace Syrenor.Zaldevex.Logic
                 borrower.UpdatedBy = UserHelper.GetUserName();
                 _borrowerRepository.Update(borrower);
 
-                var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
-                                       "FROM " + TableNames.BD_CLASSES + " " +
-                                       "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
+                var cls = _classRepository.Get(whereSql: "ClsCode = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", borrower.ClsCode));
 
                 // This skips a write when the class is already flagged. The check runs for every
                 // borrower, because each one may belong to a different class.
@@ -608,9 +604,7 @@ namespace Syrenor.Zaldevex.Logic
         /// </summary>
         public void MarkClassBarcodesNeedPrinting(string clsCode)
         {
-            var cls = _classRepository.Get(whereSql: "SELECT " + BdClass.TableFields + " " +
-                                   "FROM " + TableNames.BD_CLASSES + " " +
-                                   "WHERE cls_code = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", clsCode));
+            var cls = _classRepository.Get(whereSql: "ClsCode = :pr_CLS_CODE ", parameters: new DbParameter("PR_CLS_CODE", clsCode));
 
             cls.DeletedInd = false;
             cls.BarcodesNeedPrinting = true;

@@ -45,7 +45,7 @@ namespace Syrenor.Zaldevex.Logic
         {
             var returnVal =
                 _bookQuarantineViewModelRepository.Get(
-                    "Select BQ.BQtnCode, BQ.Barcode, BQ.DateQuarantined, BQ.QuarantinedBy, BQ.QuarantineUntilDate, BQ.LibraryCode, BQ.LocnCode, BQ.OriginalLocnCode, BQ.Notes, BQ.DateRemovedFromQuarantine, BQ.RemovedFromQuarantineBy, C.Title FROM [dbo].[BookQuarantine] BQ INNER JOIN Catalogue C on BQ.Barcode = C.Barcode Where BQ.Barcode = @Barcode and BQ.DateRemovedFromQuarantine is null", new DbParameter("Barcode", barcode));
+                    "Barcode = @Barcode and DateRemovedFromQuarantine is null", new DbParameter("Barcode", barcode));
 
             return returnVal;
         }
@@ -56,7 +56,7 @@ namespace Syrenor.Zaldevex.Logic
         /// </summary>
         public long PutIntoQuarantine(string barcode, DateTime dateRecorded, string recordedBy, string notes = "")
         {
-            var catalogueItem = _catalogueRepository.Get("Select * from Catalogue where barcode = @Barcode",
+            var catalogueItem = _catalogueRepository.Get("a.barcode = @Barcode",
                 new DbParameter("Barcode", barcode));
 
             // For example, with a setting of 72 hours, a book recorded at 10:00 Monday is held
@@ -120,7 +120,7 @@ namespace Syrenor.Zaldevex.Logic
             // the current quarantine for this barcode.
             _bookQuarantineRepository.Update(quarantineItem);
 
-            var catalogueItem = _catalogueRepository.Get("Select * from Catalogue where barcode = @Barcode",
+            var catalogueItem = _catalogueRepository.Get("a.barcode = @Barcode",
                 new DbParameter("Barcode", barcode));
 
             // Restores the location captured when the book entered quarantine.

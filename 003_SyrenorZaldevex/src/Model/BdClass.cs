@@ -9,11 +9,6 @@ namespace Syrenor.Zaldevex.Model
         /// </summary>
         public const string ClsCodeLeavers = "LEAVERS";
         public const string ClsCodeStaff = "STAFF";
-        /// <summary>
-        /// The class table's columns, for a select list.
-        /// </summary>
-        public const string TableFields = "ClsCode, Description, BooksAllowed, ReservationsAllowed, RenewalsAllowed, LossesAllowed, YearCode, " +
-                                          "ClsCodeNextYear, DeletedInd, BarcodesNeedPrinting, DateCreated, CreatedBy, LastUpdated, UpdatedBy, SortOrder";
         public string ClsCode { get; set; }
         public string Description { get; set; }
         /// <summary>
