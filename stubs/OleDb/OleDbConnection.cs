@@ -46,7 +46,11 @@ namespace System.Data.OleDb
             Sqlite = null;
         }
 
-        public new OleDbTransaction BeginTransaction() => new OleDbTransaction(this, Sqlite.BeginTransaction());
+        /// <summary>
+        /// As with Access, beginning a transaction locks nothing yet, so other connections can still
+        /// write until this one does (SQLite's deferred transaction).
+        /// </summary>
+        public new OleDbTransaction BeginTransaction() => new OleDbTransaction(this, Sqlite.BeginTransaction(IsolationLevel.ReadCommitted));
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => BeginTransaction();
 
