@@ -1,0 +1,272 @@
+using System;
+using System.Linq;
+using Moq;
+using Syrenor.Zaldevex.Data.OleDb;
+using Syrenor.Zaldevex.Data.OleDb.Helpers;
+using Syrenor.Zaldevex.Facade;
+using Syrenor.Zaldevex.Interfaces.Logic;
+using Syrenor.Zaldevex.Logic;
+using Syrenor.Zaldevex.Model;
+using Xunit;
+
+namespace Zaldevex.Tests
+{
+    /// <summary>
+    /// 003's facade managers over 005's repositories and UnitOfWork, each on its own connection as
+    /// the library's callers join them, on a database made from the shipped schema. Where a
+    /// manager's logic class exists nowhere, a mock stands in for it.
+    /// </summary>
+    public class DataOleDbRepositoryTests
+    {
+        private static readonly DateTime Today = DateTime.Today;
+
+        private static readonly Lazy<bool> Lookups = new Lazy<bool>(() =>
+        {
+            TestFiles.EnsureDatabase();
+            new BdLibraryRepository(Db()).Insert(new BdLibrary { LibraryCode = "MAIN", Description = "Main", DateCreated = Today, CreatedBy = "test" });
+            new LibraryLocationRepository(Db()).Insert(new LibraryLocation { LibraryCode = "MAIN", LocnCode = "SHELF", Description = "Shelf", DateCreated = Today, CreatedBy = "test" });
+            new BdCatalogueStatusRepository(Db()).Insert(new BdCatalogueStatus { CatStsCode = "1", Description = "Active", SearchInd = true, DateCreated = Today, CreatedBy = "test" });
+            return true;
+        });
+
+        /// <summary>
+        /// The library, location and status every copy here is in.
+        /// </summary>
+        public DataOleDbRepositoryTests()
+        {
+            Assert.True(Lookups.Value);
+        }
+
+        private static OleDbConnection Db() => ConnectionHelper.CreateConnection();
+
+        private static UnitOfWork NewUnitOfWork() => new UnitOfWork(Db());
+
+        private static ActivityHistoryLogic History() => new ActivityHistoryLogic(new ActivityHistoryRepository(Db()));
+
+        /// <summary>
+        /// A book with one copy per barcode at library MAIN, location SHELF, in class 500 Science.
+        /// </summary>
+        private static void AddBook(string isbn, string title, params string[] barcodes)
+        {
+            new RefBookRepository(Db()).InsertBook(new RefBook { Isbn = isbn, Title = title, Author = "Author", ClassCode = "500", SubjectDescription = "Science", DateCreated = Today, CreatedBy = "test" });
+            foreach (var barcode in barcodes)
+            {
+                new CatalogueRepository(Db()).Insert(new Catalogue { Isbn = isbn, Barcode = barcode, LibraryCode = "MAIN", LocnCode = "SHELF", CatStsCode = "1", SourceLibrary = "", DateCreated = Today, CreatedBy = "test" });
+            }
+        }
+
+        private static long AddBorrower(string surname, string clsCode, string barcode = null) =>
+            new BorrowerRepository(Db()).Insert(new Borrower { Surname = surname, FirstNames = "Pat", Gender = "F", ClsCode = clsCode, Barcode = barcode, DateCreated = Today, CreatedBy = "test" });
+
+        private static long AddLoan(string barcode, long personId, string clsCode, int daysOverdue = 0) =>
+            new TransRepository(Db()).Insert(new Trans { Barcode = barcode, PersonId = personId, ClsCode = clsCode, YearCode = "Y7", YearNo = 7, Gender = "F", Surname = "Loaner", DateBorrowed = Today.AddDays(-14), DueDate = Today.AddDays(-daysOverdue), DateCreated = Today, CreatedBy = "test" });
+
+        private static void AddClass(string clsCode, string yearCode, short yearNo)
+        {
+            new BdYearRepository(Db()).Insert(new BdYear { YearCode = yearCode, Description = "Year " + yearNo, YearNo = yearNo, DateCreated = Today, CreatedBy = "test" });
+            new BdClassRepository(Db()).Insert(new BdClass { ClsCode = clsCode, Description = "Class " + clsCode, YearCode = yearCode, DateCreated = Today, CreatedBy = "test" });
+        }
+
+        private static RefBookManager RefBooks(UnitOfWork unitOfWork)
+        {
+            var catalogueTags = new CatalogueTagViewRepository(Db());
+            var keywords = new Mock<IRefKeywordLogic>().Object;
+            var bookLogic = new BookLogic(new RefSubjectRepository(Db()), new RefSeriesRepository(Db()), new RefPublisherRepository(Db()), new RefBookRepository(Db()),
+                new BdFilterWordRepository(Db()), new CatalogueRepository(Db()), new ReviewRepository(Db()), new CatalogueTagRepository(Db()), new RefBookTagRepository(Db()),
+                catalogueTags, new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), new ReviewViewModelRepository(Db()), History(), keywords);
+            return new RefBookManager(new AuthorLookupRepository(Db()), new RefBookRepository(Db()), new CatalogueRepository(Db()), bookLogic, null,
+                new AddBooksViewRepository(Db(), catalogueTags), History(), unitOfWork, null, null, null, new BdFilterWordRepository(Db()),
+                new Mock<ICatalogueSpineLabelLogic>().Object, null, keywords, new IllustratorLookupRepository(Db()));
+        }
+
+        [Fact]
+        public void BookAndCopyAreAddedThenTheBookIsUpdatedOnTheSecondSave()
+        {
+            var books = RefBooks(NewUnitOfWork());
+            var book = new RefBook { Isbn = "9780000000011", Title = "Rivers", ClassCode = "551", SubjectDescription = "Geography", PublisherName = "Stone Press" };
+            var copy = new Catalogue { Isbn = book.Isbn, Barcode = "C1001", LibraryCode = "MAIN", LocnCode = "SHELF", CatStsCode = "1", SourceLibrary = "" };
+
+            books.InsertBook(book, copy, null);
+            book.Title = "Rivers and Seas";
+            books.InsertBook(book, copy, null);
+
+            Assert.Equal("Rivers and Seas", books.Get(book.Isbn).Title);
+            Assert.Equal("Rivers and Seas", books.GetUsingBarcode("C1001").Title);
+            Assert.True(books.BooksByPublisherExist("Stone Press"));
+            Assert.True(books.BooksBySubjectExist("551", "Geography"));
+            Assert.False(books.BooksByPublisherExist("Other Press"));
+        }
+
+        [Fact]
+        public void SchemeUsedByABookIsNotDeleted()
+        {
+            var unitOfWork = NewUnitOfWork();
+            var schemes = new RefSchemeManager(new RefSchemeRepository(Db()), RefBooks(unitOfWork), History(), unitOfWork);
+            schemes.Insert(new RefScheme { SchemeCode = "PIC", Description = "Picture books", DateCreated = Today, CreatedBy = "test" });
+
+            Assert.True(schemes.CanDelete("PIC", out _));
+            new RefBookRepository(Db()).InsertBook(new RefBook { Isbn = "9780000000028", Title = "Bears", SchemeCode = "PIC", DateCreated = Today, CreatedBy = "test" });
+
+            Assert.Equal("Picture books", schemes.GetAll().Single(s => s.SchemeCode == "PIC").Description);
+            Assert.False(schemes.CanDelete("PIC", out var message));
+            Assert.NotEmpty(message);
+        }
+
+        [Fact]
+        public void BorrowersOfAClassAreFoundByBarcodeYearAndUnpaidFee()
+        {
+            AddClass("7B", "Y7B", 7);
+            var unitOfWork = NewUnitOfWork();
+            var manager = new BorrowerManager(new BorrowerRepository(Db()), null, null, new BorrowerViewModelRepository(Db()), unitOfWork, null,
+                new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), new Mock<IReservationLogic>().Object, null, null, null, null);
+
+            long paid = manager.Insert(new Borrower { Surname = "Ash", FirstNames = "Amy", ClsCode = "7B", Barcode = "P7001", DateCreated = Today, CreatedBy = "test" });
+            long unpaid = manager.Insert(new Borrower { Surname = "Birch", FirstNames = "Ben", ClsCode = "7B", DateCreated = Today, CreatedBy = "test" });
+            new BorrowerFeePaidRepository(Db()).Insert(new BorrowerFeePaid { PersonId = paid, PaidDate = Today, FeePaidAmount = 2.5m, Approved = true, DateCreated = Today, CreatedBy = "test" });
+
+            Assert.Equal(paid, manager.GetBorrowerByBarcode("P7001").PersonId);
+            Assert.Equal(2.5m, manager.GetAll().Single(b => b.PersonId == paid).FeePaidAmount);
+            Assert.Equal(unpaid, manager.GetAllCurrentForClassUnpaid("7B").Single().PersonId);
+            Assert.Equal(7, manager.GetYearNoForBorrower(paid));
+            Assert.True(manager.GetAllCurrentViewModelsForClass("7B").Single(b => b.PersonId == paid).HasPaid);
+        }
+
+        [Fact]
+        public void LoanIsReadByBarcodeAndItsNotesAreAddedAndEdited()
+        {
+            AddBook("9780000000035", "Volcanoes", "C2001");
+            long personId = AddBorrower("Cole", "8C");
+            long trnId = AddLoan("C2001", personId, "8C", daysOverdue: 3);
+            var manager = new TransactionManager(new Mock<ITransactionProcessorLogic>().Object, new TransRepository(Db()), new TransViewRepository(Db()),
+                new TransTotalsRepository(Db()), null, NewUnitOfWork(), new TransNoteRepository(Db()), new CatalogueRepository(Db()), null, null, History());
+
+            var loan = manager.GetTransForBarcode("C2001").Single();
+            Assert.Equal(trnId, loan.TrnId);
+            Assert.Equal("Volcanoes", loan.Title);
+            Assert.Equal(3, manager.GetMaxDaysOverdueForBorrower("8C", personId));
+            Assert.Equal(1, manager.GetActiveBorrowerTotalReadFor(null, null, "8C").Single().TotalCount);
+
+            var note = new TransNote { TrnId = trnId, NoteType = TransNote.NoteTypeUser, Notes = "Torn cover", DateCreated = Today, CreatedBy = "test", Action = TransactionAction.New };
+            manager.SaveNotesForTransaction(trnId, new[] { note });
+            note = manager.GetAllNotesForTransaction(trnId).Single();
+            note.Notes = "Cover mended";
+            note.Action = TransactionAction.Edit;
+            manager.SaveNotesForTransaction(trnId, new[] { note });
+
+            Assert.Equal("Cover mended", manager.GetAllNotesForTransaction(trnId).Single().Notes);
+        }
+
+        [Fact]
+        public void ReservationShowsTheBookAndBorrowerUntilALoanTakesItUp()
+        {
+            AddClass("9D", "Y9D", 9);
+            AddBook("9780000000042", "Comets", "C3001");
+            new RefSubjectRepository(Db()).Insert(new RefSubject { ClassCode = "500", SubjectDescription = "Science", DateCreated = Today, CreatedBy = "test" });
+            long personId = AddBorrower("Dale", "9D");
+            var reservations = new ReservationRepository(Db());
+
+            long resId = reservations.Insert(new Reservation { Isbn = "9780000000042", PersonId = personId, ReserveStartDate = Today, TrnId = 0, DateCreated = Today, CreatedBy = "test" });
+
+            var view = reservations.GetForBorrower(personId).Single();
+            Assert.Equal(resId, view.ResId);
+            Assert.Equal("Comets", view.Title);
+            Assert.Equal("9D", view.ClsCode);
+            Assert.Equal("Class 9D", view.ClsDescription);
+            Assert.Contains(reservations.GetAllNotOnLoan(), r => r.ResId == resId);
+
+            reservations.TakeUp(resId, AddLoan("C3001", personId, "9D"));
+            Assert.DoesNotContain(reservations.GetAllNotOnLoan(), r => r.ResId == resId);
+        }
+
+        [Fact]
+        public void ReviewOfABorrowedBookTakesItOffTheNotReviewedList()
+        {
+            AddBook("9780000000059", "Glaciers", "C4001");
+            long personId = AddBorrower("Eden", "10E");
+            AddLoan("C4001", personId, "10E");
+            var notReviewed = new BorrowedNotReviewedViewModelRepository(Db());
+            Assert.Equal("Glaciers", notReviewed.GetAllForPerson(personId).Single().Title);
+            Assert.Single(new BorrowerRepository(Db()).GetAllUnreviewedForIsbn("9780000000059"));
+
+            long reviewId = new ReviewRepository(Db()).Add(new Review { Isbn = "9780000000059", PersonId = personId, BorrowerName = "Eden", ClsCode = "10E", YearCode = "Y10", Comments = "Cold", Submitted = true, DateCreated = Today, CreatedBy = "test" });
+
+            Assert.Empty(notReviewed.GetAllForPerson(personId));
+            Assert.Empty(new BorrowerRepository(Db()).GetAllUnreviewedForIsbn("9780000000059"));
+            Assert.Equal(reviewId, new ReviewViewModelRepository(Db()).GetAllSubmittedButNotApproved().Single(r => r.Isbn == "9780000000059").ReviewId);
+        }
+
+        [Fact]
+        public void StockTakeListsTheScannedCopyAndTheMissingOne()
+        {
+            AddBook("9780000000066", "Deserts", "C5001", "C5002");
+            new CatalogueRepository(Db()).MoveBook("C5001", "MAIN", "ST5", Today, "test");
+            new CatalogueRepository(Db()).MoveBook("C5002", "MAIN", "ST5", Today, "test");
+            var manager = new StockTakeManager(new StockTakeLocationRepository(Db()), new StockTakeInputRepository(Db()), new StockTakeInputViewModelRepository(Db()),
+                new CatalogueRepository(Db()), NewUnitOfWork(), new StockMissingViewRepository(Db()), History(), new BdCatalogueStatusRepository(Db()), null);
+
+            long stlId = manager.InsertLocation(new StockTakeLocation { LibraryCode = "MAIN", LocnCode = "ST5" });
+            manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C5001" });
+
+            Assert.Equal("Deserts", manager.GetAllInputsForLocation(stlId).Single().Title);
+            Assert.Equal("C5002", manager.GetAllMissingItems(stlId).Single().Barcode);
+        }
+
+        [Fact]
+        public void TermAndHolidayAreFoundForADateTheyCover()
+        {
+            var terms = new SchoolTermManager(new SchoolTermRepository(Db()), NewUnitOfWork(), History());
+            var holidays = new HolidayManager(new HolidayRepository(Db()), History(), NewUnitOfWork());
+
+            long termId = terms.Insert(new SchoolTerm { Description = "Autumn", DateFrom = new DateTime(2031, 9, 1), DateTo = new DateTime(2031, 12, 19), DateCreated = Today, CreatedBy = "test" });
+            long holidayId = holidays.Insert(new Holiday { Description = "Half term", DateFrom = new DateTime(2031, 10, 27), DateTo = new DateTime(2031, 10, 31), BeforeAfter = "B", DateCreated = Today, CreatedBy = "test" });
+
+            Assert.Equal(termId, terms.GetForDate(new DateTime(2031, 10, 28)).SchoolTermId);
+            Assert.Equal(holidayId, holidays.GetForDate(new DateTime(2031, 10, 28)).HolidayId);
+            Assert.Null(terms.GetForDate(new DateTime(2032, 1, 5)));
+            Assert.Null(holidays.GetForDate(new DateTime(2031, 11, 3)));
+        }
+
+        [Fact]
+        public void ChecklistTaskIsReadWithItsRepeatPeriod()
+        {
+            var periods = new CheckListRepeatPeriodManager(new CheckListRepeatPeriodRepository(Db()), new CheckListTaskRepository(Db()), History(), NewUnitOfWork());
+            periods.Insert(new CheckListRepeatPeriod { RepeatPeriodCode = "TERMLY", Description = "Each term", MonthsToAdd = 4, DateCreated = Today, CreatedBy = "test" });
+            long taskId = new CheckListTaskRepository(Db()).Insert(new CheckListTask { Description = "Count the stock", RepeatPeriodCode = "TERMLY", DueDate = Today, DateCreated = Today, CreatedBy = "test" });
+            var tasks = new CheckListTaskManager(new CheckListTaskRepository(Db()), new CheckListRepeatPeriodRepository(Db()), NewUnitOfWork(), History(), null, null);
+
+            Assert.Equal(4, periods.Get("TERMLY").MonthsToAdd);
+            Assert.Equal("Count the stock", tasks.Get(taskId).Description);
+            Assert.Equal("TERMLY", tasks.Get(taskId).RepeatPeriodCode);
+        }
+
+        /// <summary>
+        /// Parameters bind by position, whatever their names; SELECT @@IDENTITY gives the id of the
+        /// insert just run on the command's connection, also inside a transaction with other inserts.
+        /// </summary>
+        [Fact]
+        public void UpdateBindsByPositionAndEachInsertReadsItsOwnIdentity()
+        {
+            var tags = new TagRepository(Db());
+            tags.Add(new Tag { TagCode = "SEA", Description = "Sea", DateCreated = Today, CreatedBy = "test" });
+            tags.Update(new Tag { TagCode = "SEA", Description = "Sea and shore", LastUpdated = Today, UpdatedBy = "test" });
+            Assert.Equal("Sea and shore", tags.GetAll().Single(t => t.TagCode == "SEA").Description);
+
+            var unitOfWork = NewUnitOfWork();
+            var notes = new TransNoteRepository(Db());
+            var history = new ActivityHistoryRepository(Db());
+            unitOfWork.AddRepository(notes);
+            unitOfWork.AddRepository(history);
+            long first = 0, second = 0;
+            unitOfWork.DoTransaction(() =>
+            {
+                first = notes.Insert(new TransNote { TrnId = 99001, NoteType = TransNote.NoteTypeUser, Notes = "first", DateCreated = Today, CreatedBy = "test" });
+                history.Insert(new ActivityHistory { HistoryDate = Today, Description = "between", CreatedBy = "test" });
+                second = notes.Insert(new TransNote { TrnId = 99001, NoteType = TransNote.NoteTypeUser, Notes = "second", DateCreated = Today, CreatedBy = "test" });
+            });
+
+            var stored = notes.GetAllForTrnId(99001).ToDictionary(n => n.TrnNoteId, n => n.Notes);
+            Assert.Equal("first", stored[first]);
+            Assert.Equal("second", stored[second]);
+        }
+    }
+}
