@@ -6,7 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 APT_PACKAGES="mono-devel libmono-system-windows-forms4.0-cil libmono-system-servicemodel4.0a-cil
-  libmono-sqlite4.0-cil libsqlite3-0 sqlite3 libgdiplus xvfb xauth"
+  libmono-sqlite4.0-cil libsqlite3-0 sqlite3 libgdiplus xvfb xauth unixodbc libsqliteodbc"
 
 install() {
   local missing=""
@@ -19,6 +19,21 @@ install() {
     DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
   fi
   install_azurite
+  register_odbc
+}
+
+# The ODBC driver names the code writes (OdbcConnectionHelper), registered with unixODBC against
+# SQLite's ODBC driver, which opens the database file named by the connection's Database.
+ODBC_DRIVERS=("Microsoft Access Driver (*.mdb, *.accdb)" "ODBC Driver 13 for SQL Server")
+
+register_odbc() {
+  local sudo="" lib name
+  [ "$(id -u)" = 0 ] || sudo=sudo
+  lib=$(dpkg -L libsqliteodbc | grep '/libsqlite3odbc.so$' | head -n 1)
+  for name in "${ODBC_DRIVERS[@]}"; do
+    odbcinst -q -d -n "$name" >/dev/null 2>&1 ||
+      printf '[%s]\nDescription=SQLite 3 ODBC driver\nDriver=%s\n' "$name" "$lib" | $sudo odbcinst -i -d -r >/dev/null
+  done
 }
 
 # Azurite comes from npm into .tools/ (not committed).

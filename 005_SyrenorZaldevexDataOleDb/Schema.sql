@@ -753,7 +753,8 @@ CREATE VIEW Bd_ClassViewModel AS
 SELECT c.ClsCode, c.Description, c.SortOrder, c.DeletedInd,
     COUNT(t.TRAN_ID) AS BooksOut,
     COUNT(CASE WHEN t.DueDate < datetime('now', 'localtime') THEN 1 END) AS BooksOverdue,
-    COALESCE(MAX(CAST(julianday('now', 'localtime') - julianday(t.DueDate) AS INTEGER)), 0) AS MaxDaysOverdue
+    COALESCE(MAX(CASE WHEN t.DueDate < datetime('now', 'localtime')
+        THEN CAST(julianday('now', 'localtime') - julianday(t.DueDate) AS INTEGER) END), 0) AS MaxDaysOverdue
 FROM Bd_Class c
     LEFT JOIN tblTrans t ON t.CLAS_CODE = c.ClsCode AND t.DateReturned IS NULL AND t.DateLost IS NULL
 GROUP BY c.ClsCode, c.Description, c.SortOrder, c.DeletedInd;
@@ -963,3 +964,15 @@ FROM tblTrans t
     INNER JOIN RefBook b ON b.Isbn = c.isbn
     LEFT JOIN Bd_Class cls ON cls.ClsCode = t.CLAS_CODE
 WHERE NOT EXISTS (SELECT 1 FROM Reviews r WHERE r.Isbn = c.isbn AND r.PersonId = t.PERSON_ID);
+
+-- The accounts the ODBC user repository lists: each user with its role (sysUsers), and the
+-- profiles, users and roles alike, that may connect from outside (systems).
+CREATE TABLE sysUsers (
+    User_ID TEXT COLLATE NOCASE PRIMARY KEY,
+    User_Desc TEXT COLLATE NOCASE
+);
+
+CREATE TABLE systems (
+    USER_PROFILE TEXT COLLATE NOCASE PRIMARY KEY,
+    External_Access_Allowed INTEGER NOT NULL DEFAULT 0
+);

@@ -239,6 +239,23 @@ namespace Zaldevex.Tests
             Assert.Equal("TERMLY", tasks.Get(taskId).RepeatPeriodCode);
         }
 
+        [Fact]
+        public void StaffAccountsAndRolesAreListedOverOdbc()
+        {
+            using (var connection = OdbcConnectionHelper.CreateConnection())
+            {
+                connection.Open();
+                new System.Data.Odbc.OdbcCommand("INSERT INTO sysUsers VALUES ('LIBRARIAN', 'STAFF')", connection).ExecuteNonQuery();
+                new System.Data.Odbc.OdbcCommand("INSERT INTO systems VALUES ('LIBRARIAN', 1), ('STAFF', 1), ('GUEST', 0)", connection).ExecuteNonQuery();
+            }
+            var manager = new UserAccountManager(new UserAccountRepository(OdbcConnectionHelper.CreateConnection()), new UnitOfWorkOdbc(OdbcConnectionHelper.CreateConnection()), History());
+
+            Assert.Equal("STAFF", manager.GetAll().Single().RoleName);
+            Assert.True(manager.UserExists("LIBRARIAN"));
+            Assert.False(manager.UserExists("GUEST"));
+            Assert.Equal(new[] { "LIBRARIAN", "STAFF" }, manager.GetAllRoles().Select(r => r.Name));
+        }
+
         /// <summary>
         /// Parameters bind by position, whatever their names; SELECT @@IDENTITY gives the id of the
         /// insert just run on the command's connection, also inside a transaction with other inserts.

@@ -20,11 +20,11 @@ public class UserAccountRepository(OdbcConnection connection)
     /// Shared subquery that keeps only profiles not starting with '/' and flagged
     /// External_Access_Allowed = 1. Changing it changes what both GetAll and GetAllRoles return.
     /// </summary>
-    private string _accountSql = "SELECT * FROM systems WHERE USER_PROFILE NOT LIKE '/%' and External_Access_Allowed = 1";
+    private string _accountSql = "SELECT USER_PROFILE FROM systems WHERE USER_PROFILE NOT LIKE '/%' and External_Access_Allowed = 1";
 
     public IEnumerable<UserAccount> GetAll()
     {
-        string sql = "SELECT User_ID FROM sysUsers " +
+        string sql = "SELECT User_ID, User_Desc FROM sysUsers " +
                      $"WHERE User_ID IN ({_accountSql}) " +
                      "ORDER BY 1";
 
@@ -49,9 +49,9 @@ public class UserAccountRepository(OdbcConnection connection)
 
     public UserAccount? Get(string username)
     {
-        string sql = "SELECT User_ID FROM sysUsers " +
+        string sql = "SELECT User_ID, User_Desc FROM sysUsers " +
                      $"WHERE User_ID IN ({_accountSql}) " +
-                     "AND User_ID = @Username";
+                     "AND User_ID = ?";
 
         UserAccount? userAccount = null;
 
@@ -137,7 +137,7 @@ public class UserAccountRepository(OdbcConnection connection)
             {
                 list.Add(new UserRole
                 {
-                    Name = (string)rdr["User_ID"]
+                    Name = (string)rdr["USER_Profile"]
                 });
             }
 
@@ -152,7 +152,7 @@ public class UserAccountRepository(OdbcConnection connection)
         string sql = 
             "SELECT USER_Profile " +
             "FROM   systems " +
-            "WHERE  USER_PROFILE = @RoleName";
+            "WHERE  USER_PROFILE = ?";
 
         UserRole? userRole = null;
 
@@ -166,7 +166,7 @@ public class UserAccountRepository(OdbcConnection connection)
             {
                 userRole = new UserRole
                 {
-                    Name = (string)rdr["User_ID"]
+                    Name = (string)rdr["USER_Profile"]
                 };
             }
 

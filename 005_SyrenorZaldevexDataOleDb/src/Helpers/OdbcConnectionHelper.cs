@@ -58,12 +58,14 @@ namespace Syrenor.Zaldevex.Data.OleDb.Helpers
                 return odbcSqlBuilder.ConnectionString;
             }
 
-            // For Access, DBQ carries the database file path taken from DatabaseName.
+            // For Access, DBQ carries the database file path taken from DatabaseName; Database
+            // carries it to drivers that read no DBQ (SQLite's, under unixODBC).
             var odcbAccessBuilder = new OdbcConnectionStringBuilder()
             {
                 Driver = "{Microsoft Access Driver (*.mdb, *.accdb)}"
             };
             odcbAccessBuilder.Add("DBQ", SchoolLibraryConfig.Instance.DatabaseName);
+            odcbAccessBuilder.Add("Database", SchoolLibraryConfig.Instance.DatabaseName);
             odcbAccessBuilder.Add("Jet OLEDB:System database", SchoolLibraryConfig.Instance.WorkgroupName);
             odcbAccessBuilder.Add("Uid", username);
             odcbAccessBuilder.Add("Pwd", password);
