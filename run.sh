@@ -29,7 +29,7 @@ ODBC_DRIVERS=("Microsoft Access Driver (*.mdb, *.accdb)" "ODBC Driver 13 for SQL
 register_odbc() {
   local sudo="" lib name
   [ "$(id -u)" = 0 ] || sudo=sudo
-  lib=$(dpkg -L libsqliteodbc | grep '/libsqlite3odbc.so$' | head -n 1)
+  lib=$(dpkg -L libsqliteodbc | grep '/libsqlite3odbc.so$')
   for name in "${ODBC_DRIVERS[@]}"; do
     odbcinst -q -d -n "$name" >/dev/null 2>&1 ||
       printf '[%s]\nDescription=SQLite 3 ODBC driver\nDriver=%s\n' "$name" "$lib" | $sudo odbcinst -i -d -r >/dev/null
