@@ -92,7 +92,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         public AddBooksView GetUsingBarcode(string barcode)
         {
             AddBooksView addBooksView = null;
-            var sql = SelectSql + " WHERE Barcode = :Barcode";
+            var sql = SelectSql + " WHERE av.Barcode = :Barcode";
             using (var cmd = CreateOleDbCommand(sql))
             {
                 cmd.Parameters.AddWithValue("Barcode", barcode);
@@ -151,7 +151,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         /// </summary>
         private void SetTags(AddBooksView addBooksView, IEnumerable<CatalogueTagView> allCatalogueTagViews)
         {
-            var catalogueTagViews = allCatalogueTagViews.Where(w => w.IsbnCode == addBooksView.Isbn &&
+            var catalogueTagViews = allCatalogueTagViews.Where(w => w.Isbn == addBooksView.Isbn &&
                                                                     w.Barcode == addBooksView.Barcode)
                 .OrderBy(o => o.TagCode);
             addBooksView.Tags = string.Empty;

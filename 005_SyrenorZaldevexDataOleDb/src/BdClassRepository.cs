@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Base;
@@ -168,10 +169,25 @@ namespace Syrenor.Zaldevex.Data.OleDb
         {
             // Get is inherited from the base class and may find no row for an unsaved class, in
             // which case entityFromDb is null.
-            var entityFromDb = Get(bdClass.ClsCode);
+            var entityFromDb = Get("ClsCode = ?", new DbParameter("ClsCode", bdClass.ClsCode));
 
             var hasChanges = !entityFromDb.ObjectsAreEqual(bdClass);
             return hasChanges;
+        }
+
+        public void MarkClassesAsPrinted(IEnumerable<string> clsCodes)
+        {
+            const string updateSql = @"UPDATE Bd_Class SET BarcodesNeedPrinting = ? WHERE ClsCode = ?";
+            foreach (string clsCode in clsCodes)
+            {
+                using (var cmd = CreateOleDbCommand(updateSql))
+                {
+                    cmd.Parameters.AddWithValue("@BarcodesNeedPrinting", false);
+                    cmd.Parameters.AddWithValue("@ClsCode", clsCode);
+
+                    cmd.ExecuteNonQuery();
+                }
+            }
         }
 
         /// <summary>
