@@ -47,7 +47,7 @@ namespace Syrenor.Zaldevex.Facade
             var bookRequestId = 0L;
             // The repository is registered before DoTransaction so that it joins the transaction.
             unitOfWork.AddRepository(bookRequestRepository);
-            unitOfWork.DoTransaction(() => { bookRequestId = bookRequestRepository.InsertReturningId(bookRequest); });
+            unitOfWork.DoTransaction(() => { bookRequestId = bookRequestRepository.Insert(bookRequest); });
             return bookRequestId;
         }
         public IEnumerable<BookRequest> GetFulfilled()

@@ -42,12 +42,11 @@ namespace Syrenor.Zaldevex.Facade
         public IEnumerable<ReservationView> GetAllForBorrowerOutstanding(long personId)
         {
             CreateLoggingContext(nameof(personId), personId);
-            // Only reservations whose expiry date is today or later are kept; DateTime.Today has
-            // no time part, so one expiring today still counts as outstanding.
+            // Only reservations no loan has taken up yet are kept (a TrnId of null or 0).
             var q = reservationRepository.GetForBorrower(personId)
-                .Where(r => r.ExpiryDate >= DateTime.Today)
-                .OrderBy(r => r.ReservationDate)
-                .ThenBy(r => r.ClaimedDate);
+                .Where(r => r.TrnId.GetValueOrDefault() == 0)
+                .OrderBy(r => r.ReserveStartDate)
+                .ThenBy(r => r.TrnId);
             return q;
         }
 
@@ -55,11 +54,11 @@ namespace Syrenor.Zaldevex.Facade
         public IEnumerable<ReservationView> GetAllForBorrower(long personId)
         {
             CreateLoggingContext(nameof(personId), personId);
-            // Same ordering as the outstanding list but with no expiry filter, so expired
+            // Same ordering as the outstanding list but with no filter, so taken-up
             // reservations are included.
             var q = reservationRepository.GetForBorrower(personId)
-                .OrderBy(r => r.ReservationDate)
-                .ThenBy(r => r.ClaimedDate);
+                .OrderBy(r => r.ReserveStartDate)
+                .ThenBy(r => r.TrnId);
             return q;
         }
 
@@ -77,7 +76,7 @@ namespace Syrenor.Zaldevex.Facade
                 // does nothing the second time.
                 if (null != oldReservation)
                 {
-                    reservationLogic.RemoveReservation(oldReservation, DateTime.Now);                    
+                    reservationLogic.RemoveReservation(oldReservation.ResId);                    
                 }                
             });
         }
@@ -104,11 +103,12 @@ namespace Syrenor.Zaldevex.Facade
             {
                 // The new id is captured from inside the transaction delegate; if the transaction
                 // fails, zero is returned unless the failure is raised.
-                resId = reservationRepository.Add(new Reservation
+                resId = reservationRepository.Insert(new Reservation
                 {
                     PersonId = pupilId,
                     Isbn = isbn,
-                    ReservationDate = DateTime.Now,
+                    ReserveStartDate = DateTime.Now,
+                    TrnId = 0,
                     CreatedBy = "System",
                     DateCreated = DateTime.Now
                 });
@@ -125,8 +125,8 @@ namespace Syrenor.Zaldevex.Facade
                 {nameof(pupilId), pupilId},
                 {nameof(isbn), isbn}
             });
-            // Only outstanding reservations count, so a pupil whose reservation for this ISBN has
-            // expired can reserve it again.
+            // Only outstanding reservations count, so a pupil whose reservation for this ISBN a
+            // loan has taken up can reserve it again.
             var idxMatch = GetAllForBorrowerOutstanding(pupilId)
                 .Any(r => r.Isbn == isbn);
             return idxMatch;
@@ -165,7 +165,7 @@ namespace Syrenor.Zaldevex.Facade
                     var oldReservation = reservationRepository.Get(resId);
                     if (null != oldReservation)
                     {
-                        reservationLogic.RemoveReservation(oldReservation, DateTime.Now);                        
+                        reservationLogic.RemoveReservation(oldReservation.ResId);                        
                     }
                 }
             });
@@ -181,9 +181,8 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForClass(string clsCode)
         {
-            // The school year is passed as null to the stored procedure, and the class code is
-            // sent as a parameter instead of being placed in the SQL text.
-            var q = reservationRepository.GetAll(@"exec RefClass_Load_Reservations @ClsCode = @pClsCode, @SchoolYearId = null",
+            // The class code is sent as a parameter instead of being placed in the SQL text.
+            var q = reservationRepository.GetAll("PER_PERSON.CLS_CODE = @pClsCode",
                 new DbParameter("@pClsCode", clsCode));
             return q;
         }
