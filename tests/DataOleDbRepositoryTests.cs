@@ -118,7 +118,7 @@ namespace Zaldevex.Tests
             AddClass("7B", "Y7B", 7);
             var unitOfWork = NewUnitOfWork();
             var manager = new BorrowerManager(new BorrowerRepository(Db()), null, null, new BorrowerViewModelRepository(Db()), unitOfWork, null,
-                new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), new Mock<IReservationLogic>().Object, null, null, null, null);
+                new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), new ReservationLogic(new ReservationRepository(Db())), null, null, null, null);
 
             long paid = manager.Insert(new Borrower { Surname = "Ash", FirstNames = "Amy", ClsCode = "7B", Barcode = "P7001", DateCreated = Today, CreatedBy = "test" });
             long unpaid = manager.Insert(new Borrower { Surname = "Birch", FirstNames = "Ben", ClsCode = "7B", DateCreated = Today, CreatedBy = "test" });

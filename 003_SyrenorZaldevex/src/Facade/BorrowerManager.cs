@@ -140,6 +140,8 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.DoTransaction(() =>
             {
                 _borrowerRepository.Update(borrower);
+                if (removing)
+                    _reservationLogic.RemoveAllForBorrower(borrower.PersonId);
             });
         }
 

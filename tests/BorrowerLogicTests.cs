@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using Moq;
+using Syrenor.Zaldevex.Data.OleDb;
+using Syrenor.Zaldevex.Data.OleDb.Helpers;
+using Syrenor.Zaldevex.Facade;
+using Syrenor.Zaldevex.Interfaces.Logic;
+using Syrenor.Zaldevex.Logic;
+using Syrenor.Zaldevex.Model;
+using Xunit;
+
+namespace Zaldevex.Tests
+{
+    /// <summary>
+    /// Removing borrowers (L3), reservations (L9) and book requests (L10) through their managers,
+    /// with BorrowerLogic, ReservationLogic and BookRequestLogic on the test database. The loans'
+    /// logic belongs to another part, so a mock stands in for it.
+    /// </summary>
+    public class BorrowerLogicTests
+    {
+        private static readonly DateTime Today = DateTime.Today;
+
+        private static readonly Lazy<bool> Subject = new Lazy<bool>(() =>
+        {
+            TestFiles.EnsureDatabase();
+            new RefSubjectRepository(Db()).Insert(new RefSubject { ClassCode = "620", SubjectDescription = "Engineering", DateCreated = Today, CreatedBy = "test" });
+            return true;
+        });
+
+        /// <summary>
+        /// The subject every book here is in, which a reservation's view joins.
+        /// </summary>
+        public BorrowerLogicTests()
+        {
+            Assert.True(Subject.Value);
+        }
+
+        private static OleDbConnection Db() => ConnectionHelper.CreateConnection();
+
+        private static ActivityHistoryLogic History() => new ActivityHistoryLogic(new ActivityHistoryRepository(Db()));
+
+        private static ReservationLogic Reservations() => new ReservationLogic(new ReservationRepository(Db()));
+
+        private static BookRequestLogic Requests() => new BookRequestLogic(new BookRequestRepository(Db()));
+
+        private static void AddBook(string isbn, string barcode)
+        {
+            new RefBookRepository(Db()).InsertBook(new RefBook { Isbn = isbn, Title = "Bridges", Author = "Author", ClassCode = "620", SubjectDescription = "Engineering", DateCreated = Today, CreatedBy = "test" });
+            new CatalogueRepository(Db()).Insert(new Catalogue { Isbn = isbn, Barcode = barcode, LibraryCode = "MAIN", LocnCode = "SHELF", CatStsCode = "1", SourceLibrary = "", DateCreated = Today, CreatedBy = "test" });
+        }
+
+        private static long AddBorrower(string surname, string clsCode) =>
+            new BorrowerRepository(Db()).Insert(new Borrower { Surname = surname, FirstNames = "Sam", Gender = "M", ClsCode = clsCode, DateCreated = Today, CreatedBy = "test" });
+
+        private static long AddLoan(string barcode, long personId) =>
+            new TransRepository(Db()).Insert(new Trans { Barcode = barcode, PersonId = personId, Gender = "M", DateBorrowed = Today, DueDate = Today.AddDays(14), DateCreated = Today, CreatedBy = "test" });
+
+        private static long AddReservation(string isbn, long personId) =>
+            new ReservationRepository(Db()).Insert(new Reservation { Isbn = isbn, PersonId = personId, ReserveStartDate = Today, TrnId = 0, DateCreated = Today, CreatedBy = "test" });
+
+        private static BorrowerManager Borrowers(ITransactionProcessorLogic trans)
+        {
+            var borrowerLogic = new BorrowerLogic(new BorrowerRepository(Db()), new TransRepository(Db()), Reservations(), Requests(), trans, History());
+            var classBorrowerLogic = new ClassBorrowerLogic(new BorrowerRepository(Db()), new BdClassRepository(Db()), new BackupLogRepository(Db()),
+                new BackupHistoryRepository(Db()), null, new BdGenderRepository(Db()), Requests(), History());
+            return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), null,
+                new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), Reservations(), Requests(), trans, borrowerLogic, new BackupLogRepository(Db()));
+        }
+
+        [Fact]
+        public void RemovedBorrowerTakesTheirReservationsButLeavesTheirRequestsAndLoans()
+        {
+            AddBook("9780000001001", "B1001");
+            long personId = AddBorrower("Fenn", "11F");
+            new TransRepository(Db()).UpdateDateReturned(AddLoan("B1001", personId), Today, "test");
+            AddReservation("9780000001001", personId);
+            long requestId = new BookRequestRepository(Db()).Insert(new BookRequest { RequestDate = Today, RequestedBy = "Fenn", PersonId = personId, BookTitle = "Arches" });
+            var trans = new Mock<ITransactionProcessorLogic>();
+
+            Borrowers(trans.Object).Delete(personId);
+
+            Assert.Null(new BorrowerRepository(Db()).Get(personId));
+            Assert.Empty(new ReservationRepository(Db()).GetAllForIsbn("9780000001001"));
+            var request = new BookRequestRepository(Db()).GetAll().Single(r => r.BookRequestId == requestId);
+            Assert.Null(request.PersonId);
+            Assert.Equal("Fenn", request.RequestedBy);
+            trans.Verify(t => t.RemovePersonFromTransactions(personId));
+        }
+
+        [Fact]
+        public void LeaverWithABookOnLoanIsKeptWhenTheLeaversAreDeleted()
+        {
+            AddBook("9780000001018", "B1018");
+            long keeps = AddBorrower("Grey", Constants.DELETED_BORROWERS_CLASS);
+            long goes = AddBorrower("Hale", Constants.DELETED_BORROWERS_CLASS);
+            AddLoan("B1018", keeps);
+            var manager = Borrowers(new Mock<ITransactionProcessorLogic>().Object);
+
+            Assert.False(manager.CanDelete(keeps, out var message));
+            Assert.Equal("1 book(s) still on loan", message);
+            Assert.Throws<Exception>(() => manager.Delete(keeps));
+
+            Assert.True(manager.DeleteAllLeavers() >= 1);
+            Assert.True(manager.Exists(keeps));
+            Assert.False(manager.Exists(goes));
+        }
+
+        [Fact]
+        public void BorrowerMarkedDeletedLosesTheirReservations()
+        {
+            AddBook("9780000001025", "B1025");
+            long personId = AddBorrower("Ives", "11F");
+            AddReservation("9780000001025", personId);
+            var manager = Borrowers(null);
+
+            var borrower = manager.Get(personId);
+            borrower.DeletedInd = true;
+            manager.Update(borrower);
+
+            Assert.Empty(new ReservationRepository(Db()).GetForBorrower(personId));
+        }
+
+        [Fact]
+        public void ReservationIsOutstandingUntilALoanTakesItUpAndCanBeRemoved()
+        {
+            AddBook("9780000001032", "B1032");
+            long personId = AddBorrower("Jones", "12G");
+            var manager = new ReservationManager(new ReservationRepository(Db()), new BorrowerRepository(Db()), new UnitOfWork(Db()), History(), Reservations());
+
+            long resId = manager.MakeReservation(personId, "9780000001032");
+            Assert.True(manager.HasReservation(personId, "9780000001032"));
+            Assert.Contains(manager.GetAllNotOnLoan(), r => r.ResId == resId);
+            Assert.Equal(resId, manager.GetAllForClass("12G").Single().ResId);
+            Assert.Throws<ArgumentOutOfRangeException>(() => manager.MakeReservation(-1, "9780000001032"));
+
+            new ReservationRepository(Db()).TakeUp(resId, AddLoan("B1032", personId));
+            Assert.False(manager.HasReservation(personId, "9780000001032"));
+            Assert.Equal(resId, manager.GetAllForBorrower(personId).Single().ResId);
+
+            long other = manager.MakeReservation(personId, "9780000001032");
+            manager.RemoveReservation(resId);
+            manager.DeleteReservations(new[] { resId, other });
+            Assert.Empty(manager.GetAllForBorrower(personId));
+        }
+
+        [Fact]
+        public void BookRequestIsFulfilledOnceTheLibraryHoldsACopy()
+        {
+            long personId = AddBorrower("Kerr", "12G");
+            var manager = new BookRequestManager(new BookRequestRepository(Db()), new BookRequestSummaryViewRepository(Db()), new UnitOfWork(Db()));
+
+            long requestId = manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Kerr", PersonId = personId, BookTitle = "Tunnels", ISBN = "9780000001049" });
+            manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Lamb", BookTitle = "Tunnels", ISBN = "9780000001049" });
+            Assert.True(manager.BookRequestExists("9780000001049", personId));
+            Assert.False(manager.BookRequestExists("9780000001049", personId + 1));
+            Assert.Equal(2, manager.GetLatestPopular().Single(s => s.Isbn == "9780000001049").RequestCount);
+            Assert.DoesNotContain(manager.GetFulfilled(), r => r.BookRequestId == requestId);
+
+            AddBook("9780000001049", "B1049");
+            Assert.Contains(manager.GetFulfilled(), r => r.BookRequestId == requestId);
+
+            var request = manager.GetLatest().Single(r => r.BookRequestId == requestId);
+            request.Notes = "Ordered";
+            manager.UpdateBookRequest(request);
+            Assert.Equal("Ordered", manager.GetLatest().Single(r => r.BookRequestId == requestId).Notes);
+            manager.DeleteBookRequest(requestId);
+            Assert.DoesNotContain(manager.GetLatest(), r => r.BookRequestId == requestId);
+        }
+    }
+}
