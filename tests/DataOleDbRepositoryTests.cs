@@ -70,13 +70,13 @@ namespace Zaldevex.Tests
         private static RefBookManager RefBooks(UnitOfWork unitOfWork)
         {
             var catalogueTags = new CatalogueTagViewRepository(Db());
-            var keywords = new Mock<IRefKeywordLogic>().Object;
+            var keywords = new RefKeywordLogic(new RefKeywordRepository(Db()));
             var bookLogic = new BookLogic(new RefSubjectRepository(Db()), new RefSeriesRepository(Db()), new RefPublisherRepository(Db()), new RefBookRepository(Db()),
                 new BdFilterWordRepository(Db()), new CatalogueRepository(Db()), new ReviewRepository(Db()), new CatalogueTagRepository(Db()), new RefBookTagRepository(Db()),
                 catalogueTags, new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), new ReviewViewModelRepository(Db()), History(), keywords);
             return new RefBookManager(new AuthorLookupRepository(Db()), new RefBookRepository(Db()), new CatalogueRepository(Db()), bookLogic, null,
                 new AddBooksViewRepository(Db(), catalogueTags), History(), unitOfWork, null, null, null, new BdFilterWordRepository(Db()),
-                new Mock<ICatalogueSpineLabelLogic>().Object, null, keywords, new IllustratorLookupRepository(Db()));
+                new CatalogueSpineLabelLogic(new CatalogueSpineLabelRepository(Db()), new CatalogueRepository(Db()), new RefSubjectRepository(Db())), null, keywords, new IllustratorLookupRepository(Db()));
         }
 
         [Fact]
