@@ -159,20 +159,22 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
-        public void DoingATaskThatDoesNotRepeatOpensNoOther()
+        public void ATaskAddedThatDoesNotRepeatOpensNoOtherWhenDoneAndCanBeDeleted()
         {
             var periods = new CheckListRepeatPeriodRepository(Db());
             if (periods.Get(CheckListRepeatPeriod.RepeatPeriodNone) == null)
             {
                 periods.Insert(new CheckListRepeatPeriod { RepeatPeriodCode = CheckListRepeatPeriod.RepeatPeriodNone, Description = "None", DateCreated = Today, CreatedBy = "test" });
             }
-            long taskId = new CheckListTaskRepository(Db()).Insert(new CheckListTask { Description = "Renew the licence", RepeatPeriodCode = CheckListRepeatPeriod.RepeatPeriodNone, DueDate = Today, DateCreated = Today, CreatedBy = "test" });
             var tasks = CheckListTasks();
+            long taskId = tasks.Insert(new CheckListTask { Description = "Renew the licence", RepeatPeriodCode = CheckListRepeatPeriod.RepeatPeriodNone, DueDate = Today, DateCreated = Today, CreatedBy = "test" });
 
             tasks.DoAction(taskId);
 
             Assert.True(tasks.Get(taskId).Complete);
             Assert.DoesNotContain(tasks.GetAll(), x => x.OriginalTaskId == taskId);
+            tasks.Delete(taskId);
+            Assert.False(tasks.Exists(taskId));
         }
     }
 }

@@ -69,6 +69,7 @@ namespace Syrenor.Zaldevex.Facade
 			checkListTaskLogic.AddRepositoriesToUnitOfWork(unitOfWork);
 			unitOfWork.DoTransaction(() =>
 			{
+				result = checkListTaskLogic.Insert(checkListTask);
 			});
 
 			return result;
@@ -78,7 +79,7 @@ namespace Syrenor.Zaldevex.Facade
 		{
 			CreateLoggingContext(nameof(checkListTask), checkListTask);
 
-			unitOfWork.DoTransaction(() => { });
+			unitOfWork.DoTransaction(() => { checkListTaskRepository.Update(checkListTask); });
 		}
 
 		public bool CanDelete(long checkListTaskId, out string message)
@@ -93,7 +94,7 @@ namespace Syrenor.Zaldevex.Facade
 		public void Delete(long checkListTaskId)
 		{
 			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
-			unitOfWork.DoTransaction(() => { });
+			unitOfWork.DoTransaction(() => { checkListTaskRepository.Delete(checkListTaskId); });
 		}
 
 		public void DoAction(long checkListTaskId)
