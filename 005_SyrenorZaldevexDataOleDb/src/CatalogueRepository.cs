@@ -114,12 +114,12 @@ namespace Syrenor.Zaldevex.Data.OleDb
         }
 
         /// <summary>
-        /// Marks a copy lost by setting its status code to "4"; the same rules as UpdateStatus
-        /// apply.
+        /// Marks a copy lost by setting its status code to BdCatalogueStatus.CatStatusCodeLost; the
+        /// same rules as UpdateStatus apply.
         /// </summary>
         public void UpdateStatusToLost(string barcode, DateTime lastUpdated, string updatedBy)
         {
-            UpdateStatus(barcode, "4", lastUpdated, updatedBy);
+            UpdateStatus(barcode, BdCatalogueStatus.CatStatusCodeLost, lastUpdated, updatedBy);
         }
 
         /// <summary>
