@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using Moq;
 using Syrenor.Zaldevex.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Helpers;
 using Syrenor.Zaldevex.Facade;
-using Syrenor.Zaldevex.Interfaces.Logic;
 using Syrenor.Zaldevex.Logic;
 using Syrenor.Zaldevex.Model;
 using Xunit;
@@ -13,8 +11,8 @@ namespace Zaldevex.Tests
 {
     /// <summary>
     /// Removing borrowers (L3), reservations (L9) and book requests (L10) through their managers,
-    /// with BorrowerLogic, ReservationLogic and BookRequestLogic on the test database. The loans'
-    /// logic belongs to another part, so a mock stands in for it.
+    /// with BorrowerLogic, ReservationLogic, BookRequestLogic and TransactionProcessorLogic on the
+    /// test database.
     /// </summary>
     public class BorrowerLogicTests
     {
@@ -53,13 +51,16 @@ namespace Zaldevex.Tests
             new BorrowerRepository(Db()).Insert(new Borrower { Surname = surname, FirstNames = "Sam", Gender = "M", ClsCode = clsCode, DateCreated = Today, CreatedBy = "test" });
 
         private static long AddLoan(string barcode, long personId) =>
-            new TransRepository(Db()).Insert(new Trans { Barcode = barcode, PersonId = personId, Gender = "M", DateBorrowed = Today, DueDate = Today.AddDays(14), DateCreated = Today, CreatedBy = "test" });
+            new TransRepository(Db()).Insert(new Trans { Barcode = barcode, PersonId = personId, Surname = "Loaner", Gender = "M", DateBorrowed = Today, DueDate = Today.AddDays(14), DateCreated = Today, CreatedBy = "test" });
 
         private static long AddReservation(string isbn, long personId) =>
             new ReservationRepository(Db()).Insert(new Reservation { Isbn = isbn, PersonId = personId, ReserveStartDate = Today, TrnId = 0, DateCreated = Today, CreatedBy = "test" });
 
-        private static BorrowerManager Borrowers(ITransactionProcessorLogic trans)
+        private static BorrowerManager Borrowers()
         {
+            var trans = new TransactionProcessorLogic(new TransRepository(Db()), new TransRenewalRepository(Db()), new TransNoteRepository(Db()), new TransViewRepository(Db()),
+                new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db()),
+                new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), null, null);
             var borrowerLogic = new BorrowerLogic(new BorrowerRepository(Db()), new TransRepository(Db()), Reservations(), Requests(), trans, History());
             var classBorrowerLogic = new ClassBorrowerLogic(new BorrowerRepository(Db()), new BdClassRepository(Db()), new BackupLogRepository(Db()),
                 new BackupHistoryRepository(Db()), null, new BdGenderRepository(Db()), Requests(), History());
@@ -70,31 +71,33 @@ namespace Zaldevex.Tests
         [Fact]
         public void RemovedBorrowerTakesTheirReservationsButLeavesTheirRequestsAndLoans()
         {
-            AddBook("9780000001001", "B1001");
+            AddBook("9780000002001", "B1001");
             long personId = AddBorrower("Fenn", "11F");
-            new TransRepository(Db()).UpdateDateReturned(AddLoan("B1001", personId), Today, "test");
-            AddReservation("9780000001001", personId);
+            long trnId = AddLoan("B1001", personId);
+            new TransRepository(Db()).UpdateDateReturned(trnId, Today, "test");
+            AddReservation("9780000002001", personId);
             long requestId = new BookRequestRepository(Db()).Insert(new BookRequest { RequestDate = Today, RequestedBy = "Fenn", PersonId = personId, BookTitle = "Arches" });
-            var trans = new Mock<ITransactionProcessorLogic>();
 
-            Borrowers(trans.Object).Delete(personId);
+            Borrowers().Delete(personId);
 
             Assert.Null(new BorrowerRepository(Db()).Get(personId));
-            Assert.Empty(new ReservationRepository(Db()).GetAllForIsbn("9780000001001"));
+            Assert.Empty(new ReservationRepository(Db()).GetAllForIsbn("9780000002001"));
             var request = new BookRequestRepository(Db()).GetAll().Single(r => r.BookRequestId == requestId);
             Assert.Null(request.PersonId);
             Assert.Equal("Fenn", request.RequestedBy);
-            trans.Verify(t => t.RemovePersonFromTransactions(personId));
+            var loan = new TransRepository(Db()).GetTransaction(trnId);
+            Assert.Null(loan.PersonId);
+            Assert.Equal("Loaner", loan.Surname);
         }
 
         [Fact]
         public void LeaverWithABookOnLoanIsKeptWhenTheLeaversAreDeleted()
         {
-            AddBook("9780000001018", "B1018");
+            AddBook("9780000002018", "B1018");
             long keeps = AddBorrower("Grey", Constants.DELETED_BORROWERS_CLASS);
             long goes = AddBorrower("Hale", Constants.DELETED_BORROWERS_CLASS);
             AddLoan("B1018", keeps);
-            var manager = Borrowers(new Mock<ITransactionProcessorLogic>().Object);
+            var manager = Borrowers();
 
             Assert.False(manager.CanDelete(keeps, out var message));
             Assert.Equal("1 book(s) still on loan", message);
@@ -108,10 +111,10 @@ namespace Zaldevex.Tests
         [Fact]
         public void BorrowerMarkedDeletedLosesTheirReservations()
         {
-            AddBook("9780000001025", "B1025");
+            AddBook("9780000002025", "B1025");
             long personId = AddBorrower("Ives", "11F");
-            AddReservation("9780000001025", personId);
-            var manager = Borrowers(null);
+            AddReservation("9780000002025", personId);
+            var manager = Borrowers();
 
             var borrower = manager.Get(personId);
             borrower.DeletedInd = true;
@@ -123,21 +126,21 @@ namespace Zaldevex.Tests
         [Fact]
         public void ReservationIsOutstandingUntilALoanTakesItUpAndCanBeRemoved()
         {
-            AddBook("9780000001032", "B1032");
+            AddBook("9780000002032", "B1032");
             long personId = AddBorrower("Jones", "12G");
             var manager = new ReservationManager(new ReservationRepository(Db()), new BorrowerRepository(Db()), new UnitOfWork(Db()), History(), Reservations());
 
-            long resId = manager.MakeReservation(personId, "9780000001032");
-            Assert.True(manager.HasReservation(personId, "9780000001032"));
+            long resId = manager.MakeReservation(personId, "9780000002032");
+            Assert.True(manager.HasReservation(personId, "9780000002032"));
             Assert.Contains(manager.GetAllNotOnLoan(), r => r.ResId == resId);
             Assert.Equal(resId, manager.GetAllForClass("12G").Single().ResId);
-            Assert.Throws<ArgumentOutOfRangeException>(() => manager.MakeReservation(-1, "9780000001032"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => manager.MakeReservation(-1, "9780000002032"));
 
             new ReservationRepository(Db()).TakeUp(resId, AddLoan("B1032", personId));
-            Assert.False(manager.HasReservation(personId, "9780000001032"));
+            Assert.False(manager.HasReservation(personId, "9780000002032"));
             Assert.Equal(resId, manager.GetAllForBorrower(personId).Single().ResId);
 
-            long other = manager.MakeReservation(personId, "9780000001032");
+            long other = manager.MakeReservation(personId, "9780000002032");
             manager.RemoveReservation(resId);
             manager.DeleteReservations(new[] { resId, other });
             Assert.Empty(manager.GetAllForBorrower(personId));
@@ -149,14 +152,14 @@ namespace Zaldevex.Tests
             long personId = AddBorrower("Kerr", "12G");
             var manager = new BookRequestManager(new BookRequestRepository(Db()), new BookRequestSummaryViewRepository(Db()), new UnitOfWork(Db()));
 
-            long requestId = manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Kerr", PersonId = personId, BookTitle = "Tunnels", ISBN = "9780000001049" });
-            manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Lamb", BookTitle = "Tunnels", ISBN = "9780000001049" });
-            Assert.True(manager.BookRequestExists("9780000001049", personId));
-            Assert.False(manager.BookRequestExists("9780000001049", personId + 1));
-            Assert.Equal(2, manager.GetLatestPopular().Single(s => s.Isbn == "9780000001049").RequestCount);
+            long requestId = manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Kerr", PersonId = personId, BookTitle = "Tunnels", ISBN = "9780000002049" });
+            manager.AddBookRequest(new BookRequest { RequestDate = Today, RequestedBy = "Lamb", BookTitle = "Tunnels", ISBN = "9780000002049" });
+            Assert.True(manager.BookRequestExists("9780000002049", personId));
+            Assert.False(manager.BookRequestExists("9780000002049", personId + 1));
+            Assert.Equal(2, manager.GetLatestPopular().Single(s => s.Isbn == "9780000002049").RequestCount);
             Assert.DoesNotContain(manager.GetFulfilled(), r => r.BookRequestId == requestId);
 
-            AddBook("9780000001049", "B1049");
+            AddBook("9780000002049", "B1049");
             Assert.Contains(manager.GetFulfilled(), r => r.BookRequestId == requestId);
 
             var request = manager.GetLatest().Single(r => r.BookRequestId == requestId);
