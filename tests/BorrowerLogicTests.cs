@@ -63,7 +63,7 @@ namespace Zaldevex.Tests
                 new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), null, null);
             var borrowerLogic = new BorrowerLogic(new BorrowerRepository(Db()), new TransRepository(Db()), Reservations(), Requests(), trans, History());
             var classBorrowerLogic = new ClassBorrowerLogic(new BorrowerRepository(Db()), new BdClassRepository(Db()), new BackupLogRepository(Db()),
-                new BackupHistoryRepository(Db()), null, new BdGenderRepository(Db()), Requests(), History());
+                new BackupHistoryRepository(Db()), new ConfigManager(new SysConfigRepository(Db()), new AppConfigRepository(Db()), new UnitOfWork(Db())), new BdGenderRepository(Db()), Requests(), History());
             return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), null,
                 new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), Reservations(), Requests(), trans, borrowerLogic, new BackupLogRepository(Db()));
         }
@@ -106,6 +106,28 @@ namespace Zaldevex.Tests
             Assert.True(manager.DeleteAllLeavers() >= 1);
             Assert.True(manager.Exists(keeps));
             Assert.False(manager.Exists(goes));
+        }
+
+        [Fact]
+        public void UploadedFileAddsItsBorrowersAndDeletesTheLeavers()
+        {
+            long goes = AddBorrower("Ives", Constants.DELETED_BORROWERS_CLASS);
+            new BdYearRepository(Db()).Insert(new BdYear { YearCode = "Y12U", Description = "Year 12", YearNo = 12, DateCreated = Today, CreatedBy = "test" });
+            new BdClassRepository(Db()).Insert(new BdClass { ClsCode = "12U", Description = "Class 12U", YearCode = "Y12U", DateCreated = Today, CreatedBy = "test" });
+            using (var db = Db())
+            {
+                db.Open();
+                new OleDbCommand("INSERT OR IGNORE INTO BD_GENDER (GENDER, DESCRIPTION) VALUES ('F', 'Female')", db).ExecuteNonQuery();
+            }
+            var file = System.IO.Path.Combine(TestFiles.Folder, "borrowers.csv");
+            System.IO.File.WriteAllLines(file, new[] { "ClsCode,Surname,FirstNames,Male/Female", "12U,Upton,Una,F" });
+
+            var ok = Borrowers().UploadCsv(file, "test", false, true, false, false, out _, out var inserted, out _, out _, out var deleted);
+
+            Assert.True(ok);
+            Assert.Equal(1, inserted);
+            Assert.True(deleted >= 1);
+            Assert.Null(new BorrowerRepository(Db()).Get(goes));
         }
 
         [Fact]

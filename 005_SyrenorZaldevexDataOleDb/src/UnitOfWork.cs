@@ -26,8 +26,16 @@ namespace Syrenor.Zaldevex.Data.OleDb
             _repositories.Add(repository);
         }
 
+        /// <summary>
+        /// Work run inside another DoTransaction joins that transaction and ends with it.
+        /// </summary>
         public void DoTransaction(Action transactionToRun)
         {
+            if (_transaction != null)
+            {
+                transactionToRun();
+                return;
+            }
             BeginTransaction();
             try
             {
