@@ -45,7 +45,10 @@ namespace Syrenor.Zaldevex.Facade
 
 		public CheckListTaskViewModel Get(long checkListTaskId)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new
+			{
+				checkListTaskId
+			});
 
 			CheckListTaskViewModel result = checkListTaskRepository.Get(checkListTaskId);
 
@@ -54,7 +57,10 @@ namespace Syrenor.Zaldevex.Facade
 
 		public bool Exists(long checkListTaskId)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new
+			{
+				checkListTaskId
+			});
 			// Fetches the whole view model only to test it for null.
 			bool result = checkListTaskRepository.Get(checkListTaskId) != null;
 
@@ -63,7 +69,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public long Insert(CheckListTask checkListTask)
 		{
-			CreateLoggingContext(nameof(checkListTask), checkListTask);
+			CreateLoggingContext(new {checkListTask});
 
 			long result = 0;
 			checkListTaskLogic.AddRepositoriesToUnitOfWork(unitOfWork);
@@ -77,14 +83,17 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void Update(CheckListTask checkListTask)
 		{
-			CreateLoggingContext(nameof(checkListTask), checkListTask);
+			CreateLoggingContext(new {checkListTask});
 
 			unitOfWork.DoTransaction(() => { checkListTaskRepository.Update(checkListTask); });
 		}
 
 		public bool CanDelete(long checkListTaskId, out string message)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new
+			{
+				checkListTaskId
+			});
 
 			message = string.Empty;
 
@@ -93,13 +102,16 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void Delete(long checkListTaskId)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new
+			{
+				checkListTaskId
+			});
 			unitOfWork.DoTransaction(() => { checkListTaskRepository.Delete(checkListTaskId); });
 		}
 
 		public void DoAction(long checkListTaskId)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new { checkListTaskId });
 
 			// Both repositories are enlisted before the transaction starts, so the task change and
 			// any repeat period change commit or roll back together.
@@ -110,7 +122,7 @@ namespace Syrenor.Zaldevex.Facade
 
 		public void DoUnAction(long checkListTaskId)
 		{
-			CreateLoggingContext(nameof(checkListTaskId), checkListTaskId);
+			CreateLoggingContext(new { checkListTaskId });
 
 			// Same enlistment as DoAction, so undoing an action stays atomic across both
 			// repositories.

@@ -41,7 +41,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForBorrowerOutstanding(long personId)
         {
-            CreateLoggingContext(nameof(personId), personId);
+            using var logctx = CreateLoggingContext(nameof(personId), personId);
             // Only reservations no loan has taken up yet are kept (a TrnId of null or 0).
             var q = reservationRepository.GetForBorrower(personId)
                 .Where(r => r.TrnId.GetValueOrDefault() == 0)
@@ -53,7 +53,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForBorrower(long personId)
         {
-            CreateLoggingContext(nameof(personId), personId);
+            using var logctx = CreateLoggingContext(nameof(personId), personId);
             // Same ordering as the outstanding list but with no filter, so taken-up
             // reservations are included.
             var q = reservationRepository.GetForBorrower(personId)
@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void RemoveReservation(long resId)
         {
-            CreateLoggingContext(nameof(RemoveReservation), resId);
+            using var logctx = CreateLoggingContext(nameof(RemoveReservation), resId);
             // The logic object registers its own repositories with the unit of work before the
             // transaction starts, so the removal it performs runs inside that transaction.
             reservationLogic.AddRepositoriesToUnitOfWork(unitOfWork);
@@ -84,7 +84,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long MakeReservation(long pupilId, string isbn)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(pupilId), pupilId},
                 {nameof(isbn), isbn}
@@ -120,7 +120,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public bool HasReservation(long pupilId, string isbn)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(pupilId), pupilId},
                 {nameof(isbn), isbn}
@@ -135,7 +135,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForIsbn(string isbn)
         {
-            CreateLoggingContext(nameof(isbn), isbn);
+            using var logctx = CreateLoggingContext(nameof(isbn), isbn);
             var q = reservationRepository.GetAllForIsbn(isbn);
             return q;
         }
@@ -143,7 +143,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReservationView> GetAllForIsbnAndBorrower(string isbn, long personId)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(isbn), isbn},
                 {nameof(personId), personId}

@@ -46,7 +46,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long GetLatestReviewId(string isbn, long personId)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(isbn), isbn},
                 {nameof(personId), personId}
@@ -58,7 +58,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long AddReviewOrUpdateComments(Review review)
         {
-            CreateLoggingContext(nameof(Review), review);
+            using var logctx = CreateLoggingContext(nameof(Review), review);
             var entityId = 0L;
             // A review id above zero means the pupil has already reviewed this ISBN, so only the
             // comments of that latest review are changed and no second review is added.
@@ -102,7 +102,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReviewViewModel> GetAllForPerson(long personId)
         {
-            CreateLoggingContext(nameof(personId), personId);            
+            using var logctx = CreateLoggingContext(nameof(personId), personId);            
             var q = reviewViewModelRepository.GetForPerson(personId);
             return q;
         }
@@ -110,7 +110,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReviewViewModel> GetAllForIsbn(string isbn)
         {
-            CreateLoggingContext(nameof(isbn), isbn);
+            using var logctx = CreateLoggingContext(nameof(isbn), isbn);
             // The ISBN is passed as a parameter to the stored procedure, not concatenated into the
             // SQL text.
             var q = reviewViewModelRepository.GetAll(@"execute dbo.Review_Load_AllForIsbn @Isbn = @pIsbn", new DbParameter("@pIsbn", isbn));
@@ -127,7 +127,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void Delete(long reviewId)
         {
-            CreateLoggingContext(nameof(reviewId), reviewId);
+            using var logctx = CreateLoggingContext(nameof(reviewId), reviewId);
             unitOfWork.DoTransaction(() =>
             {
                 reviewRepository.Delete(reviewId);
@@ -144,7 +144,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void UpdatePart(Review review)
         {
-            CreateLoggingContext(nameof(Review), review);
+            using var logctx = CreateLoggingContext(nameof(Review), review);
             unitOfWork.DoTransaction(() =>
             {
                 reviewRepository.UpdatePart(review);
@@ -154,7 +154,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public ReviewViewModel GetReviewViewModel(long reviewId)
         {
-            CreateLoggingContext(nameof(reviewId), reviewId);
+            using var logctx = CreateLoggingContext(nameof(reviewId), reviewId);
             var idx = reviewViewModelRepository.Get(reviewId);
             return idx;
         }
@@ -169,7 +169,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long AddNewReview(Review review)
         {
-            CreateLoggingContext(nameof(Review), review);
+            using var logctx = CreateLoggingContext(nameof(Review), review);
             var entityId = 0L;
             // Unlike AddReviewOrUpdateComments, this always inserts and sets no audit fields or
             // history, so the caller must fill them in.
@@ -183,7 +183,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<BorrowedNotReviewedViewModel> GetAllBorrowedNotReviewedForPerson(long personId)
         { 
-            CreateLoggingContext(nameof(personId), personId);
+            using var logctx = CreateLoggingContext(nameof(personId), personId);
             var q= borrowedNotReviewedViewModelRepository.GetAllForPerson(personId);
             return q;
         }
@@ -191,7 +191,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReviewReportViewModel> GetReviewTotalsByClass(DateTime? fromDate, DateTime? toDate, string clsCode)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(fromDate), fromDate},
                 {nameof(toDate), toDate},
@@ -227,7 +227,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public IEnumerable<ReviewReportViewModel> GetReviewTotalsByPupil(DateTime? fromDate, DateTime? toDate, string clsCode)
         {
-            CreateLoggingContext(new Dictionary<string, object>
+            using var logctx = CreateLoggingContext(new Dictionary<string, object>
             {
                 {nameof(fromDate), fromDate},
                 {nameof(toDate), toDate},

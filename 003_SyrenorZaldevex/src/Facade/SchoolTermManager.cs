@@ -41,7 +41,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public SchoolTerm Get(long schoolTermId)
         {
-            CreateLoggingContext(nameof(schoolTermId), schoolTermId);
+            using var logctx = CreateLoggingContext(nameof(schoolTermId), schoolTermId);
             var q = schoolTermRepository.Get(schoolTermId);
             return q;
         }
@@ -49,7 +49,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public long Insert(SchoolTerm schoolTerm)
         {
-            CreateLoggingContext(nameof(schoolTerm), schoolTerm);
+            using var logctx = CreateLoggingContext(nameof(schoolTerm), schoolTerm);
             var id = 0L;
             unitOfWork.DoTransaction(() =>
             {
@@ -69,7 +69,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void Update(SchoolTerm schoolTerm)
         {
-            CreateLoggingContext(nameof(schoolTerm), schoolTerm);
+            using var logctx = CreateLoggingContext(nameof(schoolTerm), schoolTerm);
             unitOfWork.DoTransaction(() =>
             {
                 schoolTermRepository.Update(schoolTerm);
@@ -86,7 +86,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void Delete(long schoolTermId)
         {
-            CreateLoggingContext(nameof(schoolTermId), schoolTermId);
+            using var logctx = CreateLoggingContext(nameof(schoolTermId), schoolTermId);
             unitOfWork.DoTransaction(() =>
             {
                 // Unlike insert and update, deleting a term writes no activity history.
@@ -97,7 +97,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public SchoolTerm GetForDate(DateTime date)
         {
-            CreateLoggingContext(nameof(date), date);
+            using var logctx = CreateLoggingContext(nameof(date), date);
             // The result may be null when no term covers the date.
             return schoolTermRepository.GetForDate(date);
         }
@@ -105,7 +105,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public bool CanDelete(long schoolTermId, out string message)
         {
-            CreateLoggingContext(nameof(schoolTermId), schoolTermId);
+            using var logctx = CreateLoggingContext(nameof(schoolTermId), schoolTermId);
             // Every term is reported as deletable with an empty message; no lookup is made.
             message = string.Empty;
             return true;

@@ -38,7 +38,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void AddSeries(string seriesDescription)
         {
-            CreateLoggingContext(nameof(seriesDescription), seriesDescription);
+            using var logctx = CreateLoggingContext(nameof(seriesDescription), seriesDescription);
             // A new series is stored as active and approved at once, by the current user.
             unitOfWork.DoTransaction(() =>
             {
@@ -58,7 +58,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void AddSeriesIfNotExist(RefSeries refSeries)
         {
-            CreateLoggingContext(nameof(refSeries), refSeries);
+            using var logctx = CreateLoggingContext(nameof(refSeries), refSeries);
             // Blank descriptions and descriptions that already exist are skipped silently; the
             // existence check runs outside the transaction.
             if (string.IsNullOrWhiteSpace(refSeries.Description) || refSeriesRepository.Exists(refSeries.Description))
@@ -75,7 +75,7 @@ namespace Syrenor.Zaldevex.Facade
         /// <inheritdoc />
         public void AddSeriesIfNotExist(string seriesDescription)
         {
-            CreateLoggingContext(nameof(seriesDescription), seriesDescription);
+            using var logctx = CreateLoggingContext(nameof(seriesDescription), seriesDescription);
             if (string.IsNullOrWhiteSpace(seriesDescription) || refSeriesRepository.Exists(seriesDescription))
             {
                 return;
