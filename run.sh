@@ -2,6 +2,7 @@
 # One entry for the project: `bash run.sh test` installs what the build and tests need, builds the
 # solution and runs the tests under Mono. `bash run.sh services` starts the stand-ins the program
 # talks to in the background: Azurite (blob storage) and the online-service stand-in.
+# `bash run.sh start [user] [serial] [section] [true|false]` starts the program on the display.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -70,10 +71,23 @@ display() {
   fi
 }
 
+# Builds the program, makes its database and workgroup files beside it from the shipped SQL when
+# missing (the build puts its settings file there, naming db/Zaldevex.mdb and db/Zaldevex.mdw),
+# and runs it from there under Mono with the arguments given.
+start() {
+  dotnet build 001_ZaldevexOnlineService/ZaldevexBackup.csproj -nologo -v q
+  cd 001_ZaldevexOnlineService/bin/Debug/net48
+  mkdir -p db
+  [ -f db/Zaldevex.mdw ] || sqlite3 -bail db/Zaldevex.mdw < Workgroup.sql || { rm -f db/Zaldevex.mdw; exit 1; }
+  [ -f db/Zaldevex.mdb ] || sqlite3 -bail db/Zaldevex.mdb < Schema.sql || { rm -f db/Zaldevex.mdb; exit 1; }
+  exec mono ZaldevexBackup.exe "$@"
+}
+
 export MONO_IOMAP=all
 case "${1:-test}" in
   test)
     install
+    services
     display
     dotnet test Zaldevex.sln
     ;;
@@ -81,8 +95,15 @@ case "${1:-test}" in
     install
     services
     ;;
+  start)
+    shift
+    install
+    services
+    display
+    start "$@"
+    ;;
   *)
-    echo "usage: bash run.sh test|services" >&2
+    echo "usage: bash run.sh test|services|start [arguments]" >&2
     exit 2
     ;;
 esac

@@ -72,7 +72,7 @@ public sealed class BackupBrowserControl : XtraUserControl
         // starts, because GetBlobs relies on that customer data.
         using (var cs = new SasServiceClient(UserId, Password))
         {
-            sasData = cs.Acquire().CallService(i => i.GetSasData());
+            sasData = cs.GetServiceClient().CallService(i => i.GetSasData());
         }
         obs.SetCustomerData(customer.CustomerName, customer.BackupContainerGuid.Value, sasData.SasToken, sasData.SasBlobUri);
         OnBusyStateChanged(false);

@@ -138,7 +138,7 @@ public sealed class BlobListControl : XtraUserControl
         }
         using (var cs = new SasServiceClient(UserId, Password))
         {
-            sasData = cs.Acquire().CallService(i => i.GetSasData());
+            sasData = cs.GetServiceClient().CallService(i => i.GetSasData());
         }
         obs.SetCustomerData(customer.CustomerName, customer.BackupContainerGuid.Value, sasData.SasToken, sasData.SasBlobUri);
         // Disables selection-dependent actions until the reload refocuses a row.

@@ -183,7 +183,7 @@ public sealed class MainForm : XtraForm
         try
         {
             using (var aonFacade = new SasServiceClient(username, serialNumber))
-                return aonFacade.GetProxyClient().CallService(_ => _.GetCustomer());
+                return aonFacade.GetServiceClient().CallService(_ => _.GetCustomer());
         }
         catch (Exception exception)
         {

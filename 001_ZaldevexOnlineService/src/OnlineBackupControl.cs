@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZaldevexBackup.ZaldevexOnlineService;
 using DevExpress.XtraEditors;
+using Syrenor.Zaldevex.Azure.Models;
 using Syrenor.Zaldevex.Azure.Services.Interfaces;
 using Syrenor.Zaldevex.Common.Helpers;
 using Syrenor.Zaldevex.Interfaces.Facade;

@@ -27,7 +27,7 @@ public sealed class Program
 		if (args.Length > 4)
 		{
 			Console.WriteLine(StringResources.Lookup(123577203));
-			Application.Exit();
+			Environment.Exit(1);
 		}
 		if (args.Length >= 1)
 		{
@@ -47,7 +47,7 @@ public sealed class Program
 			if (!bool.TryParse(args[3], out var rememberCredentials))
 			{
 				Console.WriteLine(StringResources.Lookup(123577203));
-				Application.Exit();
+				Environment.Exit(1);
 			}
 			sessionState.SetRememberCredentials(rememberCredentials);
 		}
