@@ -62,6 +62,7 @@ namespace DevExpress.XtraEditors
             {
                 CharacterCasing = textItem.CharacterCasing;
                 MaxLength = textItem.MaxLength > 0 ? textItem.MaxLength : 32767;
+                UseSystemPasswordChar = textItem.UseSystemPasswordChar;
             }
         }
 

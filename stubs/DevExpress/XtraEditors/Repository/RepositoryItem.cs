@@ -48,6 +48,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         private CharacterCasing characterCasing;
         private int maxLength;
+        private bool useSystemPasswordChar;
 
         public RepositoryItemTextEdit()
         {
@@ -69,6 +70,13 @@ namespace DevExpress.XtraEditors.Repository
 
         /// <summary>Enter validates the editor's value.</summary>
         public bool ValidateOnEnterKey { get; set; }
+
+        /// <summary>Set, the text shows as the system's password characters.</summary>
+        public bool UseSystemPasswordChar
+        {
+            get { return useSystemPasswordChar; }
+            set { useSystemPasswordChar = value; OnChanged(); }
+        }
 
         public MaskProperties Mask { get; }
     }
