@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Syrenor.Lib.Common.Infrastructure;
 using ZaldevexBackup.ZaldevexOnlineService;
 
@@ -12,8 +13,17 @@ public sealed class SasServiceClient : IDisposable
 
     private readonly ServiceProxy<IZaldevexOnlineService> serviceProxy;
 
+    private readonly SynchronizationContext callerContext;
+
+    /// <summary>
+    /// Under Mono a service call made on a thread with the Windows Forms synchronization context
+    /// at times waits for a reply that never comes, so the calls made while this client lives run
+    /// without one; Dispose gives the thread its context back.
+    /// </summary>
     public SasServiceClient(string userName, string passwordOrSerial)
     {
+        callerContext = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
         serviceProxy = new ServiceProxy<IZaldevexOnlineService>(EndpointConfigurationName, userName, passwordOrSerial);
     }
 
@@ -24,6 +34,7 @@ public sealed class SasServiceClient : IDisposable
 
     public void Dispose()
     {
+        SynchronizationContext.SetSynchronizationContext(callerContext);
         serviceProxy.Dispose();
     }
 }
