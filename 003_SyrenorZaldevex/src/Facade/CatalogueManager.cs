@@ -69,9 +69,9 @@ namespace Syrenor.Zaldevex.Facade
         public Catalogue GetUsingBarcode(string barcode)
         {
             CreateLoggingContext(nameof(barcode),barcode);
-            // The stored query name and parameter name come from nameof, so the parameter is sent
-            // as "barcode". Renaming the method parameter would rename the database parameter too.
-            var catalogue = _catalogueRepository.Get($@"GetUsingBarcode_{nameof(Catalogue)}", new DbParameter($@"{nameof(barcode)}",barcode));
+            // The parameter name comes from nameof, so the parameter is sent as "barcode". Renaming
+            // the method parameter would rename the database parameter too.
+            var catalogue = _catalogueRepository.Get("a.barcode = @barcode", new DbParameter($@"{nameof(barcode)}",barcode));
             return catalogue;
         }
 
@@ -143,11 +143,10 @@ namespace Syrenor.Zaldevex.Facade
             {
                 { nameof(barcode), barcode }
             });
-            var catalogue = _catalogueRepository.Get($@"GetUsingBarcode_{nameof(Catalogue)}",new DbParameter($@"{nameof(barcode)}",barcode));
+            var catalogue = _catalogueRepository.Get("a.barcode = @barcode",new DbParameter($@"{nameof(barcode)}",barcode));
             if (catalogue == null) return null;
-            // The parameter name comes from nameof(RefBook.Isbn), so it is sent as "Isbn" and must
-            // match the stored query.
-            var refBook = _refBookRepository.Get($@"GetUsingIsbn_{nameof(RefBook)}",new DbParameter($@"{nameof(RefBook.Isbn)}",catalogue.Isbn));
+            // The parameter name comes from nameof(RefBook.Isbn), so it is sent as "Isbn".
+            var refBook = _refBookRepository.Get("Isbn = @Isbn",new DbParameter($@"{nameof(RefBook.Isbn)}",catalogue.Isbn));
             var bdLibrary = _bdLibraryRepository.Get(catalogue.LibraryCode);
             var libraryLocation = _libraryLocationRepository.Get(catalogue.LibraryCode, catalogue.LocnCode);
             var bdCatalogueStatus = _bdCatalogueStatusRepository.Get(catalogue.CatStsCode);
@@ -178,7 +177,7 @@ namespace Syrenor.Zaldevex.Facade
             {
                 // The parameter name comes from nameof(transaction.ClsCode), so it is sent as
                 // "ClsCode".
-                var bdClass = _bdClassRepository.Get($@"GetForBarcode_{nameof(BdClass)}", new DbParameter($@"{nameof(transaction.ClsCode)}", transaction.ClsCode));
+                var bdClass = _bdClassRepository.Get("ClsCode = @ClsCode", new DbParameter($@"{nameof(transaction.ClsCode)}", transaction.ClsCode));
                 returnData.PersonId = transaction.PersonId;
                 returnData.BorrowerName = transaction.BorrowerName;
                 returnData.BorrowerClsCode = transaction.ClsCode;

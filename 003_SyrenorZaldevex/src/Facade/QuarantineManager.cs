@@ -103,7 +103,7 @@ namespace Syrenor.Zaldevex.Facade
             author = string.Empty;
             var message = string.Empty;
 
-            var catalogue = _catalogueRepository.Get("Catalogue_Barcode",
+            var catalogue = _catalogueRepository.Get("a.barcode = @barcode",
                 new DbParameter("barcode", barcode));
             if (catalogue == null)
             {
@@ -127,7 +127,7 @@ namespace Syrenor.Zaldevex.Facade
                 return message;
             }
 
-            var book = _refBookRepository.Get("RefBook_Isbn",
+            var book = _refBookRepository.Get("Isbn = @isbn",
                 new DbParameter("isbn", catalogue.Isbn));
 
             title = book.Title;
