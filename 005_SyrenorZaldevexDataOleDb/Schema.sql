@@ -99,6 +99,7 @@ CREATE TABLE Bd_Colour (
     COLOUR_NO INTEGER GENERATED ALWAYS AS (ColourNo)
 );
 
+-- OpenedInd marks the bands the library map shows; nothing writes it, so (a guess) every band is.
 CREATE TABLE Bd_DeweyColour (
     ColourId INTEGER PRIMARY KEY,
     DeweyNoFrom TEXT COLLATE NOCASE NOT NULL,
@@ -108,6 +109,7 @@ CREATE TABLE Bd_DeweyColour (
     LabelColourCode TEXT COLLATE NOCASE NOT NULL,
     SortOrder SMALLINT,
     DeletedInd BIT NOT NULL DEFAULT 0,
+    OpenedInd BIT NOT NULL DEFAULT 1,
     DateCreated DATETIME,
     CreatedBy TEXT COLLATE NOCASE,
     LastUpdated DATETIME,
@@ -117,7 +119,8 @@ CREATE TABLE Bd_DeweyColour (
 CREATE VIEW BD_DEWEY_COLOUR AS
 SELECT ColourId AS COLOUR_ID, DeweyNoFrom AS DEWEY_NO_FROM, DeweyNoTo AS DEWEY_NO_TO, Description AS DESCRIPTION,
     ColourCode AS COLOUR_CODE, LabelColourCode AS LABEL_COLOUR_CODE, SortOrder AS SORT_ORDER, DeletedInd AS DELETED_IND,
-    DateCreated AS DATE_CREATED, CreatedBy AS CREATED_BY, LastUpdated AS LAST_UPDATED, UpdatedBy AS UPDATED_BY
+    DateCreated AS DATE_CREATED, CreatedBy AS CREATED_BY, LastUpdated AS LAST_UPDATED, UpdatedBy AS UPDATED_BY,
+    OpenedInd
 FROM Bd_DeweyColour;
 
 CREATE TABLE BD_GENDER (
@@ -309,14 +312,6 @@ CREATE TABLE catalogue_tag (
     PRIMARY KEY (barcode, tag_code)
 );
 
-CREATE TABLE catalogue_isbn_tag (
-    isbn TEXT COLLATE NOCASE NOT NULL,
-    tag_code TEXT COLLATE NOCASE NOT NULL,
-    date_created DATETIME NOT NULL,
-    created_by TEXT COLLATE NOCASE NOT NULL,
-    PRIMARY KEY (isbn, tag_code)
-);
-
 -- Also read as tag (tag_code, tag_desc, isbn_level_ind).
 CREATE TABLE Tag (
     TagCode TEXT COLLATE NOCASE PRIMARY KEY,
@@ -489,6 +484,10 @@ CREATE TABLE RefBookTag (
     CreatedBy TEXT COLLATE NOCASE NOT NULL,
     PRIMARY KEY (Isbn, Tag)
 );
+
+-- A book's own tags, which the tag lists read as catalogue_isbn_tag.
+CREATE VIEW catalogue_isbn_tag AS
+SELECT Isbn AS isbn, Tag AS tag_code, DateCreated AS date_created, CreatedBy AS created_by FROM RefBookTag;
 
 CREATE TABLE refKeyword (
     Isbn TEXT COLLATE NOCASE NOT NULL,
