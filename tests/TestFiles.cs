@@ -48,6 +48,18 @@ namespace Zaldevex.Tests
             }
         }
 
+        /// <summary>
+        /// A database of one test's own, made from Schema.sql, for work that changes every row of a
+        /// table.
+        /// </summary>
+        public static string NewDatabase(string name)
+        {
+            EnsureDatabase();
+            string file = Path.Combine(Folder, name + ".mdb");
+            RunSqlite3(file, "Schema.sql");
+            return file;
+        }
+
         private static void RunSqlite3(string file, string script)
         {
             string sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script);
