@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # One entry for the project: `bash run.sh test` installs what the build and tests need, builds the
 # solution and runs the tests under Mono. `bash run.sh services` starts the stand-ins the program
-# talks to in the background: Azurite (blob storage) and the online-service stand-in.
+# and libraries talk to in the background: Azurite (blob storage), maildev (SMTP) and the
+# online-service stand-in.
 # `bash run.sh start [user] [serial] [section] [true|false]` starts the program on the display.
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -20,6 +21,7 @@ install() {
     DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
   fi
   install_azurite
+  install_maildev
   register_odbc
 }
 
@@ -46,6 +48,15 @@ install_azurite() {
     npm install --prefix .tools/azurite --no-audit --no-fund --loglevel=error "azurite@$AZURITE_VERSION"
 }
 
+# maildev, an SMTP server with a web API to read what it got, comes from npm into .tools/ too.
+MAILDEV_VERSION=3.0.0
+MAILDEV=.tools/maildev/node_modules/.bin/maildev
+
+install_maildev() {
+  grep -qs "\"version\": \"$MAILDEV_VERSION\"" .tools/maildev/node_modules/maildev/package.json ||
+    npm install --prefix .tools/maildev --no-audit --no-fund --loglevel=error "maildev@$MAILDEV_VERSION"
+}
+
 # Waits up to a minute for a line in a log file, while the process of the pid file runs.
 wait_for() {
   for _ in $(seq 60); do
@@ -57,11 +68,14 @@ wait_for() {
   return 1
 }
 
-# Starts Azurite on 127.0.0.1:10000 (data in .tools/azurite-data) and the online-service stand-in
-# (address in stubs/ZaldevexOnlineService/App.config) in the background, each unless its pid file
-# names a running process. Logs and pid files: .tools/azurite.* and .tools/online-service.*.
+# Starts Azurite on 127.0.0.1:10000 (data in .tools/azurite-data), maildev with SMTP on
+# 127.0.0.1:1025 (tests/App.config's mailSettings) and its web API on 127.0.0.1:1080, and the
+# online-service stand-in (address in stubs/ZaldevexOnlineService/App.config) in the background,
+# each unless its pid file names a running process. Logs and pid files: .tools/azurite.*,
+# .tools/maildev.* and .tools/online-service.*.
 services() {
   install_azurite
+  install_maildev
   mkdir -p .tools/azurite-data
   if ! kill -0 "$(cat .tools/azurite.pid 2>/dev/null)" 2>/dev/null; then
     : > .tools/azurite.log
@@ -69,6 +83,16 @@ services() {
       --skipApiVersionCheck --loose >> .tools/azurite.log 2>&1 &
     echo $! > .tools/azurite.pid
     wait_for .tools/azurite.log "successfully listens" .tools/azurite.pid
+  fi
+  # maildev takes STARTTLS, unannounced, with its SMTP library's own certificate for localhost.
+  # Mono's SmtpClient speaks TLS 1.0 there, whose signatures OpenSSL 3 signs at security level 0
+  # only.
+  if ! kill -0 "$(cat .tools/maildev.pid 2>/dev/null)" 2>/dev/null; then
+    : > .tools/maildev.log
+    NODE_OPTIONS=--tls-cipher-list=DEFAULT@SECLEVEL=0 nohup "$MAILDEV" --ip 127.0.0.1 --smtp 1025 \
+      --web-ip 127.0.0.1 --web 1080 >> .tools/maildev.log 2>&1 &
+    echo $! > .tools/maildev.pid
+    wait_for .tools/maildev.log "MailDev API running" .tools/maildev.pid
   fi
   if ! kill -0 "$(cat .tools/online-service.pid 2>/dev/null)" 2>/dev/null; then
     dotnet build stubs/ZaldevexOnlineService/ZaldevexOnlineService.csproj -nologo -v q
