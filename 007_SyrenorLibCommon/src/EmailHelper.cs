@@ -66,7 +66,8 @@ namespace Syrenor.Lib.Common
                 bool flag5 = !string.IsNullOrEmpty(ccTo);
                 if (flag5)
                 {
-                    mailMessage.CC.Add(ccTo);
+                    // The collection takes a list of addresses separated by commas.
+                    mailMessage.CC.Add(ccTo.Replace(";", ","));
                 }
 
                 mailMessage.Priority = urgent ? MailPriority.High : MailPriority.Normal;

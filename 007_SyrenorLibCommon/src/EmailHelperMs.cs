@@ -155,7 +155,8 @@ namespace Syrenor.Lib.Common
                 bool flag6 = !string.IsNullOrEmpty(ccTo);
                 if (flag6)
                 {
-                    mailMessage.CC.Add(ccTo);
+                    // The collection takes a list of addresses separated by commas.
+                    mailMessage.CC.Add(ccTo.Replace(";", ","));
                 }
 
                 // The single attachmentFilename and every entry in additionalFileList are all
