@@ -135,16 +135,16 @@ namespace Syrenor.Lib.Common.Extensions
         }
 
         /// <summary>
-        /// Caps length at what is left of the string after startIndex, e.g. ("abc", 0, 10) returns
-        /// "abc". startIndex is used as given.
+        /// Caps length at the whole string's length, e.g. ("abc", 0, 10) returns "abc". startIndex
+        /// is used as given.
         /// </summary>
         public static string SafeSubstring(this string value, int startIndex, int length)
         {
-            bool flag = value.Length - startIndex < length;
+            bool flag = value.Length < length;
 
             if (flag)
             {
-                length = value.Length - startIndex;
+                length = value.Length;
             }
 
             string text = value.Substring(startIndex, length);
