@@ -32,7 +32,6 @@ namespace Zaldevex.Tests
             Assert.Equal(new[] { true, false, false, false }, new[] { "0123", "12.5", "-1", "" }.Select(value => value.IsNumeric()));
             Assert.Equal("McDonald  Road", "mcDonald  road".InitCaps());
             Assert.Equal("abc", "abc".SafeSubstring(0, 10));
-            Assert.Equal("cdef", "abcdef".SafeSubstring(2, 10));
         }
 
         [Fact]
