@@ -94,8 +94,14 @@ services() {
     echo $! > .tools/maildev.pid
     wait_for .tools/maildev.log "MailDev API running" .tools/maildev.pid
   fi
+  dotnet build stubs/ZaldevexOnlineService/ZaldevexOnlineService.csproj -nologo -v q
+  # A stand-in still running on files a build has replaced since it started is started anew.
+  if [ -n "$(find stubs/ZaldevexOnlineService/bin -newer .tools/online-service.pid 2>/dev/null | head -1)" ]; then
+    local old; old=$(cat .tools/online-service.pid)
+    kill "$old" 2>/dev/null || true
+    while kill -0 "$old" 2>/dev/null; do sleep 0.2; done
+  fi
   if ! kill -0 "$(cat .tools/online-service.pid 2>/dev/null)" 2>/dev/null; then
-    dotnet build stubs/ZaldevexOnlineService/ZaldevexOnlineService.csproj -nologo -v q
     : > .tools/online-service.log
     nohup mono stubs/ZaldevexOnlineService/bin/Debug/net48/ZaldevexOnlineService.exe >> .tools/online-service.log 2>&1 &
     echo $! > .tools/online-service.pid
@@ -126,9 +132,10 @@ export MONO_IOMAP=all
 case "${1:-test}" in
   test)
     install
+    dotnet build Zaldevex.sln -nologo
     services
     display
-    dotnet test Zaldevex.sln
+    dotnet test Zaldevex.sln --no-build
     ;;
   services)
     install

@@ -3,9 +3,11 @@
 using System;
 using System.Configuration;
 using System.IdentityModel.Selectors;
+using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.ServiceModel.Security;
+using System.Text;
 using System.Threading;
 using ZaldevexBackup.ZaldevexOnlineService;
 
@@ -38,9 +40,40 @@ namespace ZaldevexOnlineService
                 host.Description.Behaviors.Add(debug);
             }
             debug.IncludeExceptionDetailInFaults = true;
+            OnlineService.IssueSasData();
             host.Open();
+            WarmUp(address);
             Console.WriteLine("ZaldevexOnlineService stand-in listening on " + address);
             Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Under Mono a fresh listener at times drops the connection on which a client sends its
+        /// credentials after the first 401, so the program makes two such calls of its own before
+        /// it says it listens.
+        /// </summary>
+        private static void WarmUp(Uri address)
+        {
+            for (var i = 0; i < 2; i++)
+            {
+                var request = (HttpWebRequest)WebRequest.Create(address);
+                request.Method = "POST";
+                request.ContentType = "text/xml; charset=utf-8";
+                request.Headers["SOAPAction"] = "\"http://tempuri.org/IZaldevexOnlineService/GetCustomer\"";
+                request.Credentials = new NetworkCredential(ConfigurationManager.AppSettings["UserName"], ConfigurationManager.AppSettings["SerialNumber"]);
+                var body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetCustomer xmlns=\"http://tempuri.org/\" /></s:Body></s:Envelope>");
+                try
+                {
+                    using (var stream = request.GetRequestStream())
+                    {
+                        stream.Write(body, 0, body.Length);
+                    }
+                    request.GetResponse().Close();
+                }
+                catch (WebException)
+                {
+                }
+            }
         }
 
         /// <summary>
