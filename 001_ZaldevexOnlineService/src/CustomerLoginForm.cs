@@ -41,34 +41,12 @@ public sealed class CustomerLoginForm : XtraForm
 
     private void OkButtonOnClick(object sender, EventArgs e)
     {
-        if ((selectedCustomer = GetZaldevexCustomer(userNameEdit.Text, passwordEdit.Text)) == null)
+        if ((selectedCustomer = MainForm.GetZaldevexCustomer(userNameEdit.Text, passwordEdit.Text)) == null)
         {
             XtraMessageBox.Show(this, @"No customer signs in with this user name and serial number.", @"Sign in", MessageBoxButtons.OK, MessageBoxIcon.Error);
             return;
         }
         this.DialogResult = DialogResult.OK;
-    }
-
-    /// <summary>
-    /// As at the start, an "Authentication Error" message maps to null; other failures propagate.
-    /// </summary>
-    private Customer GetZaldevexCustomer(string username, string serialNumber)
-    {
-        if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(serialNumber))
-            return null;
-
-        try
-        {
-            using (var aonFacade = new SasServiceClient(username, serialNumber))
-                return aonFacade.GetServiceClient().CallService(_ => _.GetCustomer());
-        }
-        catch (Exception exception)
-        {
-            if (exception.Message.Contains("Authentication Error"))
-                return null;
-            else
-                throw;
-        }
     }
 
     protected override void Dispose(bool disposing)

@@ -175,7 +175,7 @@ public sealed class MainForm : XtraForm
     /// MainForm_Shown passes the password as serialNumber. Only an "Authentication Error" message
     /// maps to null; other failures propagate.
     /// </summary>
-    private Customer GetZaldevexCustomer(string username, string serialNumber)
+    internal static Customer GetZaldevexCustomer(string username, string serialNumber)
     {
         if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(serialNumber))
             return null;
