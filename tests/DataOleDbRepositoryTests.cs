@@ -224,6 +224,12 @@ namespace Zaldevex.Tests
             Assert.Equal(holidayId, holidays.GetForDate(new DateTime(2031, 10, 28)).HolidayId);
             Assert.Null(terms.GetForDate(new DateTime(2032, 1, 5)));
             Assert.Null(holidays.GetForDate(new DateTime(2031, 11, 3)));
+
+            var term = terms.Get(termId);
+            term.UpdatedBy = "test";
+            terms.Update(term);
+            Assert.Equal(new[] { "Insert School Term added", "Update School Term updated" }, new ActivityHistoryRepository(Db()).GetAllForDates(Today, Today)
+                .Where(h => h.TableName == nameof(SchoolTerm)).Select(h => h.Operation + " " + h.Description).OrderBy(h => h));
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace Syrenor.Zaldevex.Facade
                 // The history entry is written in the same transaction as the insert, so neither
                 // is kept without the other; its SchoolTermId is the one on the object, which may
                 // differ from the id just returned.
-                activityHistoryLogic.AddActivityHistory(DateTime.Now, nameof(SchoolTerm), nameof(Insert), "School Term added", 
+                activityHistoryLogic.AddActivityHistory(DateTime.Now, "School Term added", nameof(SchoolTerm), nameof(Insert), 
                     $"SchoolTermId:{schoolTerm.SchoolTermId}; Description:{schoolTerm.Description}; " + 
                     $"FromDate:{schoolTerm.DateFrom}; ToDate:{schoolTerm.DateTo}",
                     false, UserHelper.GetUserName());
@@ -76,7 +76,7 @@ namespace Syrenor.Zaldevex.Facade
 
                 // Audited in the same transaction as the update; a failure to log it also undoes
                 // the update.
-                activityHistoryLogic.AddActivityHistory(DateTime.Now, nameof(SchoolTerm), nameof(Update), "School Term updated", 
+                activityHistoryLogic.AddActivityHistory(DateTime.Now, "School Term updated", nameof(SchoolTerm), nameof(Update), 
                     $"SchoolTermId:{schoolTerm.SchoolTermId}; Description:{schoolTerm.Description}; " + 
                     $"FromDate:{schoolTerm.DateFrom}; ToDate:{schoolTerm.DateTo}",
                     false, UserHelper.GetUserName());
