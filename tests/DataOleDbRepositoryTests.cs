@@ -233,6 +233,19 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void UserExtraDetailsAreAddedThenUpdatedOnTheSecondSave()
+        {
+            var users = new UserManager(null, History(), NewUnitOfWork(), new UserExtraRepository(Db()));
+
+            users.SaveUserExtra(new UserExtra { Username = "ADA", EmailAddress = "ada@school.example" });
+            users.SaveUserExtra(new UserExtra { Username = "BEN", ClsCodeDefault = "7B" });
+            users.SaveUserExtra(new UserExtra { Username = "ADA", EmailAddress = "ada.l@school.example", ClsCodeDefault = "7A" });
+
+            Assert.Equal("ada.l@school.example 7A", users.GetUserExtra("ADA").EmailAddress + " " + users.GetUserExtra("ADA").ClsCodeDefault);
+            Assert.Equal("7B", users.GetUserExtra("BEN").ClsCodeDefault);
+        }
+
+        [Fact]
         public void ChecklistTaskIsReadWithItsRepeatPeriod()
         {
             var periods = new CheckListRepeatPeriodManager(new CheckListRepeatPeriodRepository(Db()), new CheckListTaskRepository(Db()), History(), NewUnitOfWork());

@@ -124,8 +124,10 @@ namespace Syrenor.Zaldevex.Facade
             _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
             _unitOfWork.DoTransaction(() =>
             {
-                // This always inserts, even when extra details already exist for the user.
-                _userExtraRepository.Insert(userExtra);
+                if (GetUserExtra(userExtra.Username) == null)
+                    _userExtraRepository.Insert(userExtra);
+                else
+                    _userExtraRepository.Update(userExtra);
             });
         }
     }
