@@ -120,12 +120,13 @@ namespace Zaldevex.Tests
                 new OleDbCommand("INSERT OR IGNORE INTO BD_GENDER (GENDER, DESCRIPTION) VALUES ('F', 'Female')", db).ExecuteNonQuery();
             }
             var file = System.IO.Path.Combine(TestFiles.Folder, "borrowers.csv");
-            System.IO.File.WriteAllLines(file, new[] { "ClsCode,Surname,FirstNames,Male/Female", "12U,Upton,Una,F" });
+            System.IO.File.WriteAllLines(file, new[] { "Class,Surname,First Name,Sex,Barcode", "12U,Upton,Una,F,U1201", "12U,Vane,Vic,F,U1202" });
 
             var ok = Borrowers().UploadCsv(file, "test", false, true, false, false, out _, out var inserted, out _, out _, out var deleted);
 
             Assert.True(ok);
-            Assert.Equal(1, inserted);
+            Assert.Equal(2, inserted);
+            Assert.Equal("Vane", Borrowers().GetBorrowerByBarcode("U1202").Surname);
             Assert.True(deleted >= 1);
             Assert.Null(new BorrowerRepository(Db()).Get(goes));
         }

@@ -557,12 +557,13 @@ namespace Syrenor.Zaldevex.Logic
             var lines = File.ReadAllLines(path);
             if (lines.Any())
             {
-                // Only the header row is upper-cased. Data values keep their original case.
+                // Only the header row is upper-cased. Data values keep their original case. The
+                // reader upper-cases the map's names the same way, so each finds its column.
                 lines[0] = lines[0].ToUpper();
             }
 
             using (var tr = TextReaderUtils.GetTextReader(lines))
-            using (var csv = new CsvReader(tr, CultureInfo.CurrentCulture, false))
+            using (var csv = new CsvReader(tr, new CsvConfiguration(CultureInfo.CurrentCulture) { PrepareHeaderForMatch = args => args.Header.ToUpper() }))
             {
                 csv.Context.RegisterClassMap<BorrowerImportClassMap>();
                 csv.Context.Configuration.IgnoreBlankLines = true; /**Can also use a Predicate for more fine grained control **/

@@ -6,8 +6,8 @@ namespace Syrenor.Zaldevex.Model
     {
         public BorrowerImportClassMap()
         {
-            // Each header matches only one of the listed names; CsvHelper compares names with
-            // exact case by default, so upper-case variants are listed separately.
+            // Each header matches only one of the listed names; ReadCsv upper-cases both the header
+            // row and these names, so their case does not matter.
             Map(m => m.ClsCode).Name("ClsCode", "Class", "class code", "Class Code", "classCode", "Cls Code", "Class_Code", "CLS Code", "CLSCODE");
             Map(m => m.Surname).Name("Surname", "Family Name", "Last name", "Family name", "Last Name", "SURNAME", "LASTNAME", "Last_Name", "Family", "FamilyName", "FAMILY NAME");
             Map(m => m.FirstNames).Name("Firstnames", "Given Names", "First name", "First Names", "First Name", "Given name", "Given Name", "FIRSTNAMES", "FIRSTNAME", "GIVENNAMES", "GIVENNAME",
