@@ -212,6 +212,28 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void CompletedStockTakeMovesItsScannedCopiesThereAndMakesTheWithdrawnOneActive()
+        {
+            AddBook("9780000000073", "Oceans", "C6001", "C6002");
+            new BdCatalogueStatusRepository(Db()).Insert(new BdCatalogueStatus { CatStsCode = "STOFF", Description = "Withdrawn", SearchInd = false, DateCreated = Today, CreatedBy = "test" });
+            new CatalogueRepository(Db()).UpdateStatus("C6002", "STOFF", Today, "test");
+            var trans = new TransactionProcessorLogic(new TransRepository(Db()), new TransRenewalRepository(Db()), new TransNoteRepository(Db()), new TransViewRepository(Db()),
+                new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db()),
+                new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), null, null);
+            var manager = new StockTakeManager(new StockTakeLocationRepository(Db()), new StockTakeInputRepository(Db()), new StockTakeInputViewModelRepository(Db()),
+                new CatalogueRepository(Db()), NewUnitOfWork(), new StockMissingViewRepository(Db()), History(), new BdCatalogueStatusRepository(Db()), trans);
+
+            manager.AddOrUpdateLocations(new[] { new StockTakeLocation { LibraryCode = "MAIN", LocnCode = "ST6" }, new StockTakeLocation { LibraryCode = "MAIN", LocnCode = "ST7" } });
+            long stlId = manager.GetAllUnprocessedLocations().Single(l => l.LocnCode == "ST6").StlId;
+            manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C6001" });
+            manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C6002" });
+            manager.CompleteAllAtLocation(stlId);
+
+            Assert.Equal(new[] { "C6001 ST6 1", "C6002 ST6 ACTIVE" }, new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())).GetAllForIsbn("9780000000073")
+                .Select(c => c.Barcode + " " + c.LocnCode + " " + c.CatStsCode).OrderBy(c => c));
+        }
+
+        [Fact]
         public void TermAndHolidayAreFoundForADateTheyCover()
         {
             var terms = new SchoolTermManager(new SchoolTermRepository(Db()), NewUnitOfWork(), History());

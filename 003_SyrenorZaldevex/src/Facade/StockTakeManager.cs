@@ -199,6 +199,7 @@ namespace Syrenor.Zaldevex.Facade
             // The repository is enlisted so its writes share the transaction below. If any row
             // fails, the whole batch rolls back.
             _unitOfWork.AddRepository(_stockTakeLocationRepository);
+            _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
             _unitOfWork.DoTransaction(() =>
             {
                 foreach (var location in stockTakeLocations)
@@ -223,6 +224,7 @@ namespace Syrenor.Zaldevex.Facade
         {
             CreateLoggingContext("stockTakeInputs", stockTakeInputs);
             _unitOfWork.AddRepository(_stockTakeInputRepository);
+            _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
             _unitOfWork.DoTransaction(() =>
             {
                 foreach (var input in stockTakeInputs)
@@ -305,6 +307,7 @@ namespace Syrenor.Zaldevex.Facade
             _unitOfWork.AddRepository(_stockTakeInputRepository);
             _unitOfWork.AddRepository(_catalogueRepository);
             _transactionProcessorLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
+            _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
 
             _unitOfWork.DoTransaction(() =>
             {
@@ -328,13 +331,14 @@ namespace Syrenor.Zaldevex.Facade
 
                     var catalogueStatus = _cataloguStatusRepository.Get(catalogueItem.CatStsCode);
 
-                    // Reactivation happens before the move below, so the move works with the item
-                    // as already loaded.
+                    // Reactivation happens before the move below, so the item as loaded takes the
+                    // active status too, or the move would write the old status back.
                     if (!catalogueStatus.SearchInd)
                     {
                         _transactionProcessorLogic.DoMakeActive(catalogueItem.Barcode);
 
                         _activityHistoryLogic.AddActivityHistory(DateTime.Now, TransactionTypes.ActiveFromStockTake, "Transactions", TransactionTypes.TransactionTypeUpdate, catalogueItem.Barcode + " - " + catalogueItem.CatStsCode + " at 0", false, UserHelper.GetUserName());
+                        catalogueItem.CatStsCode = BdCatalogueStatus.CatStatusCodeActive;
                     }
 
                     // Items are moved only when the library or location code differs, so items
