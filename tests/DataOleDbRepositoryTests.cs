@@ -196,7 +196,7 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
-        public void StockTakeListsTheScannedCopyAndTheMissingOne()
+        public void StockTakeListsTheScannedCopyAnUnknownScanAndTheMissingOne()
         {
             AddBook("9780000000066", "Deserts", "C5001", "C5002");
             new CatalogueRepository(Db()).MoveBook("C5001", "MAIN", "ST5", Today, "test");
@@ -205,9 +205,9 @@ namespace Zaldevex.Tests
                 new CatalogueRepository(Db()), NewUnitOfWork(), new StockMissingViewRepository(Db()), History(), new BdCatalogueStatusRepository(Db()), null);
 
             long stlId = manager.InsertLocation(new StockTakeLocation { LibraryCode = "MAIN", LocnCode = "ST5" });
-            manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C5001" });
+            manager.AddOrUpdateInputs(new[] { new StockTakeInput { StlId = stlId, Barcode = "C5001" }, new StockTakeInput { StlId = stlId, Barcode = "X5999" } });
 
-            Assert.Equal("Deserts", manager.GetAllInputsForLocation(stlId).Single().Title);
+            Assert.Equal(new[] { "Deserts", null }, manager.GetAllInputsForLocation(stlId).Select(i => i.Title));
             Assert.Equal("C5002", manager.GetAllMissingItems(stlId).Single().Barcode);
         }
 

@@ -93,7 +93,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 DateCompleted = dataReader["DateCompleted"] as DateTime?,
                 CompletedBy = dataReader["CompletedBy"] as string,
 
-                Isbn = (string)dataReader["Isbn"],
+                Isbn = dataReader["Isbn"] as string,
                 Title = dataReader["Title"] as string,
                 Author = dataReader["Author"] as string,
                 LibraryCode = dataReader["LibraryCode"] as string,
