@@ -12,6 +12,7 @@ namespace Zaldevex.Tests
         {
             Assert.Equal("Nar", "  Narnia ".Truncate(3));
             Assert.Equal(" ab ", " ab ".Truncate(4));
+            Assert.Equal("ab", "ab        ".Truncate(5));
             Assert.Null(((string)null).Truncate(4));
         }
 
@@ -32,6 +33,7 @@ namespace Zaldevex.Tests
             Assert.Equal(new[] { true, false, false, false }, new[] { "0123", "12.5", "-1", "" }.Select(value => value.IsNumeric()));
             Assert.Equal("McDonald  Road", "mcDonald  road".InitCaps());
             Assert.Equal("abc", "abc".SafeSubstring(0, 10));
+            Assert.Equal("cdef", "abcdef".SafeSubstring(2, 10));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Syrenor.Lib.Common.Extensions
     {
         /// <summary>
         /// Null is returned as null. A value at or under maxLen comes back unchanged and untrimmed.
-        /// Only a longer value is trimmed before being cut to maxLen.
+        /// Only a longer value is trimmed, then cut to maxLen if it is still longer.
         /// </summary>
         public static string Truncate(this string value, int maxLen)
         {
@@ -18,7 +18,7 @@ namespace Syrenor.Lib.Common.Extensions
             bool flag = value != null && Strings.Len(value) > maxLen;
             if (flag)
             {
-                value = value!.Trim().Substring(0, maxLen);
+                value = value!.Trim().SafeSubstring(0, maxLen);
             }
 
             result = value!;
@@ -135,16 +135,16 @@ namespace Syrenor.Lib.Common.Extensions
         }
 
         /// <summary>
-        /// Caps length at the whole string's length, e.g. ("abc", 0, 10) returns "abc". startIndex
-        /// is used as given.
+        /// Caps length at what is left of the string after startIndex, e.g. ("abc", 0, 10) returns
+        /// "abc". startIndex is used as given.
         /// </summary>
         public static string SafeSubstring(this string value, int startIndex, int length)
         {
-            bool flag = value.Length < length;
+            bool flag = value.Length - startIndex < length;
 
             if (flag)
             {
-                length = value.Length;
+                length = value.Length - startIndex;
             }
 
             string text = value.Substring(startIndex, length);
