@@ -227,6 +227,7 @@ namespace Zaldevex.Tests
             long stlId = manager.GetAllUnprocessedLocations().Single(l => l.LocnCode == "ST6").StlId;
             manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C6001" });
             manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C6002" });
+            manager.InsertInput(new StockTakeInput { StlId = stlId, Barcode = "C6999" });
             manager.CompleteAllAtLocation(stlId);
 
             Assert.Equal(new[] { "C6001 ST6 1", "C6002 ST6 ACTIVE" }, new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())).GetAllForIsbn("9780000000073")

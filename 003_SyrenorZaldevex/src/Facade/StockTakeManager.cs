@@ -324,10 +324,11 @@ namespace Syrenor.Zaldevex.Facade
 
                     _stockTakeInputRepository.Update(input);
 
-                    // A scanned barcode with no catalogue row makes catalogueItem null and aborts
-                    // the whole completion.
+                    // A scanned barcode with no catalogue row is marked completed and moves nothing.
                     var catalogueItem = _catalogueRepository.Get("a.barcode = @Barcode",
                         new DbParameter("@Barcode", input.Barcode));
+                    if (catalogueItem == null)
+                        continue;
 
                     var catalogueStatus = _cataloguStatusRepository.Get(catalogueItem.CatStsCode);
 
