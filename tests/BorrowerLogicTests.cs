@@ -120,7 +120,7 @@ namespace Zaldevex.Tests
                 new OleDbCommand("INSERT OR IGNORE INTO BD_GENDER (GENDER, DESCRIPTION) VALUES ('F', 'Female')", db).ExecuteNonQuery();
             }
             var file = System.IO.Path.Combine(TestFiles.Folder, "borrowers.csv");
-            System.IO.File.WriteAllLines(file, new[] { "Class,Surname,First Name,Sex,Barcode", "12U,Upton,Una,F,U1201", "12U,Vane,Vic,F,U1202" });
+            System.IO.File.WriteAllLines(file, new[] { "Class,Surname,First Name,Sex,Barcode", "12U,Upton,Una,F,U1201", ",,,,", "12U, Vane ,Vic, F ,U1202" });
 
             var ok = Borrowers().UploadCsv(file, "test", false, true, false, false, out _, out var inserted, out _, out _, out var deleted);
 

@@ -562,19 +562,22 @@ namespace Syrenor.Zaldevex.Logic
                 lines[0] = lines[0].ToUpper();
             }
 
+            // The reader takes its settings when it is made, so they are set before.
+            var configuration = new CsvConfiguration(CultureInfo.CurrentCulture) { PrepareHeaderForMatch = args => args.Header.ToUpper() };
+            configuration.IgnoreBlankLines = true; /**Can also use a Predicate for more fine grained control **/
+            // Rows where every field is empty are skipped, as well as blank lines.
+            configuration.ShouldSkipRecord = args => args.Record.All(f => string.IsNullOrEmpty(f));
+            // Whitespace around each field is trimmed before validation, so padded values are
+            // treated as their trimmed text.
+            configuration.TrimOptions = TrimOptions.Trim;
+            // With no MissingFieldFound handler, CsvHelper leaves absent columns at their
+            // default value and does not throw.
+            configuration.MissingFieldFound = null;
+
             using (var tr = TextReaderUtils.GetTextReader(lines))
-            using (var csv = new CsvReader(tr, new CsvConfiguration(CultureInfo.CurrentCulture) { PrepareHeaderForMatch = args => args.Header.ToUpper() }))
+            using (var csv = new CsvReader(tr, configuration))
             {
                 csv.Context.RegisterClassMap<BorrowerImportClassMap>();
-                csv.Context.Configuration.IgnoreBlankLines = true; /**Can also use a Predicate for more fine grained control **/
-                // Rows where every field is empty are skipped, as well as blank lines.
-                csv.Context.Configuration.ShouldSkipRecord = args => args.Record.All(f => string.IsNullOrEmpty(f));
-                // Whitespace around each field is trimmed before validation, so padded values are
-                // treated as their trimmed text.
-                csv.Context.Configuration.TrimOptions = TrimOptions.Trim;
-                // With no MissingFieldFound handler, CsvHelper leaves absent columns at their
-                // default value and does not throw.
-                csv.Context.Configuration.MissingFieldFound = null;
                 var records = csv.GetRecords<BorrowerImport>().ToList();
                 return records;
             }
