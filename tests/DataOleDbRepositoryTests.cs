@@ -98,6 +98,16 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void GeneratedIsbnFollowsTheLastGeneratedOne()
+        {
+            var books = RefBooks(NewUnitOfWork());
+            string first = books.IsbnAutoGen();
+            AddBook(first, "Untitled");
+
+            Assert.Equal((long.Parse(first) + 1).ToString(), books.IsbnAutoGen());
+        }
+
+        [Fact]
         public void SchemeUsedByABookIsNotDeleted()
         {
             var unitOfWork = NewUnitOfWork();

@@ -252,8 +252,8 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 object result = cmd.ExecuteScalar();
                 // Max returns DBNull when no Isbn starts with the prefix, and numbering then
-                // starts at 1.
-                int number = (result == DBNull.Value) ? 0 : Convert.ToInt32(result);
+                // starts at 1. The counter is what follows the prefix.
+                int number = (result == DBNull.Value) ? 0 : Convert.ToInt32(((string)result).Substring(set.Length));
                 number = number + 1;
                 max = number.ToString();
             }
