@@ -4,6 +4,7 @@
 # and libraries talk to in the background: Azurite (blob storage), maildev (SMTP) and the
 # online-service stand-in.
 # `bash run.sh start [user] [serial] [section] [true|false]` starts the program on the display.
+# `bash run.sh example data|backup|forms [arguments]` runs one of the libraries' examples.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -68,14 +69,10 @@ wait_for() {
   return 1
 }
 
-# Starts Azurite on 127.0.0.1:10000 (data in .tools/azurite-data), maildev with SMTP on
-# 127.0.0.1:1025 (tests/App.config's mailSettings) and its web API on 127.0.0.1:1080, and the
-# online-service stand-in (address in stubs/ZaldevexOnlineService/App.config) in the background,
-# each unless its pid file names a running process. Logs and pid files: .tools/azurite.*,
-# .tools/maildev.* and .tools/online-service.*.
-services() {
+# Starts Azurite on 127.0.0.1:10000 (data in .tools/azurite-data) in the background unless its pid
+# file names a running process; the backup example needs no more.
+azurite() {
   install_azurite
-  install_maildev
   mkdir -p .tools/azurite-data
   if ! kill -0 "$(cat .tools/azurite.pid 2>/dev/null)" 2>/dev/null; then
     : > .tools/azurite.log
@@ -84,6 +81,16 @@ services() {
     echo $! > .tools/azurite.pid
     wait_for .tools/azurite.log "successfully listens" .tools/azurite.pid
   fi
+}
+
+# Starts Azurite (as azurite does), maildev with SMTP on
+# 127.0.0.1:1025 (tests/App.config's mailSettings) and its web API on 127.0.0.1:1080, and the
+# online-service stand-in (address in stubs/ZaldevexOnlineService/App.config) in the background,
+# each unless its pid file names a running process. Logs and pid files: .tools/azurite.*,
+# .tools/maildev.* and .tools/online-service.*.
+services() {
+  azurite
+  install_maildev
   # maildev takes STARTTLS, unannounced, with its SMTP library's own certificate for localhost.
   # Mono's SmtpClient speaks TLS 1.0 there, whose signatures OpenSSL 3 signs at security level 0
   # only.
@@ -116,16 +123,37 @@ display() {
   fi
 }
 
-# Builds the program, makes its database and workgroup files beside it from the shipped SQL when
-# missing (the build puts its settings file there, naming db/Zaldevex.mdb and db/Zaldevex.mdw),
-# and runs it from there under Mono with the arguments given.
-start() {
-  dotnet build 001_ZaldevexOnlineService/ZaldevexBackup.csproj -nologo -v q
-  cd 001_ZaldevexOnlineService/bin/Debug/net48
+# Makes the database and workgroup files in db/ of the current folder, a build folder, from the
+# shipped SQL when missing (the build puts its settings file there, naming db/Zaldevex.mdb and
+# db/Zaldevex.mdw).
+database() {
   mkdir -p db
   [ -f db/Zaldevex.mdw ] || sqlite3 -bail db/Zaldevex.mdw < Workgroup.sql || { rm -f db/Zaldevex.mdw; exit 1; }
   [ -f db/Zaldevex.mdb ] || sqlite3 -bail db/Zaldevex.mdb < Schema.sql || { rm -f db/Zaldevex.mdb; exit 1; }
+}
+
+# Builds the program, makes its database beside it and runs it from there under Mono with the
+# arguments given.
+start() {
+  dotnet build 001_ZaldevexOnlineService/ZaldevexBackup.csproj -nologo -v q
+  cd 001_ZaldevexOnlineService/bin/Debug/net48
+  database
   exec mono ZaldevexBackup.exe "$@"
+}
+
+# Builds the example of examples/<name> (data, backup or forms) and runs it under Mono with the
+# arguments given: backup from here, so the files named are found; data and forms from their
+# build folder, on the database made there as for the program.
+example() {
+  local name=$1
+  shift
+  dotnet build "examples/$name/${name^}Example.csproj" -nologo -v q
+  local exe=$PWD/examples/$name/bin/Debug/net48/${name^}Example.exe
+  if [ "$name" != backup ]; then
+    cd "examples/$name/bin/Debug/net48"
+    database
+  fi
+  exec mono "$exe" "$@"
 }
 
 export MONO_IOMAP=all
@@ -148,8 +176,19 @@ case "${1:-test}" in
     display
     start "$@"
     ;;
+  example)
+    shift
+    case "${1:-}" in
+      data|backup|forms) ;;
+      *) echo "usage: bash run.sh example data|backup|forms [arguments]" >&2; exit 2 ;;
+    esac
+    install
+    if [ "$1" = backup ]; then azurite; fi
+    if [ "$1" = forms ]; then display; fi
+    example "$@"
+    ;;
   *)
-    echo "usage: bash run.sh test|services|start [arguments]" >&2
+    echo "usage: bash run.sh test|services|start|example [arguments]" >&2
     exit 2
     ;;
 esac
