@@ -170,6 +170,27 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void LogoWithSoftwareAssuranceLoadsFromTheImagesFolderAndIsSavedThere()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Images", "ZaldevexSASLogo.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            new Bitmap(120, 60).Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
+            var logo = new AbraPictureEdit { HasZaldevexSoftwareAssurance = true };
+            using (Show(logo))
+            {
+                var picture = logo.Controls.OfType<PictureEdit>().Single();
+                Assert.Equal(new Size(120, 60), picture.Image.Size);
+
+                picture.Image = new Bitmap(80, 40);
+            }
+            using (var saved = Image.FromFile(file))
+            {
+                Assert.Equal(new Size(80, 40), saved.Size);
+            }
+            Directory.Delete(Path.GetDirectoryName(file), true);
+        }
+
+        [Fact]
         public void BaseUserControlShowsItsHelpOrSaysThereIsNone()
         {
             var control = new BaseUserControl();

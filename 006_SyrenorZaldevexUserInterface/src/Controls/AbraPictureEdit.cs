@@ -77,12 +77,12 @@ namespace Syrenor.Zaldevex.UserInterface.Controls
             // Strips a leading "file:\" from the executable path, if there is one, before taking
             // its directory.
             var exeFilePath = Path.GetDirectoryName(Application.ExecutablePath.Replace(@"file:\", string.Empty));
-            var imagesPath = exeFilePath + "\\Images";
+            var imagesPath = Path.Combine(exeFilePath, "Images");
             if (HasZaldevexSoftwareAssurance)
             {
                 foreach (var fileName in new[] { "ZaldevexSASLogo.jpg" })
                 {
-                    var imagePath = imagesPath + "\\" + fileName;
+                    var imagePath = Path.Combine(imagesPath, fileName);
                     if (File.Exists(imagePath))
                     {
                         this.pictureEdit.Image = Image.FromFile(imagePath);
@@ -105,8 +105,8 @@ namespace Syrenor.Zaldevex.UserInterface.Controls
             if (this.pictureEdit.Image != null && this.HasZaldevexSoftwareAssurance && !this.ReadOnly)
             {
                 var exeFilePath = Path.GetDirectoryName(Application.ExecutablePath.Replace(@"file:\", string.Empty));
-                var imagesPath = exeFilePath + "\\Images";
-                var imagePath = imagesPath + "\\ZaldevexSASLogo.jpg";
+                var imagesPath = Path.Combine(exeFilePath, "Images");
+                var imagePath = Path.Combine(imagesPath, "ZaldevexSASLogo.jpg");
 
                 // Overwrites the logo file that OnLoad reads on the next load.
                 this.pictureEdit.Image.Save(imagePath, ImageFormat.Jpeg);
