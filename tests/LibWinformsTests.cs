@@ -24,6 +24,8 @@ namespace Zaldevex.Tests
         public class Book
         {
             public string Title { get; set; }
+
+            public string Author { get; set; }
         }
 
         private class BooksForm : BaseNormalForm
@@ -71,6 +73,8 @@ namespace Zaldevex.Tests
             public void SaveLayout() => GridSaveGridLayout();
 
             public void ResetLayout() => GridDefaultGridLayout();
+
+            public void Reload() => RefreshForm();
         }
 
         [Fact]
@@ -105,6 +109,33 @@ namespace Zaldevex.Tests
                 Assert.True(form.BarManager1.Items["mnuLoadLayout"].Enabled);
                 form.ResetLayout();
                 Assert.False(form.BarManager1.Items["mnuLoadLayout"].Enabled);
+            }
+        }
+
+        [Fact]
+        public void AHiddenColumnStaysHiddenOnReopeningAndReloadingUntilTheDefaultLayoutIsLoaded()
+        {
+            string name;
+            using (var form = new BooksForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                ((GridView)form.Grid.MainView).Columns["Author"].Visible = false;
+                form.SaveLayout();
+                name = form.Name;
+            }
+            using (var form = new BooksForm { Name = name })
+            {
+                form.Show();
+                Application.DoEvents();
+                var view = (GridView)form.Grid.MainView;
+                Assert.False(view.Columns["Author"].Visible);
+                form.Reload();
+                Assert.False(view.Columns["Author"].Visible);
+
+                form.ResetLayout();
+                Assert.True(view.Columns["Author"].Visible);
+                Assert.Equal("Holes", view.GetRowCellValue(0, "Title"));
             }
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the DevExpress GridView: shows the rows of its GridControl's DataSource, a column
-// per public property, keeps track of the focused row, writes edited cells back into the row
-// objects, adds and deletes rows of a DataSource list, and saves and restores its layout.
+// per public property made while it has none, keeps track of the focused row, writes edited cells
+// back into the row objects, adds and deletes rows of a DataSource list, and saves and restores
+// its layout.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -184,7 +185,9 @@ namespace DevExpress.XtraGrid.Views.Grid
                     new XAttribute("VisibleIndex", c.VisibleIndex)))).Save(xmlFile);
         }
 
-        /// <summary>Reads back what SaveLayoutToXml wrote; columns the view lacks are skipped.</summary>
+        /// <summary>Reads back what SaveLayoutToXml wrote: the view's columns become the layout's, so a
+        /// layout restored before the data is loaded holds; one saved while the view had no columns
+        /// leaves them to the DataSource again.</summary>
         public void RestoreLayoutFromXml(string xmlFile)
         {
             XElement layout = XElement.Load(xmlFile);
@@ -192,11 +195,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             OptionsView.ShowGroupPanel = (bool)layout.Attribute("ShowGroupPanel");
             OptionsView.RowAutoHeight = (bool)layout.Attribute("RowAutoHeight");
             OptionsView.ColumnAutoWidth = (bool)layout.Attribute("ColumnAutoWidth");
+            GridControl.Columns.Clear();
+            Columns.Clear();
+            foreach (XElement element in layout.Elements("Column"))
+            {
+                string fieldName = (string)element.Attribute("FieldName");
+                AddColumn(fieldName, RowType(GridControl.DataSource)?.GetProperty(fieldName)?.PropertyType);
+            }
+            LoadRows();
             foreach (XElement element in layout.Elements("Column"))
             {
                 GridColumn column = Columns[(string)element.Attribute("FieldName")];
-                if (column == null)
-                    continue;
                 column.Visible = (bool)element.Attribute("Visible");
                 column.Width = (int)element.Attribute("Width");
                 column.VisibleIndex = (int)element.Attribute("VisibleIndex");
@@ -275,28 +284,22 @@ namespace DevExpress.XtraGrid.Views.Grid
             ApplyOptions();
         }
 
-        /// <summary>Rebuilds the columns and rows from the DataSource and focuses the first row.</summary>
+        /// <summary>Rebuilds the rows from the DataSource, and the columns while the view has none, and
+        /// focuses the first row.</summary>
         internal void LoadRows()
         {
             GridControl grid = GridControl;
             rows = (grid.DataSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
             filling = true;
             grid.Rows.Clear();
-            grid.Columns.Clear();
-            Columns.Clear();
-            foreach (PropertyInfo property in RowType(grid.DataSource)?.GetProperties(BindingFlags.Public | BindingFlags.Instance) ?? new PropertyInfo[0])
+            if (Columns.Count == 0)
             {
-                if (!property.CanRead || property.GetIndexParameters().Length > 0)
-                    continue;
-                DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn
+                foreach (PropertyInfo property in RowType(grid.DataSource)?.GetProperties(BindingFlags.Public | BindingFlags.Instance) ?? new PropertyInfo[0])
                 {
-                    Name = property.Name,
-                    HeaderText = property.Name,
-                    ValueType = property.PropertyType,
-                    SortMode = DataGridViewColumnSortMode.Programmatic
-                };
-                grid.Columns.Add(column);
-                Columns.Add(new GridColumn(this, property.Name, column));
+                    if (!property.CanRead || property.GetIndexParameters().Length > 0)
+                        continue;
+                    AddColumn(property.Name, property.PropertyType);
+                }
             }
             for (int handle = 0; handle < rows.Count && Columns.Count > 0; handle++)
             {
@@ -332,6 +335,19 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             focusedRowHandle = handle;
             FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs());
+        }
+
+        private void AddColumn(string fieldName, System.Type valueType)
+        {
+            DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn
+            {
+                Name = fieldName,
+                HeaderText = fieldName,
+                ValueType = valueType,
+                SortMode = DataGridViewColumnSortMode.Programmatic
+            };
+            GridControl.Columns.Add(column);
+            Columns.Add(new GridColumn(this, fieldName, column));
         }
 
         private static System.Type RowType(object dataSource)
