@@ -673,6 +673,12 @@ CREATE TABLE SysConfig (
     chValue TEXT COLLATE NOCASE NOT NULL DEFAULT ''
 );
 
+-- The steps the database update modules log, each with the version it belongs to.
+CREATE TABLE DatabaseUpdateLog (
+    Description TEXT COLLATE NOCASE,
+    DatabaseVersion TEXT COLLATE NOCASE
+);
+
 CREATE TABLE TransNote (
     TRN_NOTE_ID INTEGER PRIMARY KEY,
     TRN_ID INTEGER NOT NULL,

@@ -316,7 +316,7 @@ namespace Zaldevex.Tests
         {
             TestFiles.EnsureDatabase();
             var sysConfig = new Mock<ISysConfigRepository>();
-            var modules = new BaseUpdateModule[] { new Update2861To2870(sysConfig.Object), new Update2870To2871(sysConfig.Object) };
+            var modules = new BaseUpdateModule[] { new Update2861To2870(sysConfig.Object), new Update2870To2871(sysConfig.Object), new Update2871To2900(sysConfig.Object) };
             WhenModal(() =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().Last();
@@ -327,6 +327,7 @@ namespace Zaldevex.Tests
             UpdateDatabase.Update(2870, modules, null);
 
             sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigCode == "DatabaseVersionNo" && c.ConfigValue == "2.87.1")));
+            sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigValue == "2.90.0")));
             sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigValue == "2.87.0")), Times.Never);
         }
     }
