@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Azure.Storage.Blobs;
@@ -110,6 +111,46 @@ namespace Zaldevex.Tests
                 container.GetBlobs().Select(blob => blob.Name.Substring(blob.Name.LastIndexOf('_') + 1)).OrderBy(name => name));
             Assert.Equal(new[] { false }, completed);
             Assert.Equal(rowsBefore + 1, history.GetAllForDates(DateTime.Today, DateTime.Today).Count());
+        }
+
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int to);
+
+        [DllImport("libc")]
+        private static extern int creat(string path, int mode);
+
+        [DllImport("libc")]
+        private static extern int close(int fd);
+
+        [Fact]
+        public void ABackupWithLogOffTickedLogsTheSessionOff()
+        {
+            SignInBehindTheLicenceCheck();
+            string log = Path.GetTempFileName();
+            // The Windows session stand-in writes its log-off to standard error: to the log here.
+            int stderr = dup(2), file = creat(log, 384);
+            dup2(file, 2);
+            try
+            {
+                RunPage(() => new OnlineBackupControl(), (host, page) =>
+                {
+                    Find<CheckEdit>(page).Checked = true;
+                    host.Shown += (sender, e) => page.StartBackup();
+                }, (page, dialogs) => dialogs.Count == 1);
+            }
+            finally
+            {
+                dup2(stderr, 2);
+                close(file);
+                close(stderr);
+            }
+
+            string written = File.ReadAllText(log);
+            File.Delete(log);
+            Assert.Contains("the session logs off (flags 0x4, reason 0x80000000)", written);
         }
 
         [Fact]
