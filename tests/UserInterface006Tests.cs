@@ -170,6 +170,27 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void LogoWithSoftwareAssuranceLoadsFromTheImagesFolderAndIsSavedThere()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Images", "ZaldevexSASLogo.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            new Bitmap(120, 60).Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
+            var logo = new AbraPictureEdit { HasZaldevexSoftwareAssurance = true };
+            using (Show(logo))
+            {
+                var picture = logo.Controls.OfType<PictureEdit>().Single();
+                Assert.Equal(new Size(120, 60), picture.Image.Size);
+
+                picture.Image = new Bitmap(80, 40);
+            }
+            using (var saved = Image.FromFile(file))
+            {
+                Assert.Equal(new Size(80, 40), saved.Size);
+            }
+            Directory.Delete(Path.GetDirectoryName(file), true);
+        }
+
+        [Fact]
         public void BaseUserControlShowsItsHelpOrSaysThereIsNone()
         {
             var control = new BaseUserControl();
@@ -295,7 +316,7 @@ namespace Zaldevex.Tests
         {
             TestFiles.EnsureDatabase();
             var sysConfig = new Mock<ISysConfigRepository>();
-            var modules = new BaseUpdateModule[] { new Update2861To2870(sysConfig.Object), new Update2870To2871(sysConfig.Object) };
+            var modules = new BaseUpdateModule[] { new Update2861To2870(sysConfig.Object), new Update2870To2871(sysConfig.Object), new Update2871To2900(sysConfig.Object) };
             WhenModal(() =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().Last();
@@ -306,6 +327,7 @@ namespace Zaldevex.Tests
             UpdateDatabase.Update(2870, modules, null);
 
             sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigCode == "DatabaseVersionNo" && c.ConfigValue == "2.87.1")));
+            sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigValue == "2.90.0")));
             sysConfig.Verify(r => r.Update(It.Is<SysConfig>(c => c.ConfigValue == "2.87.0")), Times.Never);
         }
     }
