@@ -21,14 +21,14 @@ namespace Syrenor.Zaldevex.Logic
         }
 
         /// <summary>
-        /// Returns every catalogue item in any status whose IdleReturnParam is 1. If no status has
-        /// that flag, the list is empty.
+        /// Returns every catalogue item in any status that is not active (SearchInd off, what the
+        /// schema reads as IsActive). If every status is active, the list is empty.
         /// </summary>
         public IEnumerable<CatalogueView> GetItemsToMakeActive()
         {
             var returnVal = new List<CatalogueView>();
 
-            foreach (var bdCatalogueStatus in _catalogueStatusRepository.GetAll().Where(x=>x.IdleReturnParam == 1))
+            foreach (var bdCatalogueStatus in _catalogueStatusRepository.GetAll().Where(x=>!x.SearchInd))
             {
                 // Items are appended status by status, so the list is grouped in the order the
                 // statuses are returned.
