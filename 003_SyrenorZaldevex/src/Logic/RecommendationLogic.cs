@@ -44,7 +44,7 @@ namespace Syrenor.Zaldevex.Logic
 
             // The person's class code gives a year code, which is then used to look up the year
             // number for the minimum-year filter below.
-            var datePersonInfoLastCollected = (_bdClassRepository.Get("validStuClsCodes", new DbParameter("CLSCODE", person.ClsCode))).YearCode; 
+            var datePersonInfoLastCollected = (_bdClassRepository.Get("ClsCode = @ClsCode", new DbParameter("ClsCode", person.ClsCode))).YearCode; 
 
             var yearNoInfoCollected = _bdYearRepository.Get(datePersonInfoLastCollected); 
 
@@ -57,7 +57,7 @@ namespace Syrenor.Zaldevex.Logic
 
             foreach (var isbn in thisReadersBooks)
             {
-                var book = _refBookRepository.Get("select * from [dbo].[RefBook] where ISBN = @Isbn",
+                var book = _refBookRepository.Get("Isbn = @Isbn",
                     new DbParameter("Isbn", isbn));
 
                 // IsFiction returns a nullable value. When it returns null, that book adds no
@@ -68,25 +68,21 @@ namespace Syrenor.Zaldevex.Logic
                 if (isFiction == true)
                 {
                     // Fiction suggestions come from loans in the same class code to readers of the
-                    // same gender. Loans in the same department score 3, and others score 2.
+                    // same gender, and score 2; no borrower or loan carries a department.
                     var recommendations = _transViewRepository.GetAllByDeweyNoAndGender(book.ClassCode, person.Gender)
                         .Where(x => !thisReadersBooks.Contains(x.Isbn)).ToList();
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.DepartmentCode == person.DepartmentCode), personId, 3, "in the same dewey strand, your department, and your gender");
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.DepartmentCode != person.DepartmentCode), personId, 2, "in the same dewey strand and your gender");
+                    this.BuildUpRecommendations(returnVal, recommendations, personId, 2, "in the same dewey strand and your gender");
 
                 }
-                else if (isFiction == false) //get other books in the same ddc category, scored by gender and department.
+                else if (isFiction == false) //get other books in the same ddc category, scored by gender.
                 {
 
-                    // Non-fiction widens the search to the whole Dewey category. Gender and
-                    // department each raise the score: 3 when both match, 2 when one matches, 1
-                    // when neither matches.
+                    // Non-fiction widens the search to the whole Dewey category. Gender raises the
+                    // score: 2 when it matches, 1 when it does not.
                     var bookDdcCategory = _bookLogic.GetDeweyCategory(book.ClassCode);
                     var recommendations = _transViewRepository.GetAllByDeweyCategory(bookDdcCategory).Where(x => !thisReadersBooks.Contains(x.Isbn)).ToList();
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender == person.Gender && x.DepartmentCode == person.DepartmentCode), personId, 3, "in the same ddc category, your gender, and your department");
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender == person.Gender && x.DepartmentCode != person.DepartmentCode), personId, 2, "in the same ddc category and your gender");
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender != person.Gender && x.DepartmentCode == person.DepartmentCode), personId, 2, "in the same ddc category and your department");
-                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender != person.Gender && x.DepartmentCode != person.DepartmentCode), personId, 1, "in the same ddc category");
+                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender == person.Gender), personId, 2, "in the same ddc category and your gender");
+                    this.BuildUpRecommendations(returnVal, recommendations.Where(x => x.Gender != person.Gender), personId, 1, "in the same ddc category");
 
                 }
             }
@@ -97,7 +93,7 @@ namespace Syrenor.Zaldevex.Logic
 
             foreach (var recommendedForMe in returnVal)
             {
-                var isbnForRecommendation = _refBookRepository.Get("select * from [dbo].[RefBook] where ISBN = @Isbn",
+                var isbnForRecommendation = _refBookRepository.Get("Isbn = @Isbn",
                     new DbParameter("Isbn", recommendedForMe.Isbn));
 
                 // A null YearNoMinAllowed means no restriction. A book with minimum year 9 is
