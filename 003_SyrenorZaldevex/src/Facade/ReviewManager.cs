@@ -111,9 +111,8 @@ namespace Syrenor.Zaldevex.Facade
         public IEnumerable<ReviewViewModel> GetAllForIsbn(string isbn)
         {
             using var logctx = CreateLoggingContext(nameof(isbn), isbn);
-            // The ISBN is passed as a parameter to the stored procedure, not concatenated into the
-            // SQL text.
-            var q = reviewViewModelRepository.GetAll(@"execute dbo.Review_Load_AllForIsbn @Isbn = @pIsbn", new DbParameter("@pIsbn", isbn));
+            // The ISBN is passed as a parameter, not concatenated into the SQL text.
+            var q = reviewViewModelRepository.GetForIsbn(isbn);
             return q;            
         }
 
@@ -205,20 +204,11 @@ namespace Syrenor.Zaldevex.Facade
             {
                 var r = new ReviewReportViewModel
                 {
-                    ClsCode = ct.ClassCode,
-                    NumberAvailable = ct.NumberBooksInUse,
-                    NumberOfReviews = rlist.Count(rr => rr.PersonId == ct.ClassId && rr.IsApproved),
-                    SchoolClassId = ct.ClassId,
-                    Percentage = 0
+                    ClsCode = ct.ClsCode,
+                    BooksRead = ct.TotalCount,
+                    ReviewsApprovedCount = rlist.Count(rr => rr.ClsCode == ct.ClsCode && rr.Approved),
+                    ClsDescription = ct.Description
                 };
-                // Reviews per book in use, with zero when no books are in use, so a division by
-                // zero cannot occur.
-                r.Percentage = r.NumberAvailable > 0
-                    ? r.NumberOfReviews / (decimal) r.NumberAvailable
-                    : 0;
-                // Turned into a whole percentage: 3 reviews over 8 books gives 0.375, then 37.5,
-                // rounded to 38 by banker's rounding; 1 over 8 gives 12.5, rounded to 12.
-                r.Percentage = Math.Round(100 * r.Percentage, 0);
                 return r;
             });
             return q;
@@ -242,19 +232,11 @@ namespace Syrenor.Zaldevex.Facade
                 var r = new ReviewReportViewModel
                 {
                     ClsCode = bt.ClsCode,
-                    NumberAvailable = bt.TotalBooksRead,
-                    NumberOfReviews = rlist.Count(rr => rr.PersonId == bt.PersonId && rr.IsApproved),
-                    SchoolClassId = bt.ClsDetailId,
-                    Percentage = 0,
-                    SimsId = bt.SimsId,
-                    EntityName = bt.BorrowerName
+                    BooksRead = bt.TotalCount,
+                    ReviewsApprovedCount = rlist.Count(rr => rr.PersonId == bt.PersonId && rr.Approved),
+                    ClsDescription = bt.Description,
+                    GroupByDescription = bt.BorrowerName
                 };
-                // A pupil who has read nothing gets zero instead of a division by zero; a value
-                // above 100 percent is possible when reviews outnumber books read.
-                r.Percentage = r.NumberAvailable > 0
-                    ? r.NumberOfReviews / (decimal) r.NumberAvailable
-                    : 0;
-                r.Percentage = Math.Round(100 * r.Percentage, 0);
                 return r;
             });
             return q;
