@@ -44,8 +44,8 @@ namespace Syrenor.Zaldevex.Facade
         }
 
         /// <summary>
-        /// Late, damaged and lost differ only in the status code passed to the shared query. Empty
-        /// or whitespace filter codes are ignored.
+        /// Late, damaged and lost differ only in the status condition passed to the shared query.
+        /// Empty or whitespace filter codes are ignored.
         /// </summary>
         public IEnumerable<TransSummaryView> GetAllLate(DateTime fromDate, DateTime toDate, string libraryCode = "", string yearCode = "", string clsCode = "")
         {
@@ -54,7 +54,7 @@ namespace Syrenor.Zaldevex.Facade
                 { "fromDate", fromDate}, { "toDate", toDate }, { "libraryCode", libraryCode }, { "yearCode", yearCode }, { "clsCode", clsCode }
             });
 
-            var status = "_C";
+            var status = "COUNT(NULLIF(t.Date_Returned,#0001/01/01#)) > 0";
 
             var results = GetAllTransSummaryViewsForStatusAndDates(status, fromDate, toDate, libraryCode, yearCode, clsCode);
 
@@ -68,7 +68,7 @@ namespace Syrenor.Zaldevex.Facade
                 { "fromDate", fromDate}, { "toDate", toDate }, { "libraryCode", libraryCode }, { "yearCode", yearCode }, { "clsCode", clsCode }
             });
 
-            var status = "DAM";
+            var status = "SUM(CAST(t.IsDamaged AS int)) > 0";
 
             var results = GetAllTransSummaryViewsForStatusAndDates(status, fromDate, toDate, libraryCode, yearCode, clsCode);
 
@@ -82,7 +82,7 @@ namespace Syrenor.Zaldevex.Facade
                 { "fromDate", fromDate}, { "toDate", toDate }, { "libraryCode", libraryCode }, { "yearCode", yearCode }, { "clsCode", clsCode }
             });
 
-            var status = "LOST";
+            var status = "SUM(CAST(t.IsLost AS int)) > 0";
 
             var results = GetAllTransSummaryViewsForStatusAndDates(status, fromDate, toDate, libraryCode, yearCode, clsCode);
 
@@ -90,12 +90,12 @@ namespace Syrenor.Zaldevex.Facade
         }
 
         /// <summary>
-        /// Builds the query with parameters only; optional filters append AND clauses. The status
-        /// itself is applied by GetAllAndGroupBy, not in this SQL.
+        /// Builds the where clause with parameters only; optional filters append AND clauses. The
+        /// status is the having clause GetAllAndGroupBy applies to each borrower's grouped row.
         /// </summary>
         private IEnumerable<TransSummaryView> GetAllTransSummaryViewsForStatusAndDates(string status, DateTime fromDate, DateTime toDate, string libraryCode, string yearCode, string clsCode)
         {
-            var sqlStartStr = "SELECT * FROM TransSummaryView WHERE DateCreated >= @FromDate AND DateCreated <= @ToDate";
+            var sqlStartStr = "t.Date_Out >= @FromDate AND t.Date_Out <= @ToDate";
             // The upper bound is moved to 23:59:59 on toDate's day, so the whole end day is
             // included. For example, a toDate of 5 March at 00:00 becomes 5 March at 23:59:59.
             // fromDate is used as given, including any time part.
@@ -103,19 +103,19 @@ namespace Syrenor.Zaldevex.Facade
 
             if(!string.IsNullOrWhiteSpace(libraryCode))
             {
-                sqlStartStr += " AND LibraryCode = @LibraryCode";
+                sqlStartStr += " AND t.LibraryCode = @LibraryCode";
                 parms.Add(new DbParameter("@LibraryCode", libraryCode));
             }
 
             if(!string.IsNullOrWhiteSpace(yearCode))
             {
-                sqlStartStr += " AND YearCode = @YearCode";
+                sqlStartStr += " AND Y.YearCode = @YearCode";
                 parms.Add(new DbParameter("@YearCode", yearCode));
             }
 
             if(!string.IsNullOrWhiteSpace(clsCode))
             {
-                sqlStartStr += " AND ClassCode = @ClassCode";
+                sqlStartStr += " AND p.ClsCode = @ClassCode";
                 parms.Add(new DbParameter("@ClassCode", clsCode));
             }
 
