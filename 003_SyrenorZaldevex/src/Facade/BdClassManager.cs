@@ -54,7 +54,7 @@ namespace Syrenor.Zaldevex.Facade
         {
             CreateLoggingContext(nameof(clsCode), clsCode);
 
-            return _bdClassRepository.Get("CLA_CODE=:clsCode", new DbParameter(nameof(clsCode), clsCode));
+            return _bdClassRepository.Get("ClsCode=:clsCode", new DbParameter(nameof(clsCode), clsCode));
         }
 
         public void MarkBarcodesAsPrinted(IEnumerable<string> clsCodes)
@@ -90,8 +90,8 @@ namespace Syrenor.Zaldevex.Facade
 
         /// <summary>
         /// Builds one message naming every reason that blocks deletion, joined by ", " and ending
-        /// with ".". For example, with borrowers and sub-classes it reads
-        /// "&lt;SomeOf&gt;&lt;label&gt;, &lt;SomeMembersOfA&gt;&lt;label&gt;.". An empty message
+        /// with ".". For example, with borrowers and loans it reads
+        /// "&lt;SomeOf&gt;&lt;label&gt;, &lt;SomeTransactionsForA&gt;&lt;label&gt;.". An empty message
         /// means the class can be deleted.
         /// </summary>
         public bool CanDelete(string clsCode, out string message)
@@ -118,7 +118,7 @@ namespace Syrenor.Zaldevex.Facade
 
             // Transactions are looked up by their class code column; a class referenced only by
             // history still blocks deletion.
-            if (_transRepository.GetAll("TRN_CLA_CODE=:clsCode", new DbParameter("clsCode", clsCode)).Any())
+            if (_transRepository.GetAll("CLAS_CODE=:clsCode", new DbParameter("clsCode", clsCode)).Any())
             {
                 if (!string.IsNullOrEmpty(message))
                 {
@@ -126,18 +126,6 @@ namespace Syrenor.Zaldevex.Facade
                 }
 
                 message += Labels.SomeTransactionsForA + borrowerLabel;
-            }
-
-            // A class that is the parent of other classes cannot be deleted while those
-            // sub-classes remain.
-            if (_bdClassRepository.GetAll("CLA_PARENT_CODE=:clsCode", new DbParameter("clsCode", clsCode)).Any())
-            {
-                if (!string.IsNullOrEmpty(message))
-                {
-                    message += ", ";
-                }
-
-                message += Labels.SomeMembersOfA + borrowerLabel;
             }
 
             // The full stop is added only once, after all the reasons, so an allowed deletion

@@ -90,7 +90,7 @@ namespace Syrenor.Zaldevex.Facade
             if (hasBdClasses)
                 message = Resources.BdYearController.YearCannotBeDeletedBdClassExists;
 
-            var hasTransactions = transRepository.GetAll("YearCode = @YearCode;", new DbParameter("YearCode", yearCode)).Any();
+            var hasTransactions = transRepository.GetAll("YEAR_CODE = @YearCode", new DbParameter("YearCode", yearCode)).Any();
             if (hasTransactions)
                 message = Resources.BdYearController.YearCannotBeDeletedYearUsedInLedgerEntries;
 
