@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Syrenor.Zaldevex.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Helpers;
 using Syrenor.Zaldevex.Facade;
+using Syrenor.Zaldevex.Facade.Resources;
 using Syrenor.Zaldevex.Logic;
 using Syrenor.Zaldevex.Model;
 using Xunit;
@@ -11,9 +13,10 @@ namespace Zaldevex.Tests
 {
     /// <summary>
     /// The library jobs whose facade managers no other test goes through: loan summaries and the
-    /// dashboard (L2), the copy enquiry and tags (L5), book search (L6), subjects (L7), quarantine
-    /// (L8), the library map and book usage (L12), the backup log and demo data (L15); each manager
-    /// joined with the real logic classes, 005's repositories, UnitOfWork and ConfigManager.
+    /// dashboard (L2), classes and years (L3), the copy enquiry, tags, inactive items and reviews
+    /// (L5, L11), book search and recommendations (L6), subjects (L7), quarantine (L8), the library
+    /// map and book usage (L12), the backup log and demo data (L15); each manager joined with the
+    /// real logic classes, 005's repositories, UnitOfWork and ConfigManager.
     /// </summary>
     public class FacadeJobsTests
     {
@@ -59,54 +62,71 @@ namespace Zaldevex.Tests
         private static long AddBorrower(string surname) =>
             new BorrowerRepository(Db()).Insert(new Borrower { Surname = surname, FirstNames = "Fay", Gender = "F", ClsCode = "FJC", DateCreated = Today, CreatedBy = "test" });
 
-        private static long AddLoan(string barcode, long personId, int daysAgo, bool damaged = false, bool lost = false) =>
+        private static long AddLoan(string barcode, long personId, int daysAgo, bool damaged = false, bool lost = false, bool returned = false) =>
             new TransRepository(Db()).Insert(new Trans { Barcode = barcode, PersonId = personId, ClsCode = "FJC", YearCode = "FJY", YearNo = 61, Gender = "F", Surname = "Loaner",
-                DateBorrowed = Today.AddDays(-daysAgo), DueDate = Today.AddDays(14 - daysAgo), Damaged = damaged, DateLost = lost ? Today : (DateTime?)null, DateCreated = Today, CreatedBy = "test" });
+                DateBorrowed = Today.AddDays(-daysAgo), DueDate = Today.AddDays(14 - daysAgo), Damaged = damaged, DateLost = lost ? Today : (DateTime?)null,
+                DateReturned = returned ? Today : (DateTime?)null, DateCreated = Today, CreatedBy = "test" });
+
+        private static BookLogic Books(RefKeywordLogic keywords) =>
+            new BookLogic(new RefSubjectRepository(Db()), new RefSeriesRepository(Db()), new RefPublisherRepository(Db()), new RefBookRepository(Db()),
+                new BdFilterWordRepository(Db()), new CatalogueRepository(Db()), new ReviewRepository(Db()), new CatalogueTagRepository(Db()), new RefBookTagRepository(Db()),
+                new CatalogueTagViewRepository(Db()), new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), new ReviewViewModelRepository(Db()), History(), keywords);
+
+        private static ReviewManager Reviews() =>
+            new ReviewManager(new ReviewRepository(Db()), new ReviewViewModelRepository(Db()), new BorrowedNotReviewedViewModelRepository(Db()), Transactions(), new UnitOfWork(Db()), History());
 
         private static RefBookManager RefBooks()
         {
-            var catalogueTags = new CatalogueTagViewRepository(Db());
             var keywords = new RefKeywordLogic(new RefKeywordRepository(Db()));
-            var bookLogic = new BookLogic(new RefSubjectRepository(Db()), new RefSeriesRepository(Db()), new RefPublisherRepository(Db()), new RefBookRepository(Db()),
-                new BdFilterWordRepository(Db()), new CatalogueRepository(Db()), new ReviewRepository(Db()), new CatalogueTagRepository(Db()), new RefBookTagRepository(Db()),
-                catalogueTags, new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), new ReviewViewModelRepository(Db()), History(), keywords);
-            return new RefBookManager(new AuthorLookupRepository(Db()), new RefBookRepository(Db()), new CatalogueRepository(Db()), bookLogic, null,
-                new AddBooksViewRepository(Db(), catalogueTags), History(), new UnitOfWork(Db()), null, null, null, new BdFilterWordRepository(Db()),
-                new CatalogueSpineLabelLogic(new CatalogueSpineLabelRepository(Db()), new CatalogueRepository(Db()), new RefSubjectRepository(Db())), Config(), keywords, new IllustratorLookupRepository(Db()));
+            return new RefBookManager(new AuthorLookupRepository(Db()), new RefBookRepository(Db()), new CatalogueRepository(Db()), Books(keywords), null,
+                new AddBooksViewRepository(Db(), new CatalogueTagViewRepository(Db())), History(), new UnitOfWork(Db()), Transactions(), Reviews(),
+                new ReservationManager(new ReservationRepository(Db()), new BorrowerRepository(Db()), new UnitOfWork(Db()), History(), new ReservationLogic(new ReservationRepository(Db()))),
+                new BdFilterWordRepository(Db()), new CatalogueSpineLabelLogic(new CatalogueSpineLabelRepository(Db()), new CatalogueRepository(Db()), new RefSubjectRepository(Db())),
+                Config(), keywords, new IllustratorLookupRepository(Db()));
         }
 
-        private static CatalogueManager Catalogue()
+        private static TransactionManager Transactions()
         {
             var feePaid = new BorrowerFeePaidLogic(new BorrowerFeePaidRepository(Db()));
             var logic = new TransactionProcessorLogic(new TransRepository(Db()), new TransRenewalRepository(Db()), new TransNoteRepository(Db()), new TransViewRepository(Db()),
                 new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db()),
                 new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), feePaid, Config());
-            var transactions = new TransactionManager(logic, new TransRepository(Db()), new TransViewRepository(Db()), new TransTotalsRepository(Db()), null, new UnitOfWork(Db()),
+            return new TransactionManager(logic, new TransRepository(Db()), new TransViewRepository(Db()), new TransTotalsRepository(Db()), null, new UnitOfWork(Db()),
                 new TransNoteRepository(Db()), new CatalogueRepository(Db()), Config(), feePaid, History());
-            // The items to make active come from InactiveItemsLogic, which is left out of the build.
-            return new CatalogueManager(null, new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new RefBookRepository(Db()),
-                new BdLibraryRepository(Db()), new LibraryLocationRepository(Db()), new BdCatalogueStatusRepository(Db()), new ReservationRepository(Db()), transactions, new BdClassRepository(Db()));
         }
+
+        private static CatalogueManager Catalogue() =>
+            new CatalogueManager(new InactiveItemsLogic(new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db())),
+                new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new RefBookRepository(Db()), new BdLibraryRepository(Db()),
+                new LibraryLocationRepository(Db()), new BdCatalogueStatusRepository(Db()), new ReservationRepository(Db()), Transactions(), new BdClassRepository(Db()));
 
         private static QuarantineManager Quarantine() =>
             new QuarantineManager(new BookQuarantineViewModelRepository(Db()), new UnitOfWork(Db()),
                 new QuarantineLogic(new BookQuarantineRepository(Db()), new CatalogueRepository(Db()), Config(), new BookQuarantineViewModelRepository(Db())),
                 new CatalogueRepository(Db()), new BdCatalogueStatusRepository(Db()), new RefBookRepository(Db()));
 
+        private static DashboardManager Dashboard() =>
+            new DashboardManager(new TransViewRepository(Db()), new DashboardLogic(new UnitOfWork(Db()), new TransViewRepository(Db()), new TransNoteRepository(Db())));
+
         private static string Location(string barcode) => Catalogue().GetUsingBarcode(barcode).LocnCode;
 
+        /// <summary>
+        /// A blank year code is no filter.
+        /// </summary>
         [Fact]
-        public void LoanSummaryCountsABorrowersLoansInTheDatesAndTheDashboardListsTheOverdueOne()
+        public void LoanSummaryCountsABorrowersLoansInTheDatesAndListsThoseWithLateDamagedOrLostLoans()
         {
-            AddBook("9780000061001", "590", "FJ", "FJ1001", "FJ1002", "FJ1003", "FJ1004");
+            AddBook("9780000061001", "590", "FJ", "FJ1001", "FJ1002", "FJ1003", "FJ1004", "FJ1005");
             long personId = AddBorrower("Summers");
+            long otherId = AddBorrower("Winters");
             AddLoan("FJ1001", personId, 3, damaged: true);
             long overdue = AddLoan("FJ1002", personId, 20);
             AddLoan("FJ1003", personId, 25, lost: true);
             AddLoan("FJ1004", personId, 40);
+            AddLoan("FJ1005", otherId, 20, returned: true);
             var summaries = new TransSummaryViewManager(new TransSummaryViewRepository(Db()));
-            // DashboardLogic, which the late and lost lists need, is left out of the build.
-            var dashboard = new DashboardManager(new TransViewRepository(Db()), null);
+            var dashboard = Dashboard();
+            long?[] Listed(IEnumerable<TransSummaryView> rows) => rows.Select(s => s.PersonId).Where(id => id == personId || id == otherId).ToArray();
 
             var summary = summaries.GetForClassAndDateRange("FJC", Today.AddDays(-30), Today).Single(s => s.PersonId == personId);
 
@@ -116,6 +136,55 @@ namespace Zaldevex.Tests
             Assert.Equal(4, summaries.GetAllForDateRange(Today.AddDays(-50), null).Single(s => s.PersonId == personId).BorrowedCount);
             Assert.Contains(dashboard.GetBooksOverdue(), t => t.TrnId == overdue);
             Assert.Equal(3, dashboard.GetAllForDates(Today.AddDays(-30), Today).Count(t => t.PersonId == personId));
+            Assert.Equal(new long?[] { otherId }, Listed(summaries.GetAllLate(Today.AddDays(-30), Today, "FJ", " ", "FJC")));
+            Assert.Equal(new long?[] { personId }, Listed(summaries.GetAllDamaged(Today.AddDays(-30), Today, "FJ", " ", "FJC")));
+            Assert.Equal(new long?[] { personId }, Listed(summaries.GetAllLost(Today.AddDays(-30), Today, "FJ", " ", "FJC")));
+        }
+
+        [Fact]
+        public void DashboardListsOpenLoansJustDueAndLateByDaysAndThoseAMonthLateAsLost()
+        {
+            AddBook("9780000061087", "590", "FJ", "FJ8001", "FJ8002", "FJ8003", "FJ8004");
+            long personId = AddBorrower("Tardy");
+            AddLoan("FJ8001", personId, 50);
+            AddLoan("FJ8002", personId, 14);
+            AddLoan("FJ8003", personId, 20);
+            AddLoan("FJ8004", personId, 50, lost: true);
+            var dashboard = Dashboard();
+
+            var late = dashboard.GetLateBooks().Where(t => t.PersonId == personId).ToList();
+
+            Assert.Equal(new[] { "FJ8002", "FJ8003", "FJ8001" }, late.Select(t => t.Barcode));
+            Assert.Equal(new int?[] { 0, 6, 36 }, late.Select(t => t.DaysOverdue));
+            Assert.Equal("FJ8001", dashboard.GetLostBooks().Single(t => t.PersonId == personId).Barcode);
+        }
+
+        /// <summary>
+        /// A reader with no loans gets none.
+        /// </summary>
+        [Fact]
+        public void RecommendationsAreOtherReadersBooksInTheReadersFictionStrandAndDeweyCategory()
+        {
+            new RefSubjectRepository(Db()).Insert(new RefSubject { ClassCode = "FJFIC", SubjectDescription = "Jobs", FictionInd = true, DateCreated = Today, CreatedBy = "test" });
+            new RefSubjectRepository(Db()).Insert(new RefSubject { ClassCode = "FJ5.1", SubjectDescription = "Jobs", DateCreated = Today, CreatedBy = "test" });
+            AddBook("9780000061094", "FJFIC", "FJ", "FJ9001");
+            AddBook("9780000061100", "FJ5.1", "FJ", "FJ9002");
+            AddBook("9780000061117", "FJFIC", "FJ", "FJ9003");
+            AddBook("9780000061124", "FJ5.12", "FJ", "FJ9004");
+            long reader = AddBorrower("Reader");
+            long other = AddBorrower("Other");
+            AddLoan("FJ9001", reader, 2);
+            AddLoan("FJ9002", reader, 2);
+            AddLoan("FJ9003", other, 9);
+            AddLoan("FJ9004", other, 9);
+            var recommendations = new RecommendationManager(new RecommendationLogic(new BorrowerRepository(Db()), new TransViewRepository(Db()), new RefBookRepository(Db()),
+                Books(new RefKeywordLogic(new RefKeywordRepository(Db()))), new BdClassRepository(Db()), new BdYearRepository(Db())));
+
+            var forReader = recommendations.GetRecommendationsFor(reader).OrderBy(r => r.Isbn).ToList();
+
+            Assert.Equal(new[] { "9780000061117", "9780000061124" }, forReader.Select(r => r.Isbn));
+            Assert.Equal(new[] { "in the same dewey strand and your gender", "in the same ddc category and your gender" }, forReader.Select(r => r.ReasonWhySuggested));
+            Assert.Empty(recommendations.GetRecommendationsFor(AddBorrower("Newcomer")));
         }
 
         [Fact]
@@ -134,6 +203,54 @@ namespace Zaldevex.Tests
             Assert.Null(Catalogue().BookQuery("FJ2999"));
             Assert.Equal(new[] { "FJ2001", "FJ2002" }, tags.GetAllTagsForIsbn("9780000061018").Select(t => t.Barcode).OrderBy(b => b));
             Assert.True(tags.RefBookTagExistsForBarcode("FJ2002", "FJTAG"));
+        }
+
+        [Fact]
+        public void CopiesInAStatusThatIsNotActiveAreTheItemsToMakeActive()
+        {
+            AddBook("9780000061131", "590", "FJOFF", "FJ7001", "FJ7002");
+            AddBook("9780000061148", "590", "FJ", "FJ7003");
+
+            Assert.Equal(new[] { "FJ7001", "FJ7002" }, Catalogue().GetItemsToMakeActive().Select(c => c.Barcode).Where(b => b.StartsWith("FJ700")).OrderBy(b => b));
+        }
+
+        [Fact]
+        public void BookWithAReviewIsNotDeletedAndOneWithoutIs()
+        {
+            AddBook("9780000061155", "590", "FJ", "FJ7101");
+            AddBook("9780000061162", "590", "FJ", "FJ7102");
+            Reviews().AddReviewOrUpdateComments(new Review { Isbn = "9780000061155", PersonId = AddBorrower("Critic"), BorrowerName = "Fay Critic", ClsCode = "FJC", YearCode = "FJY", Comments = "Gripping" });
+
+            Assert.False(RefBooks().CanDelete("9780000061155", out var message));
+            Assert.Equal(FilterConstants.Reviews + FilterConstants.Lock, message);
+            Assert.True(RefBooks().CanDelete("9780000061162", out message));
+        }
+
+        /// <summary>
+        /// A year with classes and loans gives the loans as its reason; an unknown class is none.
+        /// </summary>
+        [Fact]
+        public void ClassAndYearWithBorrowersOrLoansAreNotDeletedAndEmptyOnesAre()
+        {
+            new BdYearRepository(Db()).Insert(new BdYear { YearCode = "FJY2", Description = "Year 62", YearNo = 62, DateCreated = Today, CreatedBy = "test" });
+            new BdClassRepository(Db()).Insert(new BdClass { ClsCode = "FJC2", Description = "Class FJ2", YearCode = "FJY2", DateCreated = Today, CreatedBy = "test" });
+            AddBook("9780000061179", "590", "FJ", "FJ7201");
+            AddLoan("FJ7201", AddBorrower("Member"), 2);
+            var classes = new BdClassManager(new BdClassRepository(Db()), new BorrowerRepository(Db()), new BdClassViewModelRepository(Db()), History(), new UnitOfWork(Db()),
+                new TransRepository(Db()), Config());
+            var years = new BdYearManager(new BdYearRepository(Db()), classes, History(), new UnitOfWork(Db()), new TransRepository(Db()));
+            string label = Config().GetClassLabel();
+
+            Assert.Equal("Class FJ2", classes.Get("FJC2").Description);
+            Assert.Null(classes.Get("FJC9"));
+            Assert.False(classes.CanDelete("FJC", out var message));
+            Assert.Equal(Labels.SomeOf + label + ", " + Labels.SomeTransactionsForA + label + ".", message);
+            Assert.True(classes.CanDelete("FJC2", out message));
+            Assert.False(years.CanDelete("FJY", out message));
+            Assert.Equal(BdYearController.YearCannotBeDeletedYearUsedInLedgerEntries, message);
+            Assert.False(years.CanDelete("FJY2", out message));
+            Assert.Equal(BdYearController.YearCannotBeDeletedBdClassExists, message);
+            Assert.True(years.CanDelete("FJY9", out message));
         }
 
         [Fact]

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.Data;
 using Moq;
 using Syrenor.Zaldevex.Facade;
-using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Logic;
 using Syrenor.Zaldevex.Model;
@@ -41,24 +39,6 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
-        public void SchoolYearWithClassesOrLoansIsNotDeleted()
-        {
-            var classes = new Mock<IBdClassManager>();
-            classes.Setup(c => c.GetForYear("Y7")).Returns(new[] { new BdClass { ClsCode = "7A", YearCode = "Y7" } });
-            var trans = new Mock<ITransRepository>();
-            trans.Setup(t => t.GetAll(It.IsAny<string>(), It.IsAny<IDbDataParameter[]>())).Returns(new Trans[0]);
-            trans.Setup(t => t.GetAll(It.IsAny<string>(), It.Is<IDbDataParameter[]>(p => "Y9".Equals(p[0].Value)))).Returns(new[] { new Trans() });
-            var manager = new BdYearManager(null, classes.Object, null, null, trans.Object);
-
-            Assert.False(manager.CanDelete("Y7", out var message));
-            Assert.Equal(BdYearController.YearCannotBeDeletedBdClassExists, message);
-            Assert.False(manager.CanDelete("Y9", out message));
-            Assert.Equal(BdYearController.YearCannotBeDeletedYearUsedInLedgerEntries, message);
-            Assert.True(manager.CanDelete("Y8", out message));
-            Assert.Equal(string.Empty, message);
-        }
-
-        [Fact]
         public void LostLocationAndLocationsHoldingBooksAreNotDeleted()
         {
             var catalogue = new Mock<ICatalogueManager>();
@@ -70,23 +50,6 @@ namespace Zaldevex.Tests
             Assert.False(manager.CanDelete("MAIN", "SHELF1", out message));
             Assert.Equal(Strings.ALM_Facade_LocationInUse, message);
             Assert.True(manager.CanDelete("MAIN", "SHELF2", out message));
-        }
-
-        [Fact]
-        public void ClassWithBorrowersOrLoansIsNotDeletedAndEveryReasonIsGiven()
-        {
-            var borrowers = new Mock<IBorrowerRepository>();
-            borrowers.Setup(b => b.GetForClass("7A")).Returns(new List<BorrowerInclFeeViewModel> { new BorrowerInclFeeViewModel() });
-            var trans = new Mock<ITransRepository>();
-            trans.Setup(t => t.GetAll(It.IsAny<string>(), It.IsAny<IDbDataParameter[]>())).Returns(new[] { new Trans() });
-            var classes = new Mock<IBdClassRepository>();
-            classes.Setup(c => c.GetAll(It.IsAny<string>(), It.IsAny<IDbDataParameter[]>())).Returns(new BdClass[0]);
-            var config = new Mock<IConfigManager>();
-            config.Setup(c => c.GetClassLabel()).Returns("Tutor Group");
-            var manager = new BdClassManager(classes.Object, borrowers.Object, null, null, null, trans.Object, config.Object);
-
-            Assert.False(manager.CanDelete("7A", out var message));
-            Assert.Equal(Labels.SomeOf + "Tutor Group, " + Labels.SomeTransactionsForA + "Tutor Group.", message);
         }
     }
 }
