@@ -29,11 +29,10 @@ namespace Zaldevex.Examples
             Container.Register<IBorrowerManager, BorrowerManager>();
             Container.Register<ITransactionManager, TransactionManager>();
             Container.Register<IReservationManager, ReservationManager>();
-            // Adding books asks for neither the status manager nor ReviewManager, which is left out of the build (README).
-            Container.Register<IRefBookManager>(() => new RefBookManager(Resolve<IAuthorLookupRepository>(), Resolve<IRefBookRepository>(), Resolve<ICatalogueRepository>(),
-                Resolve<IBookLogic>(), null, Resolve<IAddBooksViewRepository>(), Resolve<IActivityHistoryLogic>(), Resolve<IUnitOfWork>(), Resolve<ITransactionManager>(), null,
-                Resolve<IReservationManager>(), Resolve<IBdFilterWordRepository>(), Resolve<ICatalogueSpineLabelLogic>(), Resolve<IConfigManager>(), Resolve<IRefKeywordLogic>(),
-                Resolve<IIllustratorLookupRepository>()));
+            Container.Register<ICatalogueManager, CatalogueManager>();
+            Container.Register<IBdCatalogueStatusManager, BdCatalogueStatusManager>();
+            Container.Register<IReviewManager, ReviewManager>();
+            Container.Register<IRefBookManager, RefBookManager>();
             Container.Register<OleDbConnection>(() => ConnectionHelper.CreateConnection());
             Container.GetRegistration(typeof(OleDbConnection)).Registration.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent,
                 "Each repository and unit of work keeps the connection it is given.");
