@@ -219,7 +219,11 @@ namespace Zaldevex.Tests
         {
             AddBook("9780000061155", "590", "FJ", "FJ7101");
             AddBook("9780000061162", "590", "FJ", "FJ7102");
-            Reviews().AddReviewOrUpdateComments(new Review { Isbn = "9780000061155", PersonId = AddBorrower("Critic"), BorrowerName = "Fay Critic", ClsCode = "FJC", YearCode = "FJY", Comments = "Gripping" });
+            long critic = AddBorrower("Critic");
+            Reviews().AddReviewOrUpdateComments(new Review { Isbn = "9780000061155", PersonId = critic, BorrowerName = "Fay Critic", ClsCode = "FJC", YearCode = "FJY", Comments = "Gripping" });
+            Reviews().AddReviewOrUpdateComments(new Review { Isbn = "9780000061155", PersonId = critic, BorrowerName = "Fay Critic", ClsCode = "FJC", YearCode = "FJY", Comments = "Gripping still" });
+
+            Assert.Equal("Gripping still", Reviews().GetAllForIsbn("9780000061155").Single().Comments);
 
             Assert.False(RefBooks().CanDelete("9780000061155", out var message));
             Assert.Equal(FilterConstants.Reviews + FilterConstants.Lock, message);

@@ -102,7 +102,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
                 // When no review is found, ExecuteScalar returns null and the method returns 0, so
                 // 0 means "none".
-                var result = cmd.ExecuteScalar() as long?;
+                var result = cmd.ExecuteScalar() as int?;
                 return result ?? 0;
             }
         }
