@@ -184,6 +184,7 @@ namespace Zaldevex.Tests
 
             Assert.Equal(new[] { "9780000061117", "9780000061124" }, forReader.Select(r => r.Isbn));
             Assert.Equal(new[] { "in the same dewey strand and your gender", "in the same ddc category and your gender" }, forReader.Select(r => r.ReasonWhySuggested));
+            Assert.Equal(new[] { 2, 2 }, forReader.Select(r => r.Score));
             Assert.Empty(recommendations.GetRecommendationsFor(AddBorrower("Newcomer")));
         }
 

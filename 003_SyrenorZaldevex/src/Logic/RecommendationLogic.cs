@@ -133,8 +133,7 @@ namespace Syrenor.Zaldevex.Logic
                     continue;
                 }
 
-                // A new suggestion starts with only the reason set. Score is added only when the
-                // same ISBN is met again.
+                // A new suggestion starts with its reason and the score of this first match.
                 var newRecommendation = new RecommendedForMe()
                     {
                         PersonId = personId,
@@ -143,7 +142,8 @@ namespace Syrenor.Zaldevex.Logic
                         Author = recommendedForMe1.Author,
                         SubjectDescription = recommendedForMe1.SubjectDescription,
                         ClassCode = recommendedForMe1.ClassCode,
-                        ReasonWhySuggested = reasonWhySuggested
+                        ReasonWhySuggested = reasonWhySuggested,
+                        Score = scoreAdded
                     };
 
                 recommendedForMes.Add(newRecommendation);
