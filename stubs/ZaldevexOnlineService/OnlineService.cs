@@ -84,17 +84,9 @@ namespace ZaldevexOnlineService
         public SasData GetSasData()
         {
             CheckCredentials();
-            return IssueSasData();
-        }
-
-        /// <summary>
-        /// The program issues one token before it listens: under Mono the first issue takes long
-        /// enough for the first caller's connection to be dropped.
-        /// </summary>
-        internal static SasData IssueSasData()
-        {
+            var customer = GetCustomer();
             var service = new BlobServiceClient(Setting("StorageConnectionString"));
-            var container = service.GetBlobContainerClient(BackupHelper.GetContainerName(Setting("CustomerName"), Guid.Parse(Setting("BackupContainerGuid"))));
+            var container = service.GetBlobContainerClient(BackupHelper.GetContainerName(customer.CustomerName, customer.BackupContainerGuid.Value));
             container.CreateIfNotExists();
             var permissions = BlobContainerSasPermissions.Read | BlobContainerSasPermissions.List |
                 BlobContainerSasPermissions.Create | BlobContainerSasPermissions.Write;

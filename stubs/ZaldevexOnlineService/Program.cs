@@ -3,11 +3,9 @@
 using System;
 using System.Configuration;
 using System.IdentityModel.Selectors;
-using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.ServiceModel.Security;
-using System.Text;
 using System.Threading;
 using ZaldevexBackup.ZaldevexOnlineService;
 
@@ -21,6 +19,11 @@ namespace ZaldevexOnlineService
             // The client sends its user name and serial number as HTTP basic credentials.
             var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportCredentialOnly);
             binding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Basic;
+            // Mono's listener answers a call without credentials with 401 itself, then waits up to
+            // a second on a pool thread for the call's body, which another pool thread reads, and
+            // else closes the connection on which the client sends the call again with them. A
+            // fresh pool has a thread per core: too few for a few sign-ins at once.
+            ThreadPool.SetMinThreads(64, 64);
             // Listens on the address's own host only, not on every interface.
             binding.HostNameComparisonMode = HostNameComparisonMode.Exact;
 
@@ -40,40 +43,9 @@ namespace ZaldevexOnlineService
                 host.Description.Behaviors.Add(debug);
             }
             debug.IncludeExceptionDetailInFaults = true;
-            OnlineService.IssueSasData();
             host.Open();
-            WarmUp(address);
             Console.WriteLine("ZaldevexOnlineService stand-in listening on " + address);
             Thread.Sleep(Timeout.Infinite);
-        }
-
-        /// <summary>
-        /// Under Mono a fresh listener at times drops the connection on which a client sends its
-        /// credentials after the first 401, so the program makes two such calls of its own before
-        /// it says it listens.
-        /// </summary>
-        private static void WarmUp(Uri address)
-        {
-            for (var i = 0; i < 2; i++)
-            {
-                var request = (HttpWebRequest)WebRequest.Create(address);
-                request.Method = "POST";
-                request.ContentType = "text/xml; charset=utf-8";
-                request.Headers["SOAPAction"] = "\"http://tempuri.org/IZaldevexOnlineService/GetCustomer\"";
-                request.Credentials = new NetworkCredential(ConfigurationManager.AppSettings["UserName"], ConfigurationManager.AppSettings["SerialNumber"]);
-                var body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetCustomer xmlns=\"http://tempuri.org/\" /></s:Body></s:Envelope>");
-                try
-                {
-                    using (var stream = request.GetRequestStream())
-                    {
-                        stream.Write(body, 0, body.Length);
-                    }
-                    request.GetResponse().Close();
-                }
-                catch (WebException)
-                {
-                }
-            }
         }
 
         /// <summary>
