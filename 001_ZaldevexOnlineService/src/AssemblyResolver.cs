@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 /// <summary>
-/// Resolves assemblies embedded in this assembly when a resource request for one of them comes in.
+/// Resolves assemblies embedded in this assembly when an assembly request for one of them comes in.
 /// </summary>
 internal static class AssemblyResolver
 {
@@ -21,11 +21,11 @@ internal static class AssemblyResolver
         "Syrenor.Zaldevex|Syrenor.Zaldevex,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54:" +
         "Zaldevex.Common|Syrenor.Zaldevex.Common,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54:" +
         "Client.Lib|Syrenor.Zaldevex.Client.Lib,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54:" +
-        "Lib.Common|Syrenor.Lib.Common,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54" +
-        "AppConfig.Models|Syrenor.AppConfig.Models,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54" +
-        "Docx|DocumentFormat.OpenXml,Version=2.20.0.0,Culture=neutral,PublicKeyToken=8fb06cb64d019a17" +
-        "Adal|Microsoft.Identity.Client" +
-        "Azure.Functions|Syrenor.Zaldevex.Azure.Functions" +
+        "Lib.Common|Syrenor.Lib.Common,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54:" +
+        "AppConfig.Models|Syrenor.AppConfig.Models,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54:" +
+        "Docx|DocumentFormat.OpenXml,Version=2.20.0.0,Culture=neutral,PublicKeyToken=8fb06cb64d019a17:" +
+        "Adal|Microsoft.Identity.Client:" +
+        "Azure.Functions|Syrenor.Zaldevex.Azure.Functions:" +
         "NEmail|Syrenor.Lib.Email,Version=3.37.0.0,Culture=neutral,PublicKeyToken=78cbe06f7a4c5d54";
 
     /// <summary>Lookup from a requested name to its lazily loaded assembly</summary>
@@ -43,18 +43,18 @@ internal static class AssemblyResolver
     }
 
     /// <summary>
-    /// Tell the application domain to resolve resource requests for assemblies embedded in this assembly.
+    /// Tell the application domain to resolve assembly requests for assemblies embedded in this assembly.
     /// </summary>
     internal static void RegisterResolveHandler()
     {
         // Each call adds another subscription, so calling this twice runs the handler twice per
         // request.
-        AppDomain.CurrentDomain.ResourceResolve += OnResourceResolve;
+        AppDomain.CurrentDomain.AssemblyResolve += OnResourceResolve;
     }
 
     /// <summary>
-    /// <see cref="AppDomain.ResourceResolve"/> handler.
-    /// Resolves a resource request made by this assembly.
+    /// <see cref="AppDomain.AssemblyResolve"/> handler.
+    /// Resolves an assembly request made by this assembly.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static Assembly OnResourceResolve(object source, ResolveEventArgs args)
@@ -66,7 +66,7 @@ internal static class AssemblyResolver
             return null;
         }
 
-        // Loading can raise ResourceResolve again on this thread, so nested requests return null
+        // Loading can raise AssemblyResolve again on this thread, so nested requests return null
         // instead of recursing.
         if (_resolving)
         {
