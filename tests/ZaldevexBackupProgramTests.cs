@@ -163,8 +163,9 @@ namespace Zaldevex.Tests
             container.UploadBlob("ZaldevexBackup_202401011200_Zaldevex.mdb", new BinaryData("newer"));
             string[] shown = null;
             bool newestFocused = false;
+            var refreshEnabled = new List<bool>();
 
-            RunPage(() => new BackupBrowserControl(), (host, page) => { }, (page, dialogs) =>
+            RunPage(() => new BackupBrowserControl(), (host, page) => page.AddBusyStateHandler(refreshEnabled.Add), (page, dialogs) =>
             {
                 var view = (GridView)Find<GridControl>(page).MainView;
                 if (Find<GridControl>(page).DataSource == null)
@@ -176,6 +177,7 @@ namespace Zaldevex.Tests
 
             Assert.Equal(new[] { "ZaldevexBackup_202401011200_Zaldevex.mdb", "ZaldevexBackup_202402011200_Zaldevex.mdb" }, shown);
             Assert.True(newestFocused);
+            Assert.Equal(new[] { false, true }, refreshEnabled);
         }
 
         [Fact]

@@ -61,7 +61,7 @@ public sealed class BackupBrowserControl : XtraUserControl
     {
         // VisibleChanged also fires when the control is hidden. Only showing it again triggers a
         // reload, and none starts while the control is being torn down.
-        if (!Visible || Disposing) return;
+        if (!Visible || Disposing || backgroundWorker1.IsBusy) return;
         if (customer == null || !customer.BackupContainerGuid.HasValue)
         {
             XtraMessageBox.Show("The customer does not have a backup yet.", "Operation Not Successful", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -80,7 +80,6 @@ public sealed class BackupBrowserControl : XtraUserControl
         marqueeProgressBarControlBackup.Visible = true;
         marqueeProgressBarControlBackup.Properties.Stopped = false;
         marqueeProgressBarControlBackup.Text = "Loading...";
-        // BackgroundWorker throws if started while a previous load is still running.
         backgroundWorker1.RunWorkerAsync();
     }
     private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
@@ -94,6 +93,7 @@ public sealed class BackupBrowserControl : XtraUserControl
         {
             // Restores the cursor before the load error is rethrown on the UI thread.
             Cursor = Cursors.Default;
+            OnBusyStateChanged(true);
             throw e.Error;
         }
         gridControlBackups.DataSource = subdirs;
@@ -106,6 +106,7 @@ public sealed class BackupBrowserControl : XtraUserControl
         gridViewBackups.BestFitColumns();
         Cursor = Cursors.Default;
         marqueeProgressBarControlBackup.Visible = false;
+        OnBusyStateChanged(true);
     }
 
     protected override void Dispose(bool disposing)
