@@ -74,6 +74,7 @@ public sealed class BlobListControl : XtraUserControl
 
     private void gridControlBlobs_DoubleClick(object sender, EventArgs e)
     {
+        if (gridViewBlobs.FocusedRowHandle < 0) return;
         ShowRestoreDialog();
     }
 
@@ -130,7 +131,7 @@ public sealed class BlobListControl : XtraUserControl
     /// </summary>
     private void MySelfOnVisibleChanged(object sender, EventArgs e)
     {
-        if (!Visible || Disposing) return;
+        if (!Visible || Disposing || backgroundWorkerBlobs.IsBusy) return;
         if (customer == null || !customer.BackupContainerGuid.HasValue)
         {
             XtraMessageBox.Show("The customer does not have a backup yet.", "Operation Not Successful", MessageBoxButtons.OK, MessageBoxIcon.Error);
