@@ -190,6 +190,7 @@ namespace Zaldevex.Tests
             File.Delete(download);
             byte[] database = File.ReadAllBytes(TestFiles.DatabaseName);
             bool restoring = false;
+            int closedAfter = 0;
             var buttons = new List<string[]>();
 
             var opened = RunPage(() => new BlobListControl(), (host, page) => { }, (page, dialogs) =>
@@ -197,7 +198,14 @@ namespace Zaldevex.Tests
                 if (!restoring && Find<GridControl>(page).DataSource != null)
                 {
                     restoring = true;
+                    EventHandler watch = (sender, e) =>
+                    {
+                        if (closedAfter == 0 && dialogs.Count > 0 && !dialogs[0].Visible)
+                            closedAfter = dialogs.Count;
+                    };
+                    Application.Idle += watch;
                     page.RestoreSelectedBlob();
+                    Application.Idle -= watch;
                 }
                 buttons = dialogs.Skip(1).Select(dialog => FindAll<Button>(dialog).Select(button => button.Text).ToArray()).ToList();
                 return dialogs.Count == 3;
@@ -205,9 +213,10 @@ namespace Zaldevex.Tests
 
             Assert.Equal("backup", File.ReadAllText(download));
             Assert.Equal(database, File.ReadAllBytes(TestFiles.DatabaseName));
-            // The restore dialog, the list's message once it closes, then the restore's that no
-            // target matches: no question is asked.
+            // The restore dialog, which stays open through the download, the restore's message
+            // that no target matches (no question is asked), then the list's once it closes.
             Assert.IsType<DatabaseRestoreForm>(opened[0]);
+            Assert.Equal(2, closedAfter);
             Assert.Equal(new[] { new[] { "OK" }, new[] { "OK" } }, buttons);
         }
 
@@ -294,23 +303,30 @@ namespace Zaldevex.Tests
         private static int lastAnswer;
 
         /// <summary>
-        /// Answers the innermost dialog as it opens: its OK button where it has one, else it is
-        /// closed; one that stays open under another is closed once that one is gone.
+        /// Answers the innermost dialog as it opens: its OK button where it has one (the restore
+        /// dialog's is the one that does not cancel), else it is closed; one that stays open under
+        /// another is closed once that one is gone, unless its OK works on.
         /// </summary>
         private static IDisposable AnswerDialogs(List<Form> opened)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            var clicked = new List<Form>();
             timer.Tick += (sender, e) =>
             {
                 var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal && form.Visible);
                 if (dialog == null)
                     return;
                 lastAnswer = Environment.TickCount;
-                var ok = opened.Contains(dialog) ? null : FindAll<Button>(dialog).FirstOrDefault(button => button.DialogResult == DialogResult.OK);
+                if (clicked.Contains(dialog))
+                    return;
+                var ok = opened.Contains(dialog) ? null : FindAll<Button>(dialog).FirstOrDefault(button => button.DialogResult == DialogResult.OK || dialog is DatabaseRestoreForm && button != dialog.CancelButton);
                 if (!opened.Contains(dialog))
                     opened.Add(dialog);
                 if (ok != null)
+                {
+                    clicked.Add(dialog);
                     ok.PerformClick();
+                }
                 else
                     dialog.Close();
             };

@@ -213,7 +213,7 @@ public sealed class DatabaseRestoreForm : XtraForm
 		CancelButton.Text = StringResources.Lookup(123583736);
 		CancelButton.Click += OnCancelClick;
 		ButtonLayout.SetColumn(OkButton, 0);
-		OkButton.DialogResult = DialogResult.OK;
+		OkButton.DialogResult = DialogResult.None;
 		OkButton.Dock = DockStyle.Fill;
 		OkButton.ImageOptions.ImageIndex = 0;
 		OkButton.ImageOptions.ImageList = ButtonImages;
