@@ -109,7 +109,7 @@ namespace Zaldevex.Tests
 
             Assert.Equal(new[] { "SchoolLibraryConfig.xml", "Zaldevex.mdb", "Zaldevex.mdw" },
                 container.GetBlobs().Select(blob => blob.Name.Substring(blob.Name.LastIndexOf('_') + 1)).OrderBy(name => name));
-            Assert.Equal(new[] { false }, completed);
+            Assert.Equal(new[] { false, true }, completed);
             Assert.Equal(rowsBefore + 1, history.GetAllForDates(DateTime.Today, DateTime.Today).Count());
         }
 

@@ -90,7 +90,7 @@ public sealed class OnlineBackupControl : XtraUserControl
         _onlineBackupService.SetCustomerData(GetCustomer().CustomerName, GetCustomer().BackupContainerGuid.Value,
             sasData.SasToken, sasData.SasBlobUri);
 
-        if (DoPdfBackup())
+        if (DoPdfBackup() && !backgroundWorker.IsBusy)
         {
             StartBackup();
         }
@@ -98,8 +98,8 @@ public sealed class OnlineBackupControl : XtraUserControl
 
     public void StartBackup()
     {
-        // Handlers get false when a backup starts and true only after a failed one, never after a
-        // successful one.
+        // Handlers get false when a backup starts and true once it finishes, whether it succeeded
+        // or failed.
         OnCompleted(false);
 
         Cursor = Cursors.WaitCursor;
@@ -136,6 +136,7 @@ public sealed class OnlineBackupControl : XtraUserControl
 
             XtraMessageBox.Show(this, StringResources.Lookup(123580921),
                 StringResources.Lookup(123580458), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            OnCompleted(true);
             return;
         }
 
