@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Syrenor.Zaldevex.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Helpers;
@@ -62,10 +63,20 @@ namespace Zaldevex.Tests
                 new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db()),
                 new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), null, null);
             var borrowerLogic = new BorrowerLogic(new BorrowerRepository(Db()), new TransRepository(Db()), Reservations(), Requests(), trans, History());
+            var config = new ConfigManager(new SysConfigRepository(Db()), new AppConfigRepository(Db()), new UnitOfWork(Db()));
             var classBorrowerLogic = new ClassBorrowerLogic(new BorrowerRepository(Db()), new BdClassRepository(Db()), new BackupLogRepository(Db()),
-                new BackupHistoryRepository(Db()), new ConfigManager(new SysConfigRepository(Db()), new AppConfigRepository(Db()), new UnitOfWork(Db())), new BdGenderRepository(Db()), Requests(), History());
-            return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), null,
+                new BackupHistoryRepository(Db()), config, new BdGenderRepository(Db()), Requests(), History());
+            return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), config,
                 new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), Reservations(), Requests(), trans, borrowerLogic, new BackupLogRepository(Db()));
+        }
+
+        /// <summary>
+        /// A class of its own year, numbered as given.
+        /// </summary>
+        private static void AddClass(string clsCode, short yearNo)
+        {
+            new BdYearRepository(Db()).Insert(new BdYear { YearCode = "Y" + clsCode, Description = "Year " + yearNo, YearNo = yearNo, DateCreated = Today, CreatedBy = "test" });
+            new BdClassRepository(Db()).Insert(new BdClass { ClsCode = clsCode, Description = "Class " + clsCode, YearCode = "Y" + clsCode, DateCreated = Today, CreatedBy = "test" });
         }
 
         [Fact]
@@ -129,6 +140,19 @@ namespace Zaldevex.Tests
             Assert.Equal("Vane", Borrowers().GetBorrowerByBarcode("U1202").Surname);
             Assert.True(deleted >= 1);
             Assert.Null(new BorrowerRepository(Db()).Get(goes));
+        }
+
+        [Fact]
+        public void YearEndLeavesABorrowerWithNoNextClassInTheirClassAndALeaverInTheLeavers()
+        {
+            AddClass("13Y", 13);
+            long leaver = AddBorrower("Quinn", "13Y");
+            long stays = AddBorrower("Reed", "11F");
+
+            Borrowers().DoYearEnd(new List<BdClass>(), new BorrowerRepository(Db()).GetAll().Where(b => b.PersonId == leaver || b.PersonId == stays).ToList());
+
+            Assert.Equal(Constants.DELETED_BORROWERS_CLASS, new BorrowerRepository(Db()).Get(leaver).ClsCode);
+            Assert.Equal("11F", new BorrowerRepository(Db()).Get(stays).ClsCode);
         }
 
         [Fact]

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
 using Moq;
 using Syrenor.Zaldevex.Facade;
+using Syrenor.Zaldevex.Interfaces.Data;
 using Syrenor.Zaldevex.Interfaces.Facade;
 using Syrenor.Zaldevex.Logic;
 using Syrenor.Zaldevex.Model;
@@ -10,7 +13,8 @@ using Xunit;
 namespace Zaldevex.Tests
 {
     /// <summary>
-    /// The rules of 003's logic classes and the guards its facade managers keep before a delete.
+    /// The rules of 003's logic classes and the guards its facade managers keep before a delete or
+    /// a barcode reset.
     /// </summary>
     public class ZaldevexFacadeRulesTests
     {
@@ -50,6 +54,29 @@ namespace Zaldevex.Tests
             Assert.False(manager.CanDelete("MAIN", "SHELF1", out message));
             Assert.Equal(Strings.ALM_Facade_LocationInUse, message);
             Assert.True(manager.CanDelete("MAIN", "SHELF2", out message));
+        }
+
+        [Fact]
+        public void BarcodeResetLeavesOutPupilsWithNoApprovedFeeWhenBarcodesWaitForPayment()
+        {
+            var paid = new BorrowerInclFeeViewModel { PersonId = 1, ClsCode = "7A" };
+            var unpaid = new BorrowerInclFeeViewModel { PersonId = 2, ClsCode = "7A" };
+            var borrowers = new Mock<IBorrowerRepository>();
+            borrowers.Setup(b => b.GetForClass("7A")).Returns(new List<BorrowerInclFeeViewModel> { paid, unpaid });
+            var classes = new Mock<IBdClassManager>();
+            classes.Setup(c => c.GetAllActive()).Returns(new[] { new BdClass { ClsCode = "7A" } });
+            var config = new Mock<IConfigManager>();
+            config.Setup(c => c.DontIssueBarcodeUntilPaid()).Returns(true);
+            var fees = new Mock<IBorrowerFeePaidRepository>();
+            fees.Setup(f => f.GetAll(It.IsAny<string>(), It.IsAny<IDbDataParameter[]>())).Returns(new[] { new BorrowerFeePaidViewModel { PersonId = 1, Approved = true } });
+            var unitOfWork = new Mock<IUnitOfWork>();
+            unitOfWork.Setup(u => u.DoTransaction(It.IsAny<Action>())).Callback<Action>(a => a());
+
+            new BorrowerManager(borrowers.Object, new ClassBorrowerLogic(null, null, null, null, null, null, null, null), classes.Object, null, unitOfWork.Object, config.Object,
+                new Mock<IBdClassRepository>().Object, fees.Object, null, null, null, null, null, null).ResetBarcodesFrom(1);
+
+            Assert.Equal("1", paid.Barcode);
+            Assert.Null(unpaid.Barcode);
         }
     }
 }

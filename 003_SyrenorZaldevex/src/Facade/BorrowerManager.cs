@@ -327,6 +327,9 @@ namespace Syrenor.Zaldevex.Facade
             CreateLoggingContext(nameof(barcodeStartNumber), barcodeStartNumber);
 
             var ignoreUnpaid = _configManager.DontIssueBarcodeUntilPaid();
+            var paidPersonIds = ignoreUnpaid
+                ? _borrowerFeePaidRepository.GetAll().Where(x => x.Approved).Select(x => x.PersonId).ToList()
+                : new List<long>();
             var borrowers = GetAllCurrent()
                 .Where(x => x.ClsCode != Constants.DELETED_BORROWERS_CLASS)
                 .OrderBy(x => x.ClsCode)
@@ -346,6 +349,9 @@ namespace Syrenor.Zaldevex.Facade
             {
                 foreach (var borrower in borrowers)
                 {
+                    if (ignoreUnpaid && !paidPersonIds.Contains(borrower.PersonId))
+                        continue;
+
                     var barcode = _classBorrowerLogic.FormatBarcode(counter, barcodeMaxLen);
                     while (existingBarcodes.Contains(barcode))
                     {
@@ -489,7 +495,8 @@ namespace Syrenor.Zaldevex.Facade
                 }
 
                 //Promote everyone which has been allocated a class for next year
-                var stillHere = borrowers.Where(b => b.ClsCodeNextYear != Constants.DELETED_BORROWERS_CLASS);
+                var stillHere = borrowers.Where(b => !string.IsNullOrEmpty(b.ClsCodeNextYear) &&
+                                                     b.ClsCodeNextYear != Constants.DELETED_BORROWERS_CLASS);
 
                 foreach (var borrower in stillHere)
                 {
