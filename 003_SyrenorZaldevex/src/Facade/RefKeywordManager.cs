@@ -83,8 +83,8 @@ namespace Syrenor.Zaldevex.Facade
         }
 
         /// <summary>
-        /// Builds a new list and does not save it. Read-only entries are dropped, the remaining
-        /// entries are kept, and one new entry is added for each non-filtered word in value.
+        /// Builds a new list and does not save it. Read-only entries are kept, the remaining
+        /// entries are dropped, and one new entry is added for each non-filtered word in value.
         /// </summary>
         public IList<RefKeyword> ReplaceKeywords(IList<RefKeyword> refKeywords, IList<BdFilterWord> bdFilterWords, string isbn, string value, string source)
         {
@@ -94,8 +94,8 @@ namespace Syrenor.Zaldevex.Facade
                                                                        { nameof(value), value },
                                                                        { nameof(source), source } });
 
-            // Entries marked ReadOnly are excluded from the result.
-            var keywords = refKeywords.Where(r => r.ReadOnly == false).ToList();
+            // Only entries marked ReadOnly are kept in the result.
+            var keywords = refKeywords.Where(r => r.ReadOnly == true).ToList();
             // Splitting on single spaces can yield empty words from double spaces, and these are
             // not removed. Filter words are matched case-insensitively. Duplicate words each
             // produce their own entry.
