@@ -79,6 +79,22 @@ namespace Zaldevex.Tests
             new BdClassRepository(Db()).Insert(new BdClass { ClsCode = clsCode, Description = "Class " + clsCode, YearCode = "Y" + clsCode, DateCreated = Today, CreatedBy = "test" });
         }
 
+        /// <summary>
+        /// Uploads the rows (class, surname, first name, sex M) and gives the upload's log.
+        /// </summary>
+        private static string[] Upload(string name, bool validateOnly, bool allocateBarcodes, bool fullImport, params string[] rows)
+        {
+            using (var db = Db())
+            {
+                db.Open();
+                new OleDbCommand("INSERT OR IGNORE INTO BD_GENDER (GENDER, DESCRIPTION) VALUES ('M', 'Male')", db).ExecuteNonQuery();
+            }
+            var file = System.IO.Path.Combine(TestFiles.Folder, name + ".csv");
+            System.IO.File.WriteAllLines(file, new[] { "Class,Surname,First Name,Sex" }.Concat(rows.Select(r => r + ",M")));
+            Assert.True(Borrowers().UploadCsv(file, "test", validateOnly, false, allocateBarcodes, fullImport, out var baId, out _, out _, out _, out _));
+            return new BackupHistoryRepository(Db()).GetAllForLog(baId).Select(h => h.Notes).ToArray();
+        }
+
         [Fact]
         public void RemovedBorrowerTakesTheirReservationsButLeavesTheirRequestsAndLoans()
         {
@@ -140,6 +156,30 @@ namespace Zaldevex.Tests
             Assert.Equal("Vane", Borrowers().GetBorrowerByBarcode("U1202").Surname);
             Assert.True(deleted >= 1);
             Assert.Null(new BorrowerRepository(Db()).Get(goes));
+        }
+
+        [Fact]
+        public void FullImportWithNamesInCapitalsKeepsTheBorrowersItNames()
+        {
+            AddClass("11N", 11);
+            AddBorrower("Nash", "11N");
+
+            var log = Upload("capitals", true, false, true, "11N,NASH,SAM");
+
+            Assert.DoesNotContain(log, n => n.StartsWith("Deleting Borrower Sam Nash"));
+        }
+
+        [Fact]
+        public void ReturningBorrowerKeepsTheirBarcodeAndANewOneGetsAnother()
+        {
+            AddClass("11Q", 11);
+            var logic = new ClassBorrowerLogic(null, null, null, null, null, null, null, null);
+            long held = logic.GetNextBarcodeNo(logic.MakeBarcodes(new BorrowerRepository(Db()).GetAll().Where(b => !b.DeletedInd)), 1);
+            new BorrowerRepository(Db()).Insert(new Borrower { Surname = "Oakes", FirstNames = "Sam", Gender = "M", ClsCode = "11Q", DeletedInd = true, Barcode = held.ToString(), DateCreated = Today, CreatedBy = "test" });
+
+            Upload("returning", false, true, false, "11Q,Oakes,Sam", "11Q,Pryce,Sam");
+
+            Assert.NotEqual(held, long.Parse(new BorrowerRepository(Db()).GetByName("Sam", "Pryce", "M").Single().Barcode));
         }
 
         [Fact]

@@ -98,9 +98,9 @@ namespace Syrenor.Zaldevex.Logic
             insertCount = 0;
             classesHidden = 0;
             var barcodeLength = _configManager.GetUirLoginBarcodeLength();
-            // Only active borrowers are read, so barcodes held by deleted borrowers can be
-            // allocated again.
-            var currentBarcodes = MakeBarcodes(_borrowerRepository.GetAll().Where(w => !w.DeletedInd));
+            // Deleted borrowers are read as well, because a reinstated borrower keeps the barcode
+            // they already hold.
+            var currentBarcodes = MakeBarcodes(_borrowerRepository.GetAll());
             _messages = new List<string>();
             _markedClasses = new HashSet<string>();
             long nextBarcodeNo = 0;
@@ -312,9 +312,9 @@ namespace Syrenor.Zaldevex.Logic
                         var borrowers = _borrowerRepository.GetAll().Where(w => !w.DeletedInd).ToList();
                         foreach (var borrower in borrowers)
                         {
-                            // Retirement matches on first names and surname only, with an exact,
-                            // case-sensitive comparison. Gender and class are ignored.
-                            if (!list.Any(a => a.FirstNames == borrower.FirstNames && a.Surname == borrower.Surname))
+                            // Retirement matches on first names and surname only, with a
+                            // case-insensitive comparison. Gender and class are ignored.
+                            if (!list.Any(a => string.Equals(a.FirstNames, borrower.FirstNames, StringComparison.InvariantCultureIgnoreCase) && string.Equals(a.Surname, borrower.Surname, StringComparison.InvariantCultureIgnoreCase)))
                             {
                                 AddMessage("Deleting Borrower " + borrower.FirstNames + " " + borrower.Surname + " current class code is " + borrower.ClsCode + " and will be marked as deleted");
                                 updateCount++;
