@@ -61,7 +61,7 @@ namespace Syrenor.Zaldevex.Model
 			get
 			{
 				
-				return (short)(100 * LateCount / BorrowedCount);
+				return BorrowedCount == 0 ? (short)0 : (short)(100 * LateCount / BorrowedCount);
 			}
 		}
 		
@@ -72,7 +72,7 @@ namespace Syrenor.Zaldevex.Model
 			get
 			{
 				
-				return (short)(100 * DamagedCount / BorrowedCount);
+				return BorrowedCount == 0 ? (short)0 : (short)(100 * DamagedCount / BorrowedCount);
 			}
 		}
 		
@@ -84,7 +84,7 @@ namespace Syrenor.Zaldevex.Model
 			get
 			{
 				
-				return (short)(100 * LostCount / BorrowedCount);
+				return BorrowedCount == 0 ? (short)0 : (short)(100 * LostCount / BorrowedCount);
 			}
 		}
 		
