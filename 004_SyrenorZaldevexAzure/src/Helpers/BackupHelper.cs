@@ -14,7 +14,7 @@ namespace Syrenor.Zaldevex.Azure.Helpers
 
             // Takes the first three space-separated words, each followed by a hyphen. "St. Mary
             // School" becomes "st mary school" and then "st-mary-school-".
-            var containerName = customerName.Split().Take(3).Aggregate("", (current, word) => current + word + "-");
+            var containerName = customerName.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Take(3).Aggregate("", (current, word) => current + word + "-");
 
             // 25 characters plus the 36-character GUID keeps the name at most 61 characters.
             if (containerName.Length > 25)
