@@ -98,6 +98,14 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void CopyOfAnUnknownBarcodeIsNotFound()
+        {
+            var copies = new AddBooksViewRepository(Db(), new CatalogueTagViewRepository(Db()));
+
+            Assert.Null(copies.Get("av.Barcode = @Barcode", new Syrenor.Zaldevex.Interfaces.Data.DbParameter("Barcode", "C0000")));
+        }
+
+        [Fact]
         public void GeneratedIsbnFollowsTheLastGeneratedOne()
         {
             var books = RefBooks(NewUnitOfWork());

@@ -56,9 +56,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
 
         public override AddBooksView Get(string whereSql, params IDbDataParameter[] parameters)
         {
-            // base.Get can return null when nothing matches; SetTags dereferences the row, so that
-            // case throws here.
+            // base.Get can return null when nothing matches; that case returns null with no tag
+            // query.
             var addBooksView = base.Get(whereSql, parameters);
+            if (addBooksView == null)
+            {
+                return null;
+            }
 
             var allCatalogueTagViews = _catalogueTagViewRepository.GetAll().ToList();
             SetTags(addBooksView, allCatalogueTagViews);
