@@ -336,7 +336,7 @@ namespace Syrenor.Zaldevex.Data.OleDb.Base
         {
             foreach (OleDbParameter parm in OleDbCommand.Parameters)
             {
-                if ((parm.OleDbType == OleDbType.Date || parm.OleDbType == OleDbType.DBTimeStamp) && parm.Value != null)
+                if ((parm.OleDbType == OleDbType.Date || parm.OleDbType == OleDbType.DBTimeStamp) && parm.Value != null && !(parm.Value is System.DBNull))
                 {
                     parm.Value = ((System.DateTime)parm.Value).GetDateTimeWithoutMilliseconds();
                 }
