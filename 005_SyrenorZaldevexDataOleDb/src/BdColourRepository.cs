@@ -50,15 +50,17 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 cmd.Parameters.AddWithValue("?", colourCode);
 
-                var rdr = cmd.ExecuteReader();
-                if (rdr.Read())
+                using (var rdr = cmd.ExecuteReader())
                 {
-                    // Returning from inside the if leaves the reader open; only the using block
-                    // disposes the command.
-                    return FromReader(rdr);
-                }
+                    if (rdr.Read())
+                    {
+                        // Returning from inside the if still closes the reader, because the
+                        // using blocks dispose both the reader and the command.
+                        return FromReader(rdr);
+                    }
 
-                rdr.Close();
+                    rdr.Close();
+                }
             }
 
             return null;
