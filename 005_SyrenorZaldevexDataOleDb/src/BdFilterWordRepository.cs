@@ -44,11 +44,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 cmd.Parameters.AddWithValue("WORD", word);
                 OleDbDataReader rdr = cmd.ExecuteReader();
-                // The early return skips the explicit Close; the reader is not closed when the
+                // The reader is closed before the early return, because it is not closed when the
                 // command is disposed here.
                 if (rdr.Read())
                 {
-                    return TransferFromReader(rdr);
+                    BdFilterWord result = TransferFromReader(rdr);
+                    rdr.Close();
+                    return result;
                 }
 
                 rdr.Close();
