@@ -55,12 +55,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 cmd.Parameters.AddWithValue("MediaCode", mediaCode);
                 cmd.Parameters.AddWithValue("FormatCode", formatCode);
-                OleDbDataReader rdr = cmd.ExecuteReader();
-                // The reader is never closed explicitly here; it is left open after the result is
-                // read.
-                if (rdr != null && rdr.Read())
+                // The reader is closed once the result is read.
+                using (OleDbDataReader rdr = cmd.ExecuteReader())
                 {
-                    result = TransferFromReader(rdr);
+                    if (rdr != null && rdr.Read())
+                    {
+                        result = TransferFromReader(rdr);
+                    }
                 }
             }
 
