@@ -41,10 +41,12 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 cmd.Parameters.AddWithValue("LIBRARY_CODE", libraryCode);
                 OleDbDataReader rdr = cmd.ExecuteReader();
-                // The early return leaves the reader open, since the explicit Close is skipped.
+                // The reader is closed before the early return as well.
                 if (rdr.Read())
                 {
-                    return TransferFromReader(rdr);
+                    BdLibrary result = TransferFromReader(rdr);
+                    rdr.Close();
+                    return result;
                 }
 
                 rdr.Close();
