@@ -49,11 +49,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 mediaCommand.Parameters.AddWithValue("@MEDIA_CODE", mediaCode);
 
-                var reader = mediaCommand.ExecuteReader();
-                var hasRows = reader.Read();
-                if (hasRows)
+                using (var reader = mediaCommand.ExecuteReader())
                 {
-                    media = DataReaderMapToModel(reader);
+                    var hasRows = reader.Read();
+                    if (hasRows)
+                    {
+                        media = DataReaderMapToModel(reader);
+                    }
                 }
             }
 
