@@ -35,8 +35,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
         }
 
         /// <summary>
-        /// Returns null when no row matches; on a match the reader is left for the using block and
-        /// command disposal rather than closed here.
+        /// Returns null when no row matches; on a match the reader is closed by its using block.
         /// </summary>
         public BdPaymentType Get(string paymentTypeCode)
         {
@@ -44,11 +43,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 command.Parameters.AddWithValue("@PAYMENT_TYPE", paymentTypeCode);
 
-                var reader = command.ExecuteReader();
-                if (reader.Read())
-                    return DataReaderMapToModel(reader);
+                using (var reader = command.ExecuteReader())
+                {
+                    if (reader.Read())
+                        return DataReaderMapToModel(reader);
 
-                reader.Close();
+                    reader.Close();
+                }
             }
             return null;
         }
