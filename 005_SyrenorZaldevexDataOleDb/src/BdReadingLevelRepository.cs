@@ -43,11 +43,13 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 command.Parameters.AddWithValue("@LEVEL_NO", levelNo);
 
-                var reader = command.ExecuteReader();
-                if (reader.Read())
-                    return DataReaderMapToModel(reader);
+                using (var reader = command.ExecuteReader())
+                {
+                    if (reader.Read())
+                        return DataReaderMapToModel(reader);
 
-                reader.Close();
+                    reader.Close();
+                }
             }
             return null;
         }
