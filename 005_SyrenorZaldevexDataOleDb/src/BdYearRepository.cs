@@ -49,6 +49,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 {
                     year = DataReaderMapToModel(reader);
                 }
+                reader.Close();
             }
 
             return year;
