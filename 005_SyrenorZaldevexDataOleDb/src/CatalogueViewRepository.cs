@@ -200,6 +200,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 if (reader.Read())
                 {
                     var catalogueView = CreateObjectFromSqlDataReader(reader);
+                    reader.Close();
                     return catalogueView;
                 }
                 reader.Close();
