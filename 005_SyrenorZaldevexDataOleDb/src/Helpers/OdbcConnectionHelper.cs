@@ -54,7 +54,7 @@ namespace Syrenor.Zaldevex.Data.OleDb.Helpers
                 odbcSqlBuilder.Add("Database", SchoolLibraryConfig.Instance.DatabaseName);
                 odbcSqlBuilder.Add("Uid", username);
                 odbcSqlBuilder.Add("Pwd", password);
-                odbcSqlBuilder.Add("Trusted_Connection", 1);
+                odbcSqlBuilder.Add("Trusted_Connection", "No");
                 return odbcSqlBuilder.ConnectionString;
             }
 
@@ -66,7 +66,7 @@ namespace Syrenor.Zaldevex.Data.OleDb.Helpers
             };
             odcbAccessBuilder.Add("DBQ", SchoolLibraryConfig.Instance.DatabaseName);
             odcbAccessBuilder.Add("Database", SchoolLibraryConfig.Instance.DatabaseName);
-            odcbAccessBuilder.Add("Jet OLEDB:System database", SchoolLibraryConfig.Instance.WorkgroupName);
+            odcbAccessBuilder.Add("SystemDB", SchoolLibraryConfig.Instance.WorkgroupName);
             odcbAccessBuilder.Add("Uid", username);
             odcbAccessBuilder.Add("Pwd", password);
             odcbAccessBuilder.Add("Trusted_Connection", 1);
