@@ -56,7 +56,9 @@ ORDER BY COALESCE(sort_order, 200), location_description"))
                 {
                     // The first matching row is returned at once; the using block still disposes
                     // the command on the way out.
-                    return ReaderToObject(reader);
+                    LibraryLocation found = ReaderToObject(reader);
+                    reader.Close();
+                    return found;
                 }
                 reader.Close();
             }
