@@ -213,6 +213,20 @@ namespace Zaldevex.Tests
             Assert.Equal(reviewId, new ReviewViewModelRepository(Db()).GetAllSubmittedButNotApproved().Single(r => r.Isbn == "9780000000059").ReviewId);
         }
 
+        /// <summary>
+        /// On a database of its own, as the shared one holds copies whose status has no row and so
+        /// no IsActive to read.
+        /// </summary>
+        [Fact]
+        public void BookUsageWithNoDatesLibraryOrLocationIsReadWhole()
+        {
+            string db = new OleDbConnectionStringBuilder { ConnectionString = ConnectionHelper.GetConnectionString(), DataSource = TestFiles.NewDatabase("usage") }.ConnectionString;
+            var usage = new RefBookTransViewManager(new RefBookTransViewRepository(new OleDbConnection(db)), new RefBookTransViewByGenderRepository(new OleDbConnection(db)),
+                new RefBookTransViewBySchoolYearRepository(new OleDbConnection(db)), new RefBookTransViewBySchoolYearGenderRepository(new OleDbConnection(db)));
+
+            Assert.Empty(usage.GetForDateRangeAndLocation(null, null, null, null));
+        }
+
         [Fact]
         public void StockTakeListsTheScannedCopyAnUnknownScanAndTheMissingOne()
         {

@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 criteria.Append("[LocnCode] = @LocnCode ");
             }
 
-            var sql = "SELECT * FROM [refBookTransView] WHERE " + criteria + " ORDER BY [Title]";
+            var sql = "SELECT * FROM [refBookTransView]" + (criteria.Length > 0 ? " WHERE " + criteria : "") + " ORDER BY [Title]";
 
             using (var cmd = CreateOleDbCommand(sql))
             {
