@@ -145,13 +145,14 @@ namespace Syrenor.Zaldevex.Data.OleDb
             {
                 cmd.Parameters.AddWithValue("@Name", name);
 
-                var reader = cmd.ExecuteReader();
+                using (var reader = cmd.ExecuteReader())
+                {
+                    // Returns the first row with that name, or null when there is none.
+                    if (reader.Read())
+                        return CreateRecord(reader);
 
-                // Returns the first row with that name, or null when there is none.
-                if (reader.Read())
-                    return CreateRecord(reader);
-
-                reader.Close();
+                    reader.Close();
+                }
             }
 
             return null;
