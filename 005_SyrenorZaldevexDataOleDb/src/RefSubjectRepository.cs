@@ -57,10 +57,11 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 cmd.Parameters.AddWithValue("@ClassCode", classCode);
                 cmd.Parameters.AddWithValue("@SubjectDescription", subjectDescription);
 
-                OleDbDataReader rdr = cmd.ExecuteReader();
-
-                if ((rdr != null) && (rdr.Read()))
-                    subject = TransferFromReader(rdr);
+                using (OleDbDataReader rdr = cmd.ExecuteReader())
+                {
+                    if ((rdr != null) && (rdr.Read()))
+                        subject = TransferFromReader(rdr);
+                }
             }
 
             return subject;
