@@ -171,6 +171,8 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 {
                     schoolTerm = this.TransferFromReader(reader);
                 }
+
+                reader.Close();
             }
             return schoolTerm;
         }
