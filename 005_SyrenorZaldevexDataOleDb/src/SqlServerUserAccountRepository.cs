@@ -48,15 +48,15 @@ join sys.database_principals dpm on dpm.principal_id = drm.role_principal_id";
         }
 
         /// <summary>
-        /// SingleOrDefault throws if the user holds more than one listed role, because GetAll
-        /// returns one entry per role. It returns null when the user is not found.
+        /// GetAll returns one entry per role, so for a user holding more than one listed role the
+        /// first matching entry is returned. It returns null when the user is not found.
         /// </summary>
         public UserAccount Get(string username)
         {
             var allUserAccounts = GetAll();
             // The name comparison is an ordinal, case-sensitive C# match, not SQL Server
             // collation.
-            var userAccount = allUserAccounts.SingleOrDefault(u => u.Name == username);
+            var userAccount = allUserAccounts.FirstOrDefault(u => u.Name == username);
             return userAccount;
         }
 
