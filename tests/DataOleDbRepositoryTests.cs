@@ -175,6 +175,18 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void LoanSummaryWithNoDatesOrClassListsEveryBorrower()
+        {
+            AddBook("9780000000097", "Reefs", "C8001");
+            long personId = AddBorrower("Gale", "12G");
+            AddLoan("C8001", personId, "12G");
+            var summaries = new TransSummaryViewManager(new TransSummaryViewRepository(Db()));
+
+            Assert.Equal(1, summaries.GetAllForDateRange(null, null).Single(s => s.PersonId == personId).BorrowedCount);
+            Assert.Equal(1, summaries.GetForClassAndDateRange(" ", null, null).Single(s => s.PersonId == personId).BorrowedCount);
+        }
+
+        [Fact]
         public void ReservationShowsTheBookAndBorrowerUntilALoanTakesItUp()
         {
             AddClass("9D", "Y9D", 9);

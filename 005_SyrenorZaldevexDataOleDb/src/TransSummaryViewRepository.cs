@@ -120,8 +120,8 @@ GROUP BY i.PersonId,
             }
 
             var strSql = SelectSql +
-                Environment.NewLine + "WHERE " +
-                whereCondition + GroupBySql;
+                (whereCondition.Length > 0 ? Environment.NewLine + "WHERE " + whereCondition : string.Empty) +
+                GroupBySql;
 
             #endregion
 
@@ -182,8 +182,8 @@ GROUP BY i.PersonId,
             }
 
             var strSql = SelectSql +
-                Environment.NewLine + "WHERE " +
-                whereCondition + GroupBySql;
+                (whereCondition.Length > 0 ? Environment.NewLine + "WHERE " + whereCondition : string.Empty) +
+                GroupBySql;
 
             #endregion
 
