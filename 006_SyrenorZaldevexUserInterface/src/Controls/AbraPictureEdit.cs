@@ -85,7 +85,10 @@ namespace Syrenor.Zaldevex.UserInterface.Controls
                     var imagePath = Path.Combine(imagesPath, fileName);
                     if (File.Exists(imagePath))
                     {
-                        this.pictureEdit.Image = Image.FromFile(imagePath);
+                        Image logo;
+                        using (var fileImage = Image.FromFile(imagePath))
+                            logo = new Bitmap(fileImage);
+                        this.pictureEdit.Image = logo;
                         // Returning here skips the ReadOnly line below, so the support-plan logo
                         // stays editable unless the caller set ReadOnly.
                         return;
