@@ -118,9 +118,8 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             {
                 foreach (var objectName in objectNames)
                 {
-                    // Objects whose names start with "Tbl" are granted as procedures and all
-                    // others as tables.
-                    var objectType = objectName.StartsWith("Tbl") ? "PROCEDURE" : "TABLE";
+                    // Every object, also one whose name starts with "Tbl", is granted as a table.
+                    var objectType = "TABLE";
                     var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON " + objectType + "::" + objectName + " TO " + SysAdminGroupName;
                     using (var command = new OleDbCommand(commandText, con))
                     {
@@ -151,7 +150,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 {
                     try
                     {
-                        var objectType = objectName.StartsWith("Tbl") ? "PROCEDURE" : "TABLE";
+                        var objectType = "TABLE";
                         var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON " + objectType + "::" + objectName + " TO " + groupName;
                         using (var command = new OleDbCommand(commandText, con))
                         {
