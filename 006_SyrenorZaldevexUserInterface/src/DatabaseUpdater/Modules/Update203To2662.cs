@@ -58,9 +58,10 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 commandText = "SELECT OBJECT_ID('Ref_LibParam', 'U')";
                 using (var command = new OleDbCommand(commandText, con))
                 {
-                    // The scalar is compared to the table name as a string, so the create runs
-                    // whenever that comparison is false.
-                    var exists = (string)command.ExecuteScalar() == "Ref_LibParam";
+                    // The scalar is the table's object id, or null when the table is missing,
+                    // so the create runs only when it is null.
+                    var result = command.ExecuteScalar();
+                    var exists = result != null && result != DBNull.Value;
                     if (!exists)
                     {
                         commandText = "CREATE TABLE [dbo].[Ref_LibParam]([ID] [smallint] NOT NULL PRIMARY KEY) ON [PRIMARY];";
