@@ -96,9 +96,8 @@ select count(*)
                         {
                             cmd.Parameters.AddWithValue("", lCatTyp.Value);
                             // ExecuteScalar on count(*) returns a row even when the count is 0, so
-                            // this test is true whenever the query succeeds and the insert branch
-                            // is reached only if the scalar comes back null.
-                            var isDictExists = cmd.ExecuteScalar() != null;
+                            // the count itself decides whether the insert branch is reached.
+                            var isDictExists = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
 
                             if (!isDictExists)
                             {
