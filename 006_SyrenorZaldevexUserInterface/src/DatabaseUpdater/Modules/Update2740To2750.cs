@@ -102,13 +102,13 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 #region Добавление полей (BC_CHIPTIME, BC_CLOCKTIME) в таблицы CTM_BIBCHIP, CTM_IRLBIBCHIP
 
                 {
-                    // The trailing semicolons stay inside the command text sent to the provider.
+                    // The command text is sent to the provider without trailing semicolons.
                     var queries = new[]
                                   {
-                                      "ALTER TABLE CTM_BIBCHIP  ADD BC_CHIPTIME TIMESTAMP; ",
-                                      "ALTER TABLE CTM_BIBCHIP  ADD BC_CLOCKTIME TIMESTAMP;",
-                                      "ALTER TABLE CTM_IRLBIBCHIP  ADD BC_CHIPTIME TIMESTAMP;",
-                                      "ALTER TABLE CTM_IRLBIBCHIP  ADD BC_CLOCKTIME TIMESTAMP;",
+                                      "ALTER TABLE CTM_BIBCHIP  ADD BC_CHIPTIME TIMESTAMP",
+                                      "ALTER TABLE CTM_BIBCHIP  ADD BC_CLOCKTIME TIMESTAMP",
+                                      "ALTER TABLE CTM_IRLBIBCHIP  ADD BC_CHIPTIME TIMESTAMP",
+                                      "ALTER TABLE CTM_IRLBIBCHIP  ADD BC_CLOCKTIME TIMESTAMP",
                                   };
                     foreach (var q in queries)
                     {
