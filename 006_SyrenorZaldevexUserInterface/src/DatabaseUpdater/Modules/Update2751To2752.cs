@@ -19,8 +19,8 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
         public override string VersionNoTo => "V4.27.52";
 
         /// <summary>
-        /// Must equal the number of OnStepExecuted calls made by UpdateMethod, which is 2+2+2+3+1
-        /// in the first region, then 2+2+1+1+2 in the second, for 18 in all.
+        /// Must equal the number of OnStepExecuted calls made by UpdateMethod, which is 2+2+1+3+1
+        /// in the first region, then 2+2+1+1+3 in the second, for 18 in all.
         /// </summary>
         public override int StepCount => 17;
 
@@ -70,7 +70,6 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             {
                 string[] patchList = {
 "UPDATE HormoneReplacementTherapy SET InfusionFlowRateSetting = 0 WHERE InfusionFlowRateSetting IS NULL",
-"UPDATE HormoneReplacementTherapy INNER JOIN Medication ON HormoneReplacementTherapy.MedicationID = Medication.ID SET HormoneReplacementTherapy.HormoneIntakeActivityID = Medication.HormoneActivityID, HormoneReplacementTherapy.HormoneIntakeActivityCount = Medication.HormoneActivityCount WHERE HormoneReplacementTherapy.HormoneIntakeActivityID IS NULL",
                 };
 
                 foreach (var patch in patchList)
@@ -176,7 +175,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                                 string managementType = string.Empty;
                                 string managementPrescribedBy = string.Empty;
 
-                                using (var innerDataReader = new OleDbCommand("SELECT TOP 1 ManagementTypeID, ManagementPrescribedBy FROM Management WHERE Management.UserID = @UserID ORDER BY ManagementDate DESC", sqlConnection_2) { Parameters = { { "@UserID", userGenderID } } }.ExecuteReader())
+                                using (var innerDataReader = new OleDbCommand("SELECT TOP 1 ManagementTypeID, ManagementPrescribedBy FROM Management WHERE Management.UserID = @UserID ORDER BY ManagementDate DESC", sqlConnection_2) { Parameters = { { "@UserID", userID } } }.ExecuteReader())
                                 {
                                     if (innerDataReader.Read())
                                     {
@@ -236,7 +235,8 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                                     command_2.Parameters.AddWithValue("@UserAge", age ?? (object)DBNull.Value);
                                     command_2.Parameters.AddWithValue("@UserManagementType", string.IsNullOrEmpty(managementType) ? DBNull.Value : (object)managementType);
                                     command_2.Parameters.AddWithValue("@UserManagementPrescribedBy", string.IsNullOrEmpty(managementPrescribedBy) ? DBNull.Value : (object)managementPrescribedBy);
-                                    command_2.Parameters.AddWithValue("@UserGenderID", userID);
+                                    command_2.Parameters.AddWithValue("@UserGenderID", userGenderID);
+                                    command_2.Parameters.AddWithValue("@UserID", userID);
                                     command_2.ExecuteNonQueryWithError();
                                 }
                             }
@@ -273,6 +273,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 string[] patchList = {
 "ALTER TABLE Medication ADD COLUMN HormoneActivityCount SMALLINT",
 "UPDATE Medication SET HormoneActivityCount = 0 WHERE HormoneActivityCount IS NULL",
+"UPDATE HormoneReplacementTherapy INNER JOIN Medication ON HormoneReplacementTherapy.MedicationID = Medication.ID SET HormoneReplacementTherapy.HormoneIntakeActivityID = Medication.HormoneActivityID, HormoneReplacementTherapy.HormoneIntakeActivityCount = Medication.HormoneActivityCount WHERE HormoneReplacementTherapy.HormoneIntakeActivityID IS NULL",
                 };
 
                 foreach (var patch in patchList)
