@@ -115,6 +115,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                                 using (var command_3 = new OleDbCommand("UPDATE Insulin SET ProductName = ? WHERE ProductID = ?", sqlConnection_2))
                                 {
                                     command_3.Parameters.AddWithValue("@ProductName", productName);
+                                    command_3.Parameters.AddWithValue("@ProductID", productID);
                                     command_3.ExecuteNonQueryWithError();
                                 }
                             }
