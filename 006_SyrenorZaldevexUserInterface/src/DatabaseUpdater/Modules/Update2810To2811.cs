@@ -32,7 +32,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             {
                 // This statement and the next match the same rows, so whichever runs last decides
                 // the group. Here that is "Peripheral".
-                using (var command = new OleDbCommand("UPDATE Measurement SET Measurement.MeasurementGroup = \"Maximum\", Measurement.MeasurementLocation = \"Interstitiella\" WHERE (((Measurement.MeasurementEquipmentActivityID)=4319)) AND (Measurement.MeasurementLocation Is Null);", sqlConnection))
+                using (var command = new OleDbCommand("UPDATE Measurement SET Measurement.MeasurementGroup = \"Maximum\" WHERE (((Measurement.MeasurementEquipmentActivityID)=4319)) AND (Measurement.MeasurementLocation Is Null);", sqlConnection))
                 {
                     command.ExecuteNonQueryNoError();
                 }
