@@ -96,6 +96,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                             using (var command_3 = new OleDbCommand("UPDATE Insulin SET ProductName = ? WHERE ProductID = ?", sqlConnection_2))
                             {
                                 command_3.Parameters.AddWithValue("@ProductName", productName);
+                                command_3.Parameters.AddWithValue("@ProductID", productID);
                                 command_3.ExecuteNonQueryWithError();
                             }
                             // This flag is set only when at least one product was renumbered, and
