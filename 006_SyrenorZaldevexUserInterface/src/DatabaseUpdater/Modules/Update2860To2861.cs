@@ -7,7 +7,7 @@ using Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules;
 namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules;
 
 /// <summary>
-/// Writes three log rows only; no schema or data is changed here.
+/// Writes two log rows and sets null Meeting_Rota_Type.SortOrder values.
 /// </summary>
 public class Update2860To2861 : BaseUpdateModule
 {
@@ -41,13 +41,11 @@ public class Update2860To2861 : BaseUpdateModule
 				oleDbCommand2.ExecuteNonQueryWithError();
 			}
 			OnStepExecuted(new EventArgs());
-			using (OleDbCommand oleDbCommand3 = new OleDbCommand("INSERT INTO [DatabaseUpdateLog] ([Description], [DatabaseVersion]) VALUES (?, ?)", oleDbConnection))
+			using (OleDbCommand oleDbCommand3 = new OleDbCommand("UPDATE [Meeting_Rota_Type] SET [SortOrder] = ? WHERE [SortOrder] Is Null", oleDbConnection))
 			{
-				// The SQL text is stored as a log description, not run, so
-				// Meeting_Rota_Type.SortOrder is left as it is.
-				oleDbCommand3.Parameters.AddWithValue("Description", "UPDATE [Meeting_Rota_Type] SET [SortOrder] = ? WHERE [SortOrder] Is Null");
-				// A DayOfWeek enum is passed as the DatabaseVersion value for this log row.
-				oleDbCommand3.Parameters.AddWithValue("DatabaseVersion", DayOfWeek.Friday);
+				// Sets Meeting_Rota_Type.SortOrder where it is null.
+				// A DayOfWeek value is used as the SortOrder.
+				oleDbCommand3.Parameters.AddWithValue("SortOrder", (int)DayOfWeek.Friday);
 				oleDbCommand3.ExecuteNonQueryWithError();
 			}
 			OnStepExecuted(new EventArgs());
