@@ -29,19 +29,19 @@ public class Update2870To2871 : BaseUpdateModule
 		using (OleDbConnection oleDbConnection = new OleDbConnection(base.ConnectionString))
 		{
 			oleDbConnection.Open();
-			// WITH DISALLOW NULL leaves rows with a null InsertedByUserID out of the index; the
+			// WITH IGNORE NULL leaves rows with a null InsertedByUserID out of the index; the
 			// call passes over errors, so an index already present does not stop the update.
-			using (OleDbCommand oleDbCommand = new OleDbCommand("CREATE INDEX [IdxFileIUserSID897F] ON [File] (\r\n\t[InsertedByUserID] ASC\r\n)\r\nWITH DISALLOW NULL", oleDbConnection))
+			using (OleDbCommand oleDbCommand = new OleDbCommand("CREATE INDEX [IdxFileIUserSID897F] ON [File] (\r\n\t[InsertedByUserID] ASC\r\n)\r\nWITH IGNORE NULL", oleDbConnection))
 			{
 				oleDbCommand.ExecuteNonQueryNoError();
 			}
 			OnStepExecuted(new EventArgs());
-			using (OleDbCommand oleDbCommand2 = new OleDbCommand("CREATE INDEX [IdxFileIUserSID783A] ON [File] (\r\n\t[LastUpdatedByUserID] ASC\r\n)\r\nWITH DISALLOW NULL", oleDbConnection))
+			using (OleDbCommand oleDbCommand2 = new OleDbCommand("CREATE INDEX [IdxFileIUserSID783A] ON [File] (\r\n\t[LastUpdatedByUserID] ASC\r\n)\r\nWITH IGNORE NULL", oleDbConnection))
 			{
 				oleDbCommand2.ExecuteNonQueryNoError();
 			}
 			OnStepExecuted(new EventArgs());
-			using (OleDbCommand oleDbCommand3 = new OleDbCommand("CREATE INDEX [IdxFileIUserIDDEFA] ON [File] (\r\n\t[LastAccessedByUserID] ASC\r\n)\r\nWITH DISALLOW NULL", oleDbConnection))
+			using (OleDbCommand oleDbCommand3 = new OleDbCommand("CREATE INDEX [IdxFileIUserIDDEFA] ON [File] (\r\n\t[LastAccessedByUserID] ASC\r\n)\r\nWITH IGNORE NULL", oleDbConnection))
 			{
 				oleDbCommand3.ExecuteNonQueryNoError();
 			}
