@@ -171,11 +171,9 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                         string cmdText6 = "ALTER TABLE [" + item + "] ADD [IsDeleted] " + str + ", [Updated] DATETIME;";
                         using (OleDbCommand cmd3 = new OleDbCommand(cmdText6, connection2))
                         {
-                            // This call uses ExecuteNonQuery directly rather than the NoError
-                            // extension used elsewhere. A table that already has IsDeleted or
-                            // Updated therefore raises an OleDbException out of UpdateMethod, and
-                            // the version is not stored.
-                            cmd3.ExecuteNonQuery();
+                            // A table that already has IsDeleted or Updated makes this statement
+                            // fail, and the failure is ignored like the other schema changes here.
+                            executeNonQueryNoError(cmd3);
                         }
                     }
                     OnStepExecuted(new EventArgs());
@@ -470,12 +468,6 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 GrantPermissions(new string[] { "vw_CheckListAll" }, new string[] { DatabaseInterface.Writers, DatabaseInterface.Administrators }, connection);
                 OnStepExecuted(new EventArgs());
 
-                // Every row in CheckList is deleted before the single seed row below is inserted.
-                string cmdText19 = "DELETE FROM [CheckList]";
-                using (OleDbCommand cmd16 = new OleDbCommand(cmdText19, connection))
-                {
-                    cmd16.ExecuteNonQueryNoError();
-                }
                 string name = string.Empty;
                 // ExecuteScalar returns the first column of the first row only. With several
                 // Administrators members, only the first one returned is compared.
@@ -498,6 +490,12 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                     {
                         name = (string)cmd18.ExecuteScalar();
                     }
+                }
+                // Every row in CheckList is deleted before the single seed row below is inserted.
+                string cmdText19 = "DELETE FROM [CheckList]";
+                using (OleDbCommand cmd16 = new OleDbCommand(cmdText19, connection))
+                {
+                    cmd16.ExecuteNonQueryNoError();
                 }
                 string cmdText22 = "INSERT INTO [CheckList] ([AssignedTo], [TableRef], [Description], [SortOrder], [IsDeleted], [Updated], [UpdatedBy]) VALUES (@AssignedTo, @TableRef, @Description, @SortOrder, @IsDeleted, @Updated, @UpdatedBy)";
                 using (OleDbCommand cmd19 = new OleDbCommand(cmdText22, connection))
