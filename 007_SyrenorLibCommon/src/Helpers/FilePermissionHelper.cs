@@ -36,7 +36,7 @@ namespace Syrenor.Lib.Common.Helpers
             }
             else
             {
-                string str = Path.GetDirectoryName(filePath) + Conversions.ToString(Path.DirectorySeparatorChar) + "testingfilepermission.txt";
+                string str = Path.Combine(Path.GetDirectoryName(filePath), "testingfilepermission.txt");
                 try
                 {
                     FileStream fileStream = File.Create(str);
