@@ -5,17 +5,20 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Mail;
+using System.ServiceModel;
 using System.Text.Json;
 using Syrenor.Lib.Common;
 using Syrenor.Lib.Common.Helpers;
+using Syrenor.Lib.Common.Infrastructure;
 using Syrenor.Lib.Common.ReportUtils;
 using Xunit;
+using ZaldevexBackup.ZaldevexOnlineService;
 
 namespace Zaldevex.Tests
 {
     /// <summary>
     /// 007's e-mail helpers through maildev (started by `bash run.sh test`), read back from its web
-    /// API, and 007's other helpers.
+    /// API, its service proxy against the online-service stand-in, and 007's other helpers.
     /// </summary>
     public class LibCommonTests
     {
@@ -135,6 +138,16 @@ namespace Zaldevex.Tests
             Assert.True(FilePermissionHelper.IsWriteable(file));
             Assert.False(FilePermissionHelper.IsWriteable(file + ".missing"));
             Assert.False(FilePermissionHelper.IsReadable(file + ".missing"));
+        }
+
+        [Fact]
+        public void ServiceProxyPassesTheServiceFaultOnToTheCaller()
+        {
+            using (var proxy = new ServiceProxy<IZaldevexOnlineService>("BasicHttpBinding_IZaldevexOnlineService", "sample", "0000-0000"))
+            {
+                var fault = Assert.ThrowsAny<FaultException>(() => proxy.CallService(online => online.HasAutomatedBackup()));
+                Assert.Equal("Authentication Error", fault.Message);
+            }
         }
     }
 }

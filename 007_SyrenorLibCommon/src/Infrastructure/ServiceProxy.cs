@@ -36,7 +36,7 @@ namespace Syrenor.Lib.Common.Infrastructure
 
         public ServiceProxy(string endpointConfigurationName, string username, string password)
         {
-            if (_EndpointFactory == null)
+            if (_EndpointFactory == null || _EndpointFactory.State != CommunicationState.Created)
             {
                 _EndpointFactory = new ChannelFactory<T>(endpointConfigurationName);
             }
@@ -152,8 +152,7 @@ namespace Syrenor.Lib.Common.Infrastructure
             }
             else if (ex is FaultException)
             {
-                var theExceptionMessage = string.Format("A communication fault has occured while the Jasper client was attempted to communicate with the Jasper Host {0}", _EndpointFactory.Endpoint.Address);
-                theFormattedException = new FaultException(theExceptionMessage);
+                theFormattedException = ex;
             }
             else if (ex is CommunicationException)
             {
