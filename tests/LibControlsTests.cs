@@ -138,6 +138,8 @@ namespace Zaldevex.Tests
             Forms.ClearControls(panel);
 
             Assert.Equal("ROSSICO", Forms.CalcShortName("SRL Rossi & Co."));
+            Assert.Equal("BIANCHI", Forms.CalcShortName("Associazione Bianchi"));
+            Assert.Equal("VERDI", Forms.CalcShortName("Fondazione Verdi"));
             Assert.Equal("ROSS", Forms.CalcShortName("Rossi", 4));
             Assert.Equal(string.Empty, text.Text);
             Assert.False(check.Checked);

@@ -135,7 +135,7 @@ namespace Syrenor.Lib.Controls
         }
 
         /// <summary>
-        /// The start offsets are 1-based Mid positions, taken as they stand for each listed word;
+        /// The start offsets are 1-based Mid positions just past each listed word;
         /// the remainder is left-trimmed. Unlisted first words leave the string unchanged.
         /// </summary>
         private static string GetNameWithoutEntity(string str)
@@ -154,7 +154,7 @@ namespace Syrenor.Lib.Controls
                 case "ASSOCIAZIONE":
                 case "COMUNITA":
                     {
-                        ret = 3;
+                        ret = ret1.Length + 1;
                         break;
                     }
                 case "ASC":
@@ -168,7 +168,7 @@ namespace Syrenor.Lib.Controls
                 case "DITTA":
                 case "FONDAZIONE":
                     {
-                        ret = 5;
+                        ret = ret1.Length + 1;
                         break;
                     }
             }
