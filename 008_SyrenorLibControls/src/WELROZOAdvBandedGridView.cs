@@ -37,9 +37,9 @@ namespace Syrenor.Lib.Controls
         {
             get
             {
-                // This must match the ViewName of the registrator so the grid pairs this view with
-                // its ViewInfo and handler.
-                return "WELROZOGridView";
+                // This must match the ViewName of a banded registrator so the grid pairs this view
+                // with its ViewInfo and handler.
+                return "AdvBandedGridView";
             }
         }
 
