@@ -560,7 +560,8 @@ namespace Syrenor.Lib.Winforms {
                 if (ActiveControl is FindControl)
                 {
                     var findControl = (FindControl)ActiveControl;
-                    findControl.ActiveControl.Text = string.Empty;
+                    var editControlContainer = (LayoutControl)findControl.ActiveControl;
+                    editControlContainer.ActiveControl.Text = string.Empty;
                 }
                 else if (ActiveControl is DevExpress.XtraEditors.XtraUserControl)
                 {
