@@ -237,6 +237,7 @@ namespace Zaldevex.Tests
                 new RefBookTransViewBySchoolYearRepository(new OleDbConnection(db)), new RefBookTransViewBySchoolYearGenderRepository(new OleDbConnection(db)));
 
             Assert.Empty(usage.GetForDateRangeAndLocation(null, null, null, null));
+            Assert.Empty(usage.GetForDateRangeAndLocationByGender(null, null, null, null));
         }
 
         [Fact]

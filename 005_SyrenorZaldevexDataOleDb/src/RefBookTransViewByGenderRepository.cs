@@ -64,10 +64,10 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 whereCond.Append("[bci].[locnCode] = ?");
             }
 
-            // The filter text is added straight after the select constant, so with no filters the
-            // SQL is the constant followed by ";".
+            // The filter text is added straight after the select constant, which ends in WHERE, so
+            // with no filters "1 = 1" stands in for it.
             String sql = SQL_SELECT_FOR_DATE_RANGE_AND_LOCATION +
-                ((whereCond == null) ? null : whereCond.ToString())
+                ((whereCond.Length == 0) ? "1 = 1" : whereCond.ToString())
                 + ";";
             // OLE DB binds "?" markers by position and ignores the parameter names. The parameters
             // must be added in exactly the order the filters were appended above.
