@@ -65,7 +65,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
             // No GROUP BY is added here. Any grouping must already come from the select constant,
             // and the filter text follows it directly.
             String sql = SQL_SELECT_FOR_DATE_RANGE_AND_LOCATION +
-                ((whereCond == null) ? null : whereCond.ToString())
+                ((whereCond.Length == 0) ? "1 = 1" : whereCond.ToString())
                 + " ORDER BY [bm].[title];";
             using (var cmd = CreateOleDbCommand(sql))
             {
