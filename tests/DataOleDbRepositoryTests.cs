@@ -239,6 +239,7 @@ namespace Zaldevex.Tests
             Assert.Empty(usage.GetForDateRangeAndLocation(null, null, null, null));
             Assert.Empty(usage.GetForDateRangeAndLocationByGender(null, null, null, null));
             Assert.Empty(usage.GetForDateRangeAndLocationBySchoolYear(null, null, null, null));
+            Assert.Empty(usage.GetForDateRangeAndLocationBySchoolYearGender(null, null, null, null));
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
             // The GROUP BY list must name every non-aggregated column the select constant returns.
             // Adding a selected column without listing it here makes the query fail.
             String sql = SQL_SELECT_FOR_DATE_RANGE_AND_LOCATION +
-                ((whereCond == null) ? null : whereCond.ToString())
+                ((whereCond.Length == 0) ? "1 = 1" : whereCond.ToString())
                 + " GROUP BY [bci].[isbn], [bm].[title], [bm].[author], [bci].[branchCode], [bci].[locnCode], [bm].[cls], [sc].[subjectDesc], [bm].[yearOfPublication], [bci].[isActive], [std].[gender], [std].[SchoolYear]" +
                 " ORDER BY [bm].[title];";
             // The "?" markers are positional. Adding the parameters in a different order from the
