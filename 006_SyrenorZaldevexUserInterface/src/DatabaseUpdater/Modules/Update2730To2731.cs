@@ -56,7 +56,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 // The ALTER runs once per upgrade; the same statement is repeated as the first
                 // step of the 2731-to-2740 module, so that copy must tolerate an already widened
                 // column.
-                query = @"alter table sys_configs modify (Value varchar(4000));";
+                query = @"alter table sys_configs modify (Value varchar(4000))";
                 using (var cmd = new OleDbCommand(query, connection))
                 {
                     cmd.ExecuteNonQueryWithError();
