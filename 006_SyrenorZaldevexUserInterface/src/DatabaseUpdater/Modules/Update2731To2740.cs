@@ -57,14 +57,14 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
 
                 string query;
 
-                query = @"alter table sys_configs modify (Value varchar(4000));";
+                query = @"alter table sys_configs modify (Value varchar(4000))";
                 using (var cmd = new OleDbCommand(query, connection))
                 {
                     cmd.ExecuteNonQueryWithError();
                 }
                 OnStepExecuted(new EventArgs());
 
-                query = @"alter table CLV_CATEGORIES modify ( DURATION number(10,2));";
+                query = @"alter table CLV_CATEGORIES modify ( DURATION number(10,2))";
                 using (var cmd = new OleDbCommand(query, connection))
                 {
                     cmd.ExecuteNonQueryWithError();
