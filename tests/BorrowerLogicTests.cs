@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Syrenor.Zaldevex.Data.OleDb;
 using Syrenor.Zaldevex.Data.OleDb.Helpers;
@@ -62,10 +63,36 @@ namespace Zaldevex.Tests
                 new CatalogueRepository(Db()), new CatalogueViewRepository(Db(), new CatalogueTagViewRepository(Db())), new BdCatalogueStatusRepository(Db()),
                 new BorrowerRepository(Db()), new BdClassRepository(Db()), new ReservationRepository(Db()), null, null);
             var borrowerLogic = new BorrowerLogic(new BorrowerRepository(Db()), new TransRepository(Db()), Reservations(), Requests(), trans, History());
+            var config = new ConfigManager(new SysConfigRepository(Db()), new AppConfigRepository(Db()), new UnitOfWork(Db()));
             var classBorrowerLogic = new ClassBorrowerLogic(new BorrowerRepository(Db()), new BdClassRepository(Db()), new BackupLogRepository(Db()),
-                new BackupHistoryRepository(Db()), new ConfigManager(new SysConfigRepository(Db()), new AppConfigRepository(Db()), new UnitOfWork(Db())), new BdGenderRepository(Db()), Requests(), History());
-            return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), null,
+                new BackupHistoryRepository(Db()), config, new BdGenderRepository(Db()), Requests(), History());
+            return new BorrowerManager(new BorrowerRepository(Db()), classBorrowerLogic, null, new BorrowerViewModelRepository(Db()), new UnitOfWork(Db()), config,
                 new BdClassRepository(Db()), new BorrowerFeePaidRepository(Db()), History(), Reservations(), Requests(), trans, borrowerLogic, new BackupLogRepository(Db()));
+        }
+
+        /// <summary>
+        /// A class of its own year, numbered as given.
+        /// </summary>
+        private static void AddClass(string clsCode, short yearNo)
+        {
+            new BdYearRepository(Db()).Insert(new BdYear { YearCode = "Y" + clsCode, Description = "Year " + yearNo, YearNo = yearNo, DateCreated = Today, CreatedBy = "test" });
+            new BdClassRepository(Db()).Insert(new BdClass { ClsCode = clsCode, Description = "Class " + clsCode, YearCode = "Y" + clsCode, DateCreated = Today, CreatedBy = "test" });
+        }
+
+        /// <summary>
+        /// Uploads the rows (class, surname, first name, sex M) and gives the upload's log.
+        /// </summary>
+        private static string[] Upload(string name, bool validateOnly, bool allocateBarcodes, bool fullImport, params string[] rows)
+        {
+            using (var db = Db())
+            {
+                db.Open();
+                new OleDbCommand("INSERT OR IGNORE INTO BD_GENDER (GENDER, DESCRIPTION) VALUES ('M', 'Male')", db).ExecuteNonQuery();
+            }
+            var file = System.IO.Path.Combine(TestFiles.Folder, name + ".csv");
+            System.IO.File.WriteAllLines(file, new[] { "Class,Surname,First Name,Sex" }.Concat(rows.Select(r => r + ",M")));
+            Assert.True(Borrowers().UploadCsv(file, "test", validateOnly, false, allocateBarcodes, fullImport, out var baId, out _, out _, out _, out _));
+            return new BackupHistoryRepository(Db()).GetAllForLog(baId).Select(h => h.Notes).ToArray();
         }
 
         [Fact]
@@ -129,6 +156,43 @@ namespace Zaldevex.Tests
             Assert.Equal("Vane", Borrowers().GetBorrowerByBarcode("U1202").Surname);
             Assert.True(deleted >= 1);
             Assert.Null(new BorrowerRepository(Db()).Get(goes));
+        }
+
+        [Fact]
+        public void FullImportWithNamesInCapitalsKeepsTheBorrowersItNames()
+        {
+            AddClass("11N", 11);
+            AddBorrower("Nash", "11N");
+
+            var log = Upload("capitals", true, false, true, "11N,NASH,SAM");
+
+            Assert.DoesNotContain(log, n => n.StartsWith("Deleting Borrower Sam Nash"));
+        }
+
+        [Fact]
+        public void ReturningBorrowerKeepsTheirBarcodeAndANewOneGetsAnother()
+        {
+            AddClass("11Q", 11);
+            var logic = new ClassBorrowerLogic(null, null, null, null, null, null, null, null);
+            long held = logic.GetNextBarcodeNo(logic.MakeBarcodes(new BorrowerRepository(Db()).GetAll().Where(b => !b.DeletedInd)), 1);
+            new BorrowerRepository(Db()).Insert(new Borrower { Surname = "Oakes", FirstNames = "Sam", Gender = "M", ClsCode = "11Q", DeletedInd = true, Barcode = held.ToString(), DateCreated = Today, CreatedBy = "test" });
+
+            Upload("returning", false, true, false, "11Q,Oakes,Sam", "11Q,Pryce,Sam");
+
+            Assert.NotEqual(held, long.Parse(new BorrowerRepository(Db()).GetByName("Sam", "Pryce", "M").Single().Barcode));
+        }
+
+        [Fact]
+        public void YearEndLeavesABorrowerWithNoNextClassInTheirClassAndALeaverInTheLeavers()
+        {
+            AddClass("13Y", 13);
+            long leaver = AddBorrower("Quinn", "13Y");
+            long stays = AddBorrower("Reed", "11F");
+
+            Borrowers().DoYearEnd(new List<BdClass>(), new BorrowerRepository(Db()).GetAll().Where(b => b.PersonId == leaver || b.PersonId == stays).ToList());
+
+            Assert.Equal(Constants.DELETED_BORROWERS_CLASS, new BorrowerRepository(Db()).Get(leaver).ClsCode);
+            Assert.Equal("11F", new BorrowerRepository(Db()).Get(stays).ClsCode);
         }
 
         [Fact]

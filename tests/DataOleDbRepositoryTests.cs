@@ -98,6 +98,14 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void CopyOfAnUnknownBarcodeIsNotFound()
+        {
+            var copies = new AddBooksViewRepository(Db(), new CatalogueTagViewRepository(Db()));
+
+            Assert.Null(copies.Get("av.Barcode = @Barcode", new Syrenor.Zaldevex.Interfaces.Data.DbParameter("Barcode", "C0000")));
+        }
+
+        [Fact]
         public void GeneratedIsbnFollowsTheLastGeneratedOne()
         {
             var books = RefBooks(NewUnitOfWork());
@@ -167,6 +175,18 @@ namespace Zaldevex.Tests
         }
 
         [Fact]
+        public void LoanSummaryWithNoDatesOrClassListsEveryBorrower()
+        {
+            AddBook("9780000000097", "Reefs", "C8001");
+            long personId = AddBorrower("Gale", "12G");
+            AddLoan("C8001", personId, "12G");
+            var summaries = new TransSummaryViewManager(new TransSummaryViewRepository(Db()));
+
+            Assert.Equal(1, summaries.GetAllForDateRange(null, null).Single(s => s.PersonId == personId).BorrowedCount);
+            Assert.Equal(1, summaries.GetForClassAndDateRange(" ", null, null).Single(s => s.PersonId == personId).BorrowedCount);
+        }
+
+        [Fact]
         public void ReservationShowsTheBookAndBorrowerUntilALoanTakesItUp()
         {
             AddClass("9D", "Y9D", 9);
@@ -203,6 +223,23 @@ namespace Zaldevex.Tests
             Assert.Empty(notReviewed.GetAllForPerson(personId));
             Assert.Empty(new BorrowerRepository(Db()).GetAllUnreviewedForIsbn("9780000000059"));
             Assert.Equal(reviewId, new ReviewViewModelRepository(Db()).GetAllSubmittedButNotApproved().Single(r => r.Isbn == "9780000000059").ReviewId);
+        }
+
+        /// <summary>
+        /// On a database of its own, as the shared one holds copies whose status has no row and so
+        /// no IsActive to read.
+        /// </summary>
+        [Fact]
+        public void BookUsageWithNoDatesLibraryOrLocationIsReadWhole()
+        {
+            string db = new OleDbConnectionStringBuilder { ConnectionString = ConnectionHelper.GetConnectionString(), DataSource = TestFiles.NewDatabase("usage") }.ConnectionString;
+            var usage = new RefBookTransViewManager(new RefBookTransViewRepository(new OleDbConnection(db)), new RefBookTransViewByGenderRepository(new OleDbConnection(db)),
+                new RefBookTransViewBySchoolYearRepository(new OleDbConnection(db)), new RefBookTransViewBySchoolYearGenderRepository(new OleDbConnection(db)));
+
+            Assert.Empty(usage.GetForDateRangeAndLocation(null, null, null, null));
+            Assert.Empty(usage.GetForDateRangeAndLocationByGender(null, null, null, null));
+            Assert.Empty(usage.GetForDateRangeAndLocationBySchoolYear(null, null, null, null));
+            Assert.Empty(usage.GetForDateRangeAndLocationBySchoolYearGender(null, null, null, null));
         }
 
         [Fact]

@@ -57,14 +57,14 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
 
                 string query;
 
-                query = @"alter table sys_configs modify (Value varchar(4000));";
+                query = @"alter table sys_configs modify (Value varchar(4000))";
                 using (var cmd = new OleDbCommand(query, connection))
                 {
                     cmd.ExecuteNonQueryWithError();
                 }
                 OnStepExecuted(new EventArgs());
 
-                query = @"alter table CLV_CATEGORIES modify ( DURATION number(10,2));";
+                query = @"alter table CLV_CATEGORIES modify ( DURATION number(10,2))";
                 using (var cmd = new OleDbCommand(query, connection))
                 {
                     cmd.ExecuteNonQueryWithError();
@@ -96,9 +96,8 @@ select count(*)
                         {
                             cmd.Parameters.AddWithValue("", lCatTyp.Value);
                             // ExecuteScalar on count(*) returns a row even when the count is 0, so
-                            // this test is true whenever the query succeeds and the insert branch
-                            // is reached only if the scalar comes back null.
-                            var isDictExists = cmd.ExecuteScalar() != null;
+                            // the count itself decides whether the insert branch is reached.
+                            var isDictExists = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
 
                             if (!isDictExists)
                             {
