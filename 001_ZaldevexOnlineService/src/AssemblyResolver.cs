@@ -38,7 +38,7 @@ internal static class AssemblyResolver
     /// <summary>Initializes static members of the <see cref="AssemblyResolver"/> class.</summary>
     static AssemblyResolver()
     {
-        // This is captured once so the check in OnResourceResolve is a plain reference comparison.
+        // This is captured once so the check in OnAssemblyResolve is a plain reference comparison.
         _self = Assembly.GetExecutingAssembly();
     }
 
@@ -49,7 +49,7 @@ internal static class AssemblyResolver
     {
         // Each call adds another subscription, so calling this twice runs the handler twice per
         // request.
-        AppDomain.CurrentDomain.AssemblyResolve += OnResourceResolve;
+        AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ internal static class AssemblyResolver
     /// Resolves an assembly request made by this assembly.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private static Assembly OnResourceResolve(object source, ResolveEventArgs args)
+    private static Assembly OnAssemblyResolve(object source, ResolveEventArgs args)
     {
         // Requests from other assemblies return null so other handlers or the runtime can answer
         // them.
