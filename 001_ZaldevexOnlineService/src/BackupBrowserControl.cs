@@ -20,7 +20,7 @@ using System.Windows.Forms;
 /// </summary>
 public sealed class BackupBrowserControl : XtraUserControl
 {
-    public delegate void BusyStateChangedHandler(bool busy);
+    public delegate void BusyStateChangedHandler(bool enabled);
 
     private BusyStateChangedHandler busyStateChanged;
     readonly IOnlineBackupService obs;
@@ -48,9 +48,9 @@ public sealed class BackupBrowserControl : XtraUserControl
         busyStateChanged -= handler;
     }
 
-    protected void OnBusyStateChanged(bool busy)
+    protected void OnBusyStateChanged(bool enabled)
     {
-        busyStateChanged?.Invoke(busy);
+        busyStateChanged?.Invoke(enabled);
     }
 
     private Customer customer => MainForm.currentCustomer;
