@@ -119,8 +119,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 foreach (var objectName in objectNames)
                 {
                     // Every object, also one whose name starts with "Tbl", is granted as a table.
-                    var objectType = "TABLE";
-                    var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON " + objectType + "::" + objectName + " TO " + SysAdminGroupName;
+                    var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON TABLE::" + objectName + " TO " + SysAdminGroupName;
                     using (var command = new OleDbCommand(commandText, con))
                     {
                         command.ExecuteNonQuery();
@@ -150,8 +149,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 {
                     try
                     {
-                        var objectType = "TABLE";
-                        var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON " + objectType + "::" + objectName + " TO " + groupName;
+                        var commandText = "GRANT SELECT, UPDATE, INSERT, DELETE ON TABLE::" + objectName + " TO " + groupName;
                         using (var command = new OleDbCommand(commandText, con))
                         {
                             command.ExecuteNonQuery();
