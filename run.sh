@@ -135,8 +135,8 @@ database() {
 # Builds the program, makes its database beside it and runs it from there under Mono with the
 # arguments given.
 start() {
-  dotnet build 001_ZaldevexOnlineService/ZaldevexBackup.csproj -nologo -v q
-  cd 001_ZaldevexOnlineService/bin/Debug/net48
+  dotnet build ZaldevexBackup/ZaldevexBackup.csproj -nologo -v q
+  cd ZaldevexBackup/bin/Debug/net48
   database
   exec mono ZaldevexBackup.exe "$@"
 }
