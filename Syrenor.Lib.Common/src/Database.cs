@@ -10,13 +10,13 @@ namespace Syrenor.Lib.Common
 {
     public class Database
     {
-        private static string gv;
+        private static string _connectionString;
 
-        private static string gw;
+        private static string _providerName;
 
-        private static string gx;
+        private static string _currentUser;
 
-        private static string gy;
+        private static string _databaseName;
 
         /// <summary>
         /// Process-wide value shared by every caller. It must be set before any method here opens a
@@ -26,11 +26,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return gv;
+                return _connectionString;
             }
             set
             {
-                gv = value;
+                _connectionString = value;
             }
         }
 
@@ -38,11 +38,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return gw;
+                return _providerName;
             }
             set
             {
-                gw = value;
+                _providerName = value;
             }
         }
 
@@ -50,11 +50,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return gx;
+                return _currentUser;
             }
             set
             {
-                gx = value;
+                _currentUser = value;
             }
         }
 
@@ -62,11 +62,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return gy;
+                return _databaseName;
             }
             set
             {
-                gy = value;
+                _databaseName = value;
             }
         }
 

@@ -12,25 +12,25 @@ namespace Syrenor.Lib.Common
     /// </summary>
     public class EmailHelperMs
     {
-        private string gz;
+        private string _emailFrom;
 
-        private string ha;
+        private string _smtpUserId;
 
-        private string hb;
+        private string _smtpPassword;
 
-        private string hc;
+        private string _smtpServerName;
 
-        private int hd;
+        private int _smtpServerPort;
 
         public string Email_From
         {
             get
             {
-                return gz;
+                return _emailFrom;
             }
             set
             {
-                gz = value;
+                _emailFrom = value;
             }
         }
 
@@ -38,11 +38,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return ha;
+                return _smtpUserId;
             }
             set
             {
-                ha = value;
+                _smtpUserId = value;
             }
         }
 
@@ -50,11 +50,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return hb;
+                return _smtpPassword;
             }
             set
             {
-                hb = value;
+                _smtpPassword = value;
             }
         }
 
@@ -62,11 +62,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return hc;
+                return _smtpServerName;
             }
             set
             {
-                hc = value;
+                _smtpServerName = value;
             }
         }
 
@@ -74,11 +74,11 @@ namespace Syrenor.Lib.Common
         {
             get
             {
-                return hd;
+                return _smtpServerPort;
             }
             set
             {
-                hd = value;
+                _smtpServerPort = value;
             }
         }
 
