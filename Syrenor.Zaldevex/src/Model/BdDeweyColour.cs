@@ -29,8 +29,7 @@ namespace Syrenor.Zaldevex.Model
         {
             get
             {
-                var _res = SetDeweyToInt(DeweyNoFrom);
-                return _res;
+                return DeweyToInt(DeweyNoFrom);
             }
         }
 
@@ -38,8 +37,7 @@ namespace Syrenor.Zaldevex.Model
         {
             get
             {
-                var _res = SetDeweyToInt(DeweyNoTo);
-                return _res;
+                return DeweyToInt(DeweyNoTo);
             }
         }
 
@@ -51,16 +49,13 @@ namespace Syrenor.Zaldevex.Model
         {
             get
             {
-                var _res = this.DeweyNoToNumeric - this.DeweyNoFromNumeric;
-                return _res;
+                return this.DeweyNoToNumeric - this.DeweyNoFromNumeric;
             }
         }
 
         public override string ToString()
         {
-            var _res = string.Format("{0} {1} - {2} {3} / {4}", this.ColourId, this.DeweyNoFrom, this.DeweyNoTo, this.ColourCode, this.LabelColourCode);
-
-            return _res;
+            return string.Format("{0} {1} - {2} {3} / {4}", this.ColourId, this.DeweyNoFrom, this.DeweyNoTo, this.ColourCode, this.LabelColourCode);
         }
 
         /// <summary>
@@ -68,7 +63,7 @@ namespace Syrenor.Zaldevex.Model
         /// descending power of ten, starting at 10^length. Example: "12" gives 49*100 + 50*10 =
         /// 5400. A null argument throws at Trim; an empty string gives 0.
         /// </summary>
-        private int SetDeweyToInt(string tx)
+        private int DeweyToInt(string tx)
         {
             string _t;
             int _if;
