@@ -50,43 +50,39 @@ namespace Syrenor.Lib.Common
         /// </summary>
         public static Image ResizeImage(ref Image oImage, short iMaxWidth, short iMaxHeight)
         {
-            short num;
-            short num2;
+            short height;
+            short width;
             Bitmap bitmap;
             Graphics graphics;
-            Image result;
-            bool flag = iMaxHeight == 0;
-            if (flag)
+            if (iMaxHeight == 0)
             {
                 iMaxHeight = checked((short)Math.Round((double)iMaxWidth / checked((double)oImage!.Width) * checked((double)oImage.Height)));
             }
             else
             {
-                bool flag2 = iMaxWidth == 0;
-                if (flag2)
+                if (iMaxWidth == 0)
                 {
                     iMaxWidth = checked((short)Math.Round((double)iMaxHeight / checked((double)oImage.Height) * checked((double)oImage.Width)));
                 }
             }
 
-            num2 = Conversions.ToShort(Interaction.IIf(oImage!.Width > iMaxWidth, (object)iMaxWidth, (object)oImage.Width));
-            num = checked((short)Math.Round((double)checked((int)num2) * checked((double)oImage.Height) / checked((double)oImage.Width)));
+            width = Conversions.ToShort(Interaction.IIf(oImage!.Width > iMaxWidth, iMaxWidth, oImage.Width));
+            height = checked((short)Math.Round((double)width * checked((double)oImage.Height) / checked((double)oImage.Width)));
             // If fitting the width makes the image too tall, height is capped and width is
             // recomputed. E.g. 1000×2000 into 400×300: width 400 gives height 800, so height
             // becomes 300 and width 150.
-            if (num > iMaxHeight)
+            if (height > iMaxHeight)
             {
-                num = iMaxHeight;
-                num2 = checked((short)Math.Round((double)checked((int)num) * checked((double)oImage.Width) / checked((double)oImage.Height)));
+                height = iMaxHeight;
+                width = checked((short)Math.Round((double)height * checked((double)oImage.Width) / checked((double)oImage.Height)));
             }
 
-            bitmap = new Bitmap(num2, num);
+            bitmap = new Bitmap(width, height);
             graphics = Graphics.FromImage(bitmap);
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             graphics.DrawImage(oImage, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, oImage.Width, oImage.Height, GraphicsUnit.Pixel);
             graphics.Dispose();
-            result = bitmap;
-            return result;
+            return bitmap;
         }
 
         /// <summary>
