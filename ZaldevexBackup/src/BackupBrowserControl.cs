@@ -30,7 +30,7 @@ public sealed class BackupBrowserControl : XtraUserControl
     private GridControl gridControlBackups;
     private GridView gridViewBackups;
     private MarqueeProgressBarControl marqueeProgressBarControlBackup;
-    private BackgroundWorker backgroundWorker1;
+    private BackgroundWorker backgroundWorkerBackups;
 
     public BackupBrowserControl()
     {
@@ -61,7 +61,7 @@ public sealed class BackupBrowserControl : XtraUserControl
     {
         // VisibleChanged also fires when the control is hidden. Only showing it again triggers a
         // reload, and none starts while the control is being torn down.
-        if (!Visible || Disposing || backgroundWorker1.IsBusy) return;
+        if (!Visible || Disposing || backgroundWorkerBackups.IsBusy) return;
         if (customer == null || !customer.BackupContainerGuid.HasValue)
         {
             XtraMessageBox.Show("The customer does not have a backup yet.", "Operation Not Successful", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -80,14 +80,14 @@ public sealed class BackupBrowserControl : XtraUserControl
         marqueeProgressBarControlBackup.Visible = true;
         marqueeProgressBarControlBackup.Properties.Stopped = false;
         marqueeProgressBarControlBackup.Text = "Loading...";
-        backgroundWorker1.RunWorkerAsync();
+        backgroundWorkerBackups.RunWorkerAsync();
     }
-    private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+    private void backgroundWorkerBackups_DoWork(object sender, DoWorkEventArgs e)
     {
         subdirs = obs.GetBlobs();
     }
 
-    private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+    private void backgroundWorkerBackups_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (e.Error != null)
         {
@@ -123,7 +123,7 @@ public sealed class BackupBrowserControl : XtraUserControl
         gridControlBackups = new GridControl();
         gridViewBackups = new GridView();
         marqueeProgressBarControlBackup = new MarqueeProgressBarControl();
-        backgroundWorker1 = new BackgroundWorker();
+        backgroundWorkerBackups = new BackgroundWorker();
         var panelHeader = new Panel();
         var labelHeader = new LabelControl();
         panelHeader.SuspendLayout();
@@ -188,8 +188,8 @@ public sealed class BackupBrowserControl : XtraUserControl
         marqueeProgressBarControlBackup.Size = new Size(477, 18);
         marqueeProgressBarControlBackup.TabIndex = 2;
 
-        backgroundWorker1.DoWork += backgroundWorker1_DoWork;
-        backgroundWorker1.RunWorkerCompleted += backgroundWorker1_RunWorkerCompleted;
+        backgroundWorkerBackups.DoWork += backgroundWorkerBackups_DoWork;
+        backgroundWorkerBackups.RunWorkerCompleted += backgroundWorkerBackups_RunWorkerCompleted;
 
         AutoScaleDimensions = new SizeF(6F, 13F);
         AutoScaleMode = AutoScaleMode.Font;
