@@ -146,7 +146,7 @@ namespace Syrenor.Zaldevex.Facade
             var catalogue = _catalogueRepository.Get("a.barcode = @barcode",new DbParameter($@"{nameof(barcode)}",barcode));
             if (catalogue == null) return null;
             // The parameter name comes from nameof(RefBook.Isbn), so it is sent as "Isbn".
-            var refBook = _refBookRepository.Get("Isbn = @Isbn",new DbParameter($@"{nameof(RefBook.Isbn)}",catalogue.Isbn));
+            var refBook = _refBookRepository.Get(FilterConstants.IsbnFilter,new DbParameter($@"{nameof(RefBook.Isbn)}",catalogue.Isbn));
             var bdLibrary = _bdLibraryRepository.Get(catalogue.LibraryCode);
             var libraryLocation = _libraryLocationRepository.Get(catalogue.LibraryCode, catalogue.LocnCode);
             var bdCatalogueStatus = _bdCatalogueStatusRepository.Get(catalogue.CatStsCode);
