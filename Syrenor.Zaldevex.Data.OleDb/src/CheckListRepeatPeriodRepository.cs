@@ -31,8 +31,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 var reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
-                    var object1 = GetCheckListRepeatPeriod(reader);
-                    list.Add(object1);
+                    list.Add(GetCheckListRepeatPeriod(reader));
                 }
                 reader.Close();
             }
@@ -53,8 +52,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 var reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
-                    var object1 = GetCheckListRepeatPeriod(reader);
-                    list.Add(object1);
+                    list.Add(GetCheckListRepeatPeriod(reader));
                 }
                 reader.Close();
             }
