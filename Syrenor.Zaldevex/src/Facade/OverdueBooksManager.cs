@@ -93,10 +93,8 @@ namespace Syrenor.Zaldevex.Facade
 
         public IEnumerable<UserExtra> GetExtraDetailsForClass(string clsCode)
         {
-            var result = _userExtraRepository.GetAll("UserExtra_For_Classcode",
+            return _userExtraRepository.GetAll("UserExtra_For_Classcode",
                 new DbParameter("classcode", clsCode));
-            var results = result;
-            return results;
         }
         
     }

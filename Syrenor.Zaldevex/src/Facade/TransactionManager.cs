@@ -345,9 +345,7 @@ namespace Syrenor.Zaldevex.Facade {
 
 		public TransView GetTransView(long trnId) {
 			CreateLoggingContext(new Dictionary<string, object> { { "TrnId", trnId } });
-			var transView = transViewRepository.Get(trnId);
-			var result = transView;
-			return result;
+			return transViewRepository.Get(trnId);
 		}
 		public IEnumerable<TransNote> GetAllNotesForTransaction(long trnId) {
 			CreateLoggingContext(new Dictionary<string, object> { { "TrnId", trnId } });
