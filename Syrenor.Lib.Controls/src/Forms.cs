@@ -110,28 +110,28 @@ namespace Syrenor.Lib.Controls
         /// </summary>
         public static string CalcShortName(string psName, short iMaxLen = 12)
         {
-            string Functionret = default(string);
+            string code = default(string);
             string sTemp; int i; string c; int L;
-            Functionret = default(string);
+            code = default(string);
             if ((psName != null))
             {
                 sTemp = GetNameWithoutEntity(psName);
 
                 L = sTemp.Length;
-                Functionret = string.Empty;
+                code = string.Empty;
 
                 // Mid-style 1-based indexing; the loop stops as soon as the code reaches iMaxLen.
-                for (i = 1; i <= L & Functionret.Length < iMaxLen; i++)
+                for (i = 1; i <= L & code.Length < iMaxLen; i++)
                 {
                     c = sTemp.Substring(i - 1, 1);
                     if ((char.IsLetterOrDigit(c[0])))
                     {
-                        Functionret = Functionret + c.ToUpper();
+                        code = code + c.ToUpper();
                     }
                 }
             }
 
-            return Functionret;
+            return code;
         }
 
         /// <summary>
@@ -140,44 +140,44 @@ namespace Syrenor.Lib.Controls
         /// </summary>
         private static string GetNameWithoutEntity(string str)
         {
-            int ret = 0;
-            string ret1;
-            string ret2;
-            ret2 = str;
-            ret = -1;
+            int startPos = 0;
+            string firstWord;
+            string result;
+            result = str;
+            startPos = -1;
             // Only the first space-separated word is compared, after upper-casing, so lower-case
             // prefixes are matched as well.
-            ret1 = str.Split(' ')[0].ToUpper();
-            switch (ret1)
+            firstWord = str.Split(' ')[0].ToUpper();
+            switch (firstWord)
             {
                 case "AGENZIA":
                 case "ASSOCIAZIONE":
                 case "COMUNITA":
                     {
-                        ret = ret1.Length + 1;
+                        startPos = firstWord.Length + 1;
                         break;
                     }
                 case "ASC":
                 case "SRL":
                 case "SNC":
                     {
-                        ret = 4;
+                        startPos = 4;
                         break;
                     }
                 case "CONDOMINIO":
                 case "DITTA":
                 case "FONDAZIONE":
                     {
-                        ret = ret1.Length + 1;
+                        startPos = firstWord.Length + 1;
                         break;
                     }
             }
-            if ((ret != -1))
+            if ((startPos != -1))
             {
-                ret2 = Microsoft.VisualBasic.Strings.LTrim(Microsoft.VisualBasic.Strings.Mid(str, ret));
+                result = Microsoft.VisualBasic.Strings.LTrim(Microsoft.VisualBasic.Strings.Mid(str, startPos));
             }
 
-            return ret2;
+            return result;
         }
 
         /// <summary>
