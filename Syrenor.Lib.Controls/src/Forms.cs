@@ -68,7 +68,7 @@ namespace Syrenor.Lib.Controls
             return ctrl;
         }
 
-        private static void GraphicReport_CreateDetailForm145(object sender, CreateAreaEventArgs e)
+        private static void GraphicReport_CreateDetailHeader(object sender, CreateAreaEventArgs e)
         {
             e.Graph.DrawString(reportHeader, Color.Black, new RectangleF(0f, 0f, 400f, 50f), BorderSide.None);
             TextBrick tb;
