@@ -89,7 +89,7 @@ namespace Syrenor.Lib.Common
                 // throws.
                 if (mailMessage != null)
                 {
-                    ((IDisposable)mailMessage).Dispose();
+                    mailMessage.Dispose();
                 }
             }
         }

@@ -189,7 +189,7 @@ namespace Syrenor.Lib.Common
                 // Disposal releases attachment files even when Send throws.
                 if (mailMessage != null)
                 {
-                    ((IDisposable)mailMessage).Dispose();
+                    mailMessage.Dispose();
                 }
             }
         }
