@@ -223,6 +223,10 @@ namespace Zaldevex.Tests
             Assert.Empty(notReviewed.GetAllForPerson(personId));
             Assert.Empty(new BorrowerRepository(Db()).GetAllUnreviewedForIsbn("9780000000059"));
             Assert.Equal(reviewId, new ReviewViewModelRepository(Db()).GetAllSubmittedButNotApproved().Single(r => r.Isbn == "9780000000059").ReviewId);
+
+            // Borrowed again, the book's review is still listed once.
+            AddLoan("C4001", personId, "10E");
+            Assert.Equal(new[] { reviewId }, new ReviewRepository(Db()).GetReviewsFor(null, null, "10E").Select(r => r.ReviewId));
         }
 
         /// <summary>

@@ -322,7 +322,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
             var reviewsList = new List<Review>();
 
             // Our query string needs to be built dynamically, so we initialise the strings here
-            var sql = "select Reviews.ReviewId, Reviews.Isbn, Reviews.PersonId," +
+            var sql = "select distinct Reviews.ReviewId, Reviews.Isbn, Reviews.PersonId," +
                 " Reviews.BorrowerName, Reviews.ClsCode," +
                 " Reviews.ClsDescription, Reviews.YearCode, Reviews.Comments," +
                 " Reviews.DateCreated, Reviews.CreatedBy, Reviews.LastUpdated," +
@@ -371,7 +371,7 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 whereClause += "Reviews.ClsCode = @ClsCode";
             }
 
-            // With no filters, no WHERE clause is added and every joined row is returned.
+            // With no filters, no WHERE clause is added and every review of a loaned book is returned.
             if (!string.IsNullOrWhiteSpace(whereClause))
                 sql += " Where " + whereClause;
             sql += ";";
@@ -386,8 +386,8 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 var rdr = cmd.ExecuteReader();
                 while (rdr.Read())
                 {
-                    // The join through Loans can produce one row per loan of the book, so the same
-                    // review may appear more than once.
+                    // The join through Loans gives one row per loan of the book; distinct keeps
+                    // each review once.
                     reviewsList.Add(MapReaderToReview(rdr));
                 }
 
