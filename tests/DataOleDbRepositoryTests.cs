@@ -330,6 +330,14 @@ namespace Zaldevex.Tests
             Assert.Equal(4, periods.Get("TERMLY").MonthsToAdd);
             Assert.Equal("Count the stock", tasks.Get(taskId).Description);
             Assert.Equal("TERMLY", tasks.Get(taskId).RepeatPeriodCode);
+
+            // A period whose history entry cannot be written is not kept either.
+            var history = new Mock<IActivityHistoryLogic>();
+            history.Setup(h => h.AddActivityHistory(It.IsAny<DateTime>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<bool>(), It.IsAny<string>()))
+                .Throws(new InvalidOperationException("no history"));
+            var failing = new CheckListRepeatPeriodManager(new CheckListRepeatPeriodRepository(Db()), new CheckListTaskRepository(Db()), history.Object, NewUnitOfWork());
+            Assert.Throws<InvalidOperationException>(() => failing.Insert(new CheckListRepeatPeriod { RepeatPeriodCode = "YEARLY", Description = "Each year", MonthsToAdd = 12, DateCreated = Today, CreatedBy = "test" }));
+            Assert.Null(periods.Get("YEARLY"));
         }
 
         [Fact]

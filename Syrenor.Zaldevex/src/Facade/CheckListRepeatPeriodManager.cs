@@ -28,6 +28,11 @@ namespace Syrenor.Zaldevex.Facade
             _checkListTaskRepository = checkListTaskRepository;
             _activityHistoryLogic = activityHistoryLogic;
             _unitOfWork = unitOfWork;
+
+            // The repository and the history logic's are enlisted here, so each change and its
+            // history entry are written in the transaction DoTransaction opens.
+            _unitOfWork.AddRepository(_checkListRepeatPeriodRepository);
+            _activityHistoryLogic.AddRepositoriesToUnitOfWork(_unitOfWork);
         }
 
         public IEnumerable<CheckListRepeatPeriod> GetAll()
