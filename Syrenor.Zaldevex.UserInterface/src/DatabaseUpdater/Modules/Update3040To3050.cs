@@ -66,11 +66,12 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             OnStepExecuted( new() );
 
             if ( !_userAccount.UserExists( "Admin" ) ) {
-                // A newly created Admin gets the password Admin; an existing account is left as it
-                // is.
+                // A newly created Admin gets the password Admin; an existing account keeps its
+                // own.
                 _userAccount.Create( "Admin", "Admin" );
-                _userAccount.AddToRole( "Admin", "Administrateurs" );
             }
+            // Either way Admin, whose role links were cleared above, joins the role.
+            _userAccount.AddToRole( "Admin", "Administrateurs" );
             OnStepExecuted( new() );
 
             conn.Close();
