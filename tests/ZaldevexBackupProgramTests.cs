@@ -164,20 +164,30 @@ namespace Zaldevex.Tests
             string[] shown = null;
             bool newestFocused = false;
             var refreshEnabled = new List<bool>();
+            string[] refreshed = null;
 
             RunPage(() => new BackupBrowserControl(), (host, page) => page.AddBusyStateHandler(refreshEnabled.Add), (page, dialogs) =>
             {
                 var view = (GridView)Find<GridControl>(page).MainView;
-                if (Find<GridControl>(page).DataSource == null)
+                if (Find<GridControl>(page).DataSource == null || refreshEnabled.Last() == false)
                     return false;
-                shown = new[] { 0, 1 }.Select(i => ((BlobDir)view.GetRow(view.GetVisibleRowHandle(i))).Name).ToArray();
-                newestFocused = view.FocusedRowHandle == view.GetVisibleRowHandle(0);
+                if (shown == null)
+                {
+                    shown = new[] { 0, 1 }.Select(i => ((BlobDir)view.GetRow(view.GetVisibleRowHandle(i))).Name).ToArray();
+                    newestFocused = view.FocusedRowHandle == view.GetVisibleRowHandle(0);
+                    // A backup made since is listed once Refresh loads the list again.
+                    container.UploadBlob("ZaldevexBackup_202403011200_Zaldevex.mdb", new BinaryData("newest"));
+                    page.RefreshBackups();
+                    return false;
+                }
+                refreshed = ((IEnumerable<BlobDir>)Find<GridControl>(page).DataSource).Select(dir => dir.Name).OrderBy(name => name).ToArray();
                 return true;
             });
 
             Assert.Equal(new[] { "ZaldevexBackup_202401011200_Zaldevex.mdb", "ZaldevexBackup_202402011200_Zaldevex.mdb" }, shown);
             Assert.True(newestFocused);
-            Assert.Equal(new[] { false, true }, refreshEnabled);
+            Assert.Equal(new[] { "ZaldevexBackup_202401011200_Zaldevex.mdb", "ZaldevexBackup_202402011200_Zaldevex.mdb", "ZaldevexBackup_202403011200_Zaldevex.mdb" }, refreshed);
+            Assert.Equal(new[] { false, true, false, true }, refreshEnabled);
         }
 
         [Fact]

@@ -82,6 +82,15 @@ public sealed class BackupBrowserControl : XtraUserControl
         marqueeProgressBarControlBackup.Text = "Loading...";
         backgroundWorkerBackups.RunWorkerAsync();
     }
+
+    /// <summary>
+    /// Loads the backups again, as showing the control does.
+    /// </summary>
+    public void RefreshBackups()
+    {
+        MySelfOnVisibleChanged(this, EventArgs.Empty);
+    }
+
     private void backgroundWorkerBackups_DoWork(object sender, DoWorkEventArgs e)
     {
         subdirs = obs.GetBlobs();

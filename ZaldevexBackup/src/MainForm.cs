@@ -213,6 +213,13 @@ public sealed class MainForm : XtraForm
         manageBackupListPage.Controls.OfType<BlobListControl>().First().RestoreSelectedBlob();
     }
 
+    private void RefreshButtonOnItemClick(object sender, ItemClickEventArgs e)
+    {
+        // QueryControl creates the BackupBrowserControl for the page captioned "Yedek Listesi",
+        // which is the manageSchedulePage field.
+        manageSchedulePage.Controls.OfType<BackupBrowserControl>().First().RefreshBackups();
+    }
+
     protected override void Dispose(bool disposing)
     {
         if (disposing && components != null)
@@ -370,6 +377,7 @@ public sealed class MainForm : XtraForm
         this.RefreshButton.ImageOptions.LargeImageIndex = 9;
         this.RefreshButton.LargeImageIndexHot = 11;
         this.RefreshButton.Name = StringResources.Lookup(123582503);
+        this.RefreshButton.ItemClick += new ItemClickEventHandler(this.RefreshButtonOnItemClick);
         // 
         // barDockControlTop
         // 
