@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
+using DevExpress.XtraEditors.Registrator;
 using Moq;
 using Syrenor.Lib.Winforms.CommandButtons;
 using Syrenor.Zaldevex.Interfaces.Data;
@@ -111,6 +112,9 @@ namespace Zaldevex.Tests
                 Assert.Equal(new[] { "9780140328721", "123" }, seen);
                 Assert.Equal(string.Empty, isbn.Text);
                 Assert.Equal(13, isbn.MaxLength);
+                // A grid's or designer's editor made by the ISBN editor's name is an ISBN editor.
+                var registered = EditorRegistrationInfo.Default.Editors[RepositoryItemISBNTextEdit.EditorName];
+                Assert.Equal(new[] { typeof(IsbnTextEdit), typeof(RepositoryItemISBNTextEdit) }, new[] { registered.EditorType, registered.PropertiesType });
             }
         }
 

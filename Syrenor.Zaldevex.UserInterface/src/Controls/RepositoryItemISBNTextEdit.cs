@@ -44,13 +44,11 @@ namespace Syrenor.Zaldevex.UserInterface.Controls
         public static void RegisterIsbnTextEdit()
         {
 
-            // This registration pairs the ISBN editor name with the barcode editor and repository
-            // types, so it creates those types and not ISBN-specific ones.
             EditorRegistrationInfo.Default.Editors.Add(new EditorClassInfo(
                 EditorName,
                 // ReSharper disable once AssignNullToNotNullAttribute
-                typeof(BarcodeTextEdit),
-                typeof(RepositoryItemBarcodeTextEdit),
+                typeof(IsbnTextEdit),
+                typeof(RepositoryItemISBNTextEdit),
                 typeof(DevExpress.XtraEditors.ViewInfo.TextEditViewInfo),
                 new TextEditPainter(),
                 true));
