@@ -178,15 +178,15 @@ Syrenor.Zaldevex.Common.Constants.STR_CUSTOM_SQLTABLE_PREFIX + "%'";
                     OnStepExecuted(new EventArgs());
                 }
 
-                // Each statement is its own progress step. The trigger references Modified, which
-                // is only added to CompGroup2SampleGroup by the statement after it.
+                // Each statement is its own progress step. Modified is added to
+                // CompGroup2SampleGroup before the trigger that sets it.
                 string[] sqlsNoErrorStandard =
                 {
                     "ALTER TABLE CompGroup2SampleGroup ALTER COLUMN Userid VARCHAR(255);",
                     "ALTER TABLE CompGroup2SampleGroup ALTER COLUMN Changes MEMO;",
                     "ALTER TABLE CompGroup2SampleGroup ALTER COLUMN Logged DATETIME;",
-                    "CREATE TRIGGER CompGroup2SampleGroup_InsUpd ON CompGroup2SampleGroup FOR INSERT, UPDATE AS UPDATE CompGroup2SampleGroup SET Userid = GetUsername(), Modified = GetDate() FROM [CompGroup2SampleGroup] INNER JOIN Inserted ON CompGroup2SampleGroup.Id = Inserted.Id;",
                     "ALTER TABLE CompGroup2SampleGroup ADD COLUMN Modified DATETIME;",
+                    "CREATE TRIGGER CompGroup2SampleGroup_InsUpd ON CompGroup2SampleGroup FOR INSERT, UPDATE AS UPDATE CompGroup2SampleGroup SET Userid = GetUsername(), Modified = GetDate() FROM [CompGroup2SampleGroup] INNER JOIN Inserted ON CompGroup2SampleGroup.Id = Inserted.Id;",
                     "ALTER TABLE CompGroup ADD COLUMN Userid VARCHAR(255);",
                     "ALTER TABLE CompGroup ADD COLUMN Modified DATETIME;",
                     "ALTER TABLE CompGroup ADD COLUMN UserHash LONG;"
