@@ -26,6 +26,11 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             cmd1.ExecuteNonQueryNoError();
             OnStepExecuted( new() );
 
+            // Adds CadreLevel if it is missing; an existing column raises an error that is ignored
+            // here. The updates below set it.
+            using ( var cmd5 = new OleDbCommand( @"ALTER TABLE [RelExp] ADD COLUMN [CadreLevel] INTEGER;", conn ) ) {
+                cmd5.ExecuteNonQueryNoError();
+            }
             // Requêtes préalables 
             using var cmd2 = new OleDbCommand( "UPDATE [RelExp] SET [CadreLevel] = 0 WHERE [LaunchCadre] = FALSE AND [CadreLevel] IS NULL AND [Cadre] = True And Len([AmpCode]) = 1;", conn );
             cmd2.ExecuteNonQueryWithError();
@@ -58,11 +63,6 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             var qryInsert = @"INSERT INTO [RelExp] ([IdExp], [AmpCode], [CadreLevel], [LaunchCadre], [LaunchTimer], [LaunchApp], [Multimedia], [AppList], [Bold], [Code], [Color], [FontName], [FontSize], [Keep], [Redim], [Cadre], [Kill], [Countdown], [CountdownDelay], [Save]  )
 																SELECT CLng([RelExp].[AmpCode] & '0') AS [NewIdExp], [RelExp].[AmpCode] & '0' AS [NewAmp], 0 As [NewCadreLevel], [RelExp].[LaunchCadre],  [RelExp].[LaunchTimer],  [RelExp].[LaunchApp],  [RelExp].[Multimedia],  [RelExp].[AppList],  [RelExp].[Bold],  [RelExp].[Code],  [RelExp].[Color],  [RelExp].[FontName],  [RelExp].[FontSize],  [RelExp].[Keep],  [RelExp].[Redim],  [RelExp].[Cadre],  [Kill],  [Countdown],  [CountdownDelay],  [Save]
                                                                 FROM  [RelExp];";
-            // Adds CadreLevel if it is missing; an existing column raises an error that is ignored
-            // here.
-            using ( var cmd5 = new OleDbCommand( @"ALTER TABLE [RelExp] ADD COLUMN [CadreLevel] INTEGER;", conn ) ) {
-                cmd5.ExecuteNonQueryNoError();
-            }
 			using ( var cmd0 = new OleDbCommand( qryInsert, conn ) ) {
                 cmd0.ExecuteNonQueryWithError();
             }
