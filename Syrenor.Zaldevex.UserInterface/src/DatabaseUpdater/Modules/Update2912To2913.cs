@@ -92,19 +92,6 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 OnStepExecuted(new EventArgs());
 
 
-                sqlError =
-                    "UPDATE SysConfig SET DbVersion = 2913 WHERE (Id = 1);"
-                    ;
-
-                using (OleDbCommand dbCmd = new OleDbCommand(sqlError, dbConn))
-                {
-                    dbCmd.ExecuteNonQueryWithError();
-                }
-
-                // increment progress bar
-                OnStepExecuted(new EventArgs());
-
-
                 // A szOn value other than "1", including a null result when no row matches, leads
                 // to dropping the Deleted column.
                 using (OleDbCommand dbCmd = new OleDbCommand(@"SELECT szOn FROM Ce_Table_Info WHERE UCase(szName) = ?", dbConn))
@@ -183,6 +170,19 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                     {
                         dbCmd.ExecuteNonQueryNoError();
                     }
+                }
+
+                // increment progress bar
+                OnStepExecuted(new EventArgs());
+
+                // The version is set once every change above is made.
+                sqlError =
+                    "UPDATE SysConfig SET DbVersion = 2913 WHERE (Id = 1);"
+                    ;
+
+                using (OleDbCommand dbCmd = new OleDbCommand(sqlError, dbConn))
+                {
+                    dbCmd.ExecuteNonQueryWithError();
                 }
 
                 // increment progress bar
