@@ -153,7 +153,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
             {
                 var tmpAugust = lastAugust;
 
-                using (var dataReader_2 = new OleDbCommand("SELECT DISTINCT UserID FROM Intake", sqlConnection).ExecuteReader())
+                using (var dataReader_2 = new OleDbCommand("SELECT DISTINCT UserID, BirthDate, UserGenderID FROM Intake", sqlConnection).ExecuteReader())
                 {
                     // A second connection is opened because the reader on sqlConnection stays open
                     // while these lookups run.
