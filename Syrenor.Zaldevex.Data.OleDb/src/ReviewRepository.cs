@@ -371,7 +371,8 @@ namespace Syrenor.Zaldevex.Data.OleDb
                 whereClause += "Reviews.ClsCode = @ClsCode";
             }
 
-            // With no filters, no WHERE clause is added and every review of a loaned book is returned.
+            // With no filters, no WHERE clause is added and every review of a loaned book is
+            // returned.
             if (!string.IsNullOrWhiteSpace(whereClause))
                 sql += " Where " + whereClause;
             sql += ";";
