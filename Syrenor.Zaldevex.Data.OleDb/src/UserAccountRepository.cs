@@ -103,7 +103,7 @@ public class UserAccountRepository(OdbcConnection connection)
 
     public void AddToRole(string username, string rolename)
     {
-        string sql = $"GRANT {ToSafeIdentifier(username)} TO {ToSafeIdentifier(rolename)}";
+        string sql = $"GRANT {ToSafeIdentifier(rolename)} TO {ToSafeIdentifier(username)}";
         using (OdbcCommand cmd = this.CreateOdbcCommand(sql))
         {
             cmd.ExecuteNonQuery();
@@ -112,7 +112,7 @@ public class UserAccountRepository(OdbcConnection connection)
 
     public void RemoveFromRole(string username, string rolename)
     {
-        string sql = $"DROP USER {ToSafeIdentifier(username)} FROM {ToSafeIdentifier(rolename)}";
+        string sql = $"REVOKE {ToSafeIdentifier(rolename)} FROM {ToSafeIdentifier(username)}";
 
         using (OdbcCommand cmd = this.CreateOdbcCommand(sql))
         {
