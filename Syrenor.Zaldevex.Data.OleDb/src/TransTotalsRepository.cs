@@ -127,7 +127,7 @@ GROUP BY P.PersonId,
         }
 
         /// <summary>
-        /// ClsCode is cast directly, so a borrower with a null class code would throw here.
+        /// ClsCode is read as string, so a borrower with a null class code gets a null ClsCode.
         /// </summary>
         private BorrowerTotals BorrowerTotalsFromReader(OleDbDataReader rdr)
         {
@@ -136,7 +136,7 @@ GROUP BY P.PersonId,
                 PersonId = Convert.ToInt64(rdr["PersonId"]),
                 FirstNames = (rdr["FirstNames"] as string),
                 Surname = (rdr["Surname"] as string),
-                ClsCode = (string)rdr["ClsCode"],
+                ClsCode = (rdr["ClsCode"] as string),
                 Description = (rdr["Description"] as string),
                 TotalCount = (int)rdr["TotalCount"],
             };
