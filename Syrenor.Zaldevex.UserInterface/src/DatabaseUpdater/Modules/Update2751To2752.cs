@@ -156,7 +156,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                 using (var dataReader_2 = new OleDbCommand("SELECT DISTINCT UserID, BirthDate, UserGenderID FROM Intake", sqlConnection).ExecuteReader())
                 {
                     // A second connection is opened because the reader on sqlConnection stays open
-                    // while these lookups run.
+                    // while these lookups and updates run.
                     using (var sqlConnection_2 = new OleDbConnection(ConnectionString))
                     {
                         sqlConnection_2.Open();
@@ -184,7 +184,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
                                     innerDataReader.Close();
                                 }
 
-                                using (var innerDataReader = new OleDbCommand("SELECT TOP 1 ManagementTypeID FROM ManagementPrescriber WHERE ManagementPrescriber.PrescribedBy = @ManagementPrescribedBy", sqlConnection) { Parameters = { { "@ManagementPrescribedBy", managementPrescribedBy } } }.ExecuteReader())
+                                using (var innerDataReader = new OleDbCommand("SELECT TOP 1 ManagementTypeID FROM ManagementPrescriber WHERE ManagementPrescriber.PrescribedBy = @ManagementPrescribedBy", sqlConnection_2) { Parameters = { { "@ManagementPrescribedBy", managementPrescribedBy } } }.ExecuteReader())
                                 {
                                     if (innerDataReader.Read())
                                     {
@@ -228,7 +228,7 @@ namespace Syrenor.Zaldevex.UserInterface.DatabaseUpdater.Modules
 
                                 // The positional ? markers bind in the order the parameters are
                                 // added, and the parameter names are ignored.
-                                using (var command_2 = new OleDbCommand("UPDATE Intake SET UserAge = ?, UserManagementType = ?, UserManagementPrescribedBy = ?, UserGenderID = ? WHERE UserID = ?", sqlConnection))
+                                using (var command_2 = new OleDbCommand("UPDATE Intake SET UserAge = ?, UserManagementType = ?, UserManagementPrescribedBy = ?, UserGenderID = ? WHERE UserID = ?", sqlConnection_2))
                                 {
                                     // Null or empty values are written as DBNull rather than as
                                     // empty strings.
