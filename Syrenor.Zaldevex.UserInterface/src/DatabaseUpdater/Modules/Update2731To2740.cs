@@ -185,8 +185,11 @@ end;
         ";
                     using (var cmd = new OleDbCommand(query, connection))
                     {
+                        // Each generator takes the creation time in UTC and the user name "root".
                         // The first generator runs with NoError, so a failure there does not stop
                         // the step, while a failure in the category generator below does.
+                        cmd.Parameters.Add("", OleDbType.Date).Value = DateTime.UtcNow;
+                        cmd.Parameters.AddWithValue("", "root");
                         cmd.ExecuteNonQueryNoError();
                     }
 
@@ -197,6 +200,8 @@ end;
         ";
                     using (var cmd = new OleDbCommand(query, connection))
                     {
+                        cmd.Parameters.Add("", OleDbType.Date).Value = DateTime.UtcNow;
+                        cmd.Parameters.AddWithValue("", "root");
                         cmd.ExecuteNonQueryWithError();
                     }
                     OnStepExecuted(new EventArgs());
